@@ -1,0 +1,12 @@
+namespace System.Runtime.Versioning
+{
+	/// <summary>
+	/// Conditional on a symbol that is never defined, so uses of this attribute are left out of
+	/// compiled metadata; platformName is accepted but never stored.
+	/// </summary>
+	[global::System.Diagnostics.Conditional ("NEVER")]
+	[global::System.AttributeUsage (global::System.AttributeTargets.Assembly | global::System.AttributeTargets.Module | global::System.AttributeTargets.Class | global::System.AttributeTargets.Struct | global::System.AttributeTargets.Constructor | global::System.AttributeTargets.Method | global::System.AttributeTargets.Property | global::System.AttributeTargets.Event, AllowMultiple = true, Inherited = false)]
+	internal sealed class SupportedOSPlatformAttribute : global::System.Attribute {
+		public SupportedOSPlatformAttribute (string platformName) { }
+	}
+}

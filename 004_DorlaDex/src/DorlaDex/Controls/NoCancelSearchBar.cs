@@ -1,0 +1,13 @@
+using Xamarin.Forms;
+
+namespace DorlaDex.Controls
+{
+    /// <summary>
+    /// Adds no behaviour. Its look comes only from code that targets this type.
+    /// </summary>
+    public class NoCancelSearchBar : SearchBar
+    {
+        public NoCancelSearchBar()
+        {}
+    }
+}

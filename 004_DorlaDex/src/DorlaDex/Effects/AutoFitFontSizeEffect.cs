@@ -1,0 +1,12 @@
+using Xamarin.Forms;
+
+namespace DorlaDex.Effects
+{
+    /// <summary>
+    /// The id must match the group and export name of the platform effect.
+    /// </summary>
+    public class AutoFitFontSizeEffect : RoutingEffect
+    {
+        public AutoFitFontSizeEffect() : base("ObdeTix.AutoFitFontSizeEffect") { }
+    }
+}
