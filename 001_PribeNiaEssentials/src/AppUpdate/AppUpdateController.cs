@@ -133,6 +133,10 @@ namespace PribeNia.Essentials.AppUpdate
             {
                 this.Criticality = UpdateCriticality.Optional;
             }
+            else if (updateAvailable.Trim() == "recommended")
+            {
+                this.Criticality = UpdateCriticality.Recommended;
+            }
             else if (updateAvailable.Trim() == "required")
             {
                 this.Criticality = UpdateCriticality.Required;
@@ -247,5 +251,5 @@ namespace PribeNia.Essentials.AppUpdate
         public string DefaultLanguageMessageKey { get; set; }
     }
 
-    public enum UpdateCriticality { Optional, Required}
+    public enum UpdateCriticality { Optional, Recommended, Required}
 }

@@ -1,6 +1,8 @@
 using AndroidHUD;
 using PribeNia.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(PribeNia.Essentials.Photo.LoadingHudService))]
+
 namespace PribeNia.Essentials.Photo
 {
     public class LoadingHudService : ILoadingHudService

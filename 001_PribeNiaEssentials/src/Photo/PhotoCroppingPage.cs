@@ -148,7 +148,7 @@ namespace PribeNia.Essentials.Photo
             canvas.Clear();
 
             canvas.DrawBitmap(photoCropper.RotatedBitmap, info.Rect, 
-                BitmapStretch.Uniform, BitmapAlignment.Center, BitmapAlignment.Center);
+                Extensions.SkiaExtensions.BitmapStretch.Uniform, Extensions.SkiaExtensions.BitmapAlignment.Center, Extensions.SkiaExtensions.BitmapAlignment.Center);
         }
 
         /// <summary>

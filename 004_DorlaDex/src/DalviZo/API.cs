@@ -55,8 +55,8 @@ namespace DalviZo
 
 		private API()
 		{
-			baseUrl_MobileAPI = "https://mobile-api.horseapp.example";
-            BaseUrl_HorseAppAPI = "https://api.horseapp.example";
+			baseUrl_MobileAPI = Environment.GetEnvironmentVariable("HORSEAPP_MOBILE_API_URL") ?? "https://mobile-api.horseapp.example";
+            BaseUrl_HorseAppAPI = Environment.GetEnvironmentVariable("HORSEAPP_API_URL") ?? "https://api.horseapp.example";
         }
 
 		#endregion
@@ -338,7 +338,7 @@ namespace DalviZo
         }
 
         //                           $'{{base_url}}/horse/{{horse_uid}}/vaccination/{{code}}'
-        public Task<TaskResult<(Vaccination Vaccination, APIError Error)>> CreateVaccination(DTOs.VaccinationDocumentsBody body)
+        public Task<TaskResult<(Vaccination vaccination, APIError error)>> CreateVaccination(VaccinationDocumentsBody body)
         {
             var tcs = new TaskCompletionSource<TaskResult<(Vaccination Vaccination, APIError Error)>>();
             var vaccinationCreationBody = body.Vaccination?.SerializeToJObject();
@@ -377,7 +377,7 @@ namespace DalviZo
         /// Needs the Uid from a vaccination already created, so call it after CreateVaccination
         /// succeeds. On success it returns the vaccination passed in, not data from the reply.
         /// </summary>
-        public Task<TaskResult<(Vaccination Vaccination, APIError Error)>> PostVaccinationDocument(DTOs.VaccinationDocumentsBody body)
+        public Task<TaskResult<(Vaccination Vaccination, APIError Error)>> PostVaccinationDocument(VaccinationDocumentsBody body)
         {
             var tcs = new TaskCompletionSource<TaskResult<(Vaccination Vaccination, APIError Error)>>();
 
@@ -627,7 +627,7 @@ namespace DalviZo
 			);
 		}
 
-		public async Task GetShows(Action<List<RENDARIO.Show>> onSuccess, Action<APIError> onError)
+		public async Task GetShows(Action<List<Show>> onSuccess, Action<APIError> onError)
 		{
 			var httpRequest = new HttpRequest(GetFullUrlForPath_HorseAppAPI("/shows"), GetAuthorizationHeader(User.Instance.JWT));
 
@@ -636,7 +636,7 @@ namespace DalviZo
 				{
 					try
 					{
-                        var shows = Newtonsoft.Json.JsonConvert.DeserializeObject<List<RENDARIO.Show>>(responseContentString);
+                        var shows = Newtonsoft.Json.JsonConvert.DeserializeObject<List<Show>>(responseContentString);
 						onSuccess(shows);
 					}
 					catch(Exception e)
@@ -654,19 +654,19 @@ namespace DalviZo
         /// <summary>
         /// screenName is appended to the query string without escaping.
         /// </summary>
-        public Task<TaskResult<List<RENDARIO.Show>>> GetCurrentShows(string screenName)
+        public Task<TaskResult<List<Show>>> GetCurrentShows(string screenName)
         {
-            return GetAsync<List<RENDARIO.Show>>(GetFullUrlForPath_HorseAppAPI("/shows?onlyCurrentShows=1&forMobileView=" + screenName));
+            return GetAsync<List<Show>>(GetFullUrlForPath_HorseAppAPI("/shows?onlyCurrentShows=1&forMobileView=" + screenName));
         }
 
         /// <summary>
         /// Asks only for shows assigned to the user, then keeps those whose CanDoTemperatureCheck
         /// is true. A null flag counts as no. Failures and empty lists are returned unchanged.
         /// </summary>
-        public async Task<TaskResult<List<RENDARIO.Show>>> GetShowsForTemperatureCheck()
+        public async Task<TaskResult<List<Show>>> GetShowsForTemperatureCheck()
         {
             var url = GetFullUrlForPath_HorseAppAPI("/shows?isAssigned=1");
-            var showsResult = await GetAsync<List<RENDARIO.Show>>(url);
+            var showsResult = await GetAsync<List<Show>>(url);
 
             if(showsResult.Success && showsResult.Result?.Any() == true)
             {
@@ -727,10 +727,10 @@ namespace DalviZo
 			);
 		}
 
-        public Task<TaskResult<RENDARIO.Show>> GetShow(int showUid)
+        public Task<TaskResult<Show>> GetShow(int showUid)
         {
             var url = GetFullUrlForPath_HorseAppAPI($"/shows/{showUid}");
-            return GetAsync<RENDARIO.Show>(url);
+            return GetAsync<Show>(url);
         }
         
 		public Task<TaskResult> PostScanPCRTestDocument(Scan scan)
@@ -763,7 +763,7 @@ namespace DalviZo
             return tcs.Task;
 		}
 
-		public async Task GetTemperatureParams(Action<RENDARIO.TemperatureParams> onSuccess, Action<APIError> onError)
+		public async Task GetTemperatureParams(Action<TemperatureParams> onSuccess, Action<APIError> onError)
 		{
 			var httpRequest = new HttpRequest(GetFullUrlForPath_HorseAppAPI("/params/temperature"), GetAuthorizationHeader(User.Instance.JWT));
 
@@ -772,7 +772,7 @@ namespace DalviZo
 				{
 					try
 					{
-						var temperatureParams = Newtonsoft.Json.JsonConvert.DeserializeObject<RENDARIO.TemperatureParams>(responseContentString);
+						var temperatureParams = Newtonsoft.Json.JsonConvert.DeserializeObject<TemperatureParams>(responseContentString);
 						onSuccess(temperatureParams);
 					}
 					catch(Exception e)
@@ -811,7 +811,7 @@ namespace DalviZo
 			);
 		}
 
-        public Task<TaskResult> PostAutoPCRTestDocument(DTOs.PCRTestDocumentsBody body)
+        public Task<TaskResult> PostAutoPCRTestDocument(PCRTestDocumentsBody body)
 		{
 			var tcs = new TaskCompletionSource<TaskResult>();
 
@@ -2136,7 +2136,7 @@ namespace DalviZo
 		/// The certificate goes as the "certificate_file" part only when present. The reply is the
 		/// updated horse.
 		/// </summary>
-		public void SendPonyMeasurement(RENDARIO.PonyMeasurement ponyMeasurement, int horseUid, Action<Horse> onSuccess, Action<APIError> onError)
+		public void SendPonyMeasurement(PonyMeasurement ponyMeasurement, int horseUid, Action<Horse> onSuccess, Action<APIError> onError)
 		{
 			var body = Newtonsoft.Json.JsonConvert.SerializeObject(ponyMeasurement);
 			var httpRequest = new HttpRequest(GetFullUrlForPath_HorseAppAPI($"/horse/{horseUid}/pony_measurement"), GetAuthorizationHeader(User.Instance.JWT)) { HttpMethod = HttpMethod.Post };

@@ -1,5 +1,4 @@
 using System;
-using ObdeTix.Services;
 using Newtonsoft.Json;
 
 namespace DalviZo

@@ -37,7 +37,7 @@ namespace DalviZo
         public static string ReverseDateFormatDateOnly = "dd-MM-yyyy";
         public static string AutomaticDateFormat = "d";
 
-        public static string AmazonS3BucketUrl = "https://s3-eu-west-1.amazonaws.com/example-sportapp";
+        public static string AmazonS3BucketUrl = Environment.GetEnvironmentVariable("HORSEAPP_S3_URL") ?? "https://s3-eu-west-1.amazonaws.com/example-sportapp";
 
         public static string RENDARIOCampusBannerUrl = "https://campus.federation.example";
         
@@ -77,7 +77,7 @@ namespace DalviZo
         {
             get
             {
-                return "https://data.federation.example";
+                return Environment.GetEnvironmentVariable("HORSEAPP_DATA_URL") ?? "https://data.federation.example";
             }
         }
 

@@ -1,10 +1,7 @@
 using System;
 using System.Threading.Tasks;
-using ObdeTix.Services;
 using Xamarin.Essentials;
-using PribeNia.Essentials.Services;
 using System.Collections.Generic;
-using ObdeTix.DataContracts;
 using PribeNia.Essentials.GlobalMessage;
 using System.Net;
 

@@ -9,7 +9,7 @@ namespace DalviZo
         /// <summary>
         /// Null gives resultIfNull, which is empty by default, instead of a formatted string.
         /// </summary>
-        public static string Formatted(this DateTime? dateTime, DateTimeFormatStyleEnum formatStyle, string resultIfNull = "")
+        public static string Formatted(this DateTime? dateTime, DateTimeFormatStyleEnum formatStyle = DateTimeFormatStyleEnum.DefaultDateOnly, string resultIfNull = "")
         {
             if (!dateTime.HasValue)
                 return resultIfNull;
@@ -20,7 +20,7 @@ namespace DalviZo
         #endregion Nullable DateTime
 
 
-        public static string Formatted(this DateTime dateTime, DateTimeFormatStyleEnum formatStyle)
+        public static string Formatted(this DateTime dateTime, DateTimeFormatStyleEnum formatStyle = DateTimeFormatStyleEnum.DefaultDateOnly)
         {
             string format = FormatFromStyle(formatStyle);
             return dateTime.ToString(format);

@@ -24,7 +24,7 @@ namespace DalviZo
         /// Unique, so storing two files for the same URL breaks the constraint.
         /// </summary>
         [Unique]
-        public string UrlHash { get; private set; }
+        public string UrlHash { get; set; }
 
         public byte[] Data { get; set; }
 

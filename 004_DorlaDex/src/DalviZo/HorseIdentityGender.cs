@@ -16,6 +16,14 @@ namespace DalviZo
             UpdateProperties(jObject);
         }
 
+        /// <summary>
+        /// Translation key of the part label, e.g. "document_part_label_FRONT" for genderCode FRONT.
+        /// </summary>
+        public string LocalizedKeyLabel()
+        {
+            return $"document_part_label_{GenderCode}";
+        }
+
         // ==================== PRIVATE METHODS ==================== //
 
         private void UpdateProperties(JObject jObject)

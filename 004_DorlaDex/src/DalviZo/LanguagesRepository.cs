@@ -22,7 +22,7 @@ namespace DalviZo
                   // a faulted task.
                   try
                   {
-                      items = JArray.Parse(File.ReadAllText(Config.LocalLanguagesFile));
+                      items = JArray.Parse(System.IO.File.ReadAllText(Config.LocalLanguagesFile));
                   }
                   catch (NullReferenceException)
                   {
@@ -56,7 +56,7 @@ namespace DalviZo
                     // A single Read may return fewer bytes than requested; the buffer is written
                     // whole regardless.
                     inputStream.Read(buffer, 0, buffer.Length);
-                    File.WriteAllBytes(DalviZo.Config.LocalLanguagesFile, buffer);
+                    System.IO.File.WriteAllBytes(DalviZo.Config.LocalLanguagesFile, buffer);
                 }
             }
             catch (NullReferenceException)

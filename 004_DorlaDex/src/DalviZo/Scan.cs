@@ -4,7 +4,6 @@ using DalviZo;
 using DalviZo.Enums;
 using Newtonsoft.Json.Linq;
 using ObdeTix.Extensions;
-using V8M_WEmbedded;
 
 namespace DalviZo
 {

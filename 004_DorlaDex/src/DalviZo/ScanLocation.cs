@@ -7,7 +7,7 @@ namespace DalviZo
 		public string Country { get; set; }
 		public string City { get; set; }
 
-		public ScanLocation(double latitude, double longitude, string country, string region)
+		public ScanLocation(double latitude, double longitude, string country = null, string region = null)
 		{
 			Latitude = latitude;
 			Longitude = longitude;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
-using V8M_WEmbedded;
 
 namespace DalviZo
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ObdeTix.Services;
 using ObdeTix.Helpers;
 using VallaVel;
 using DalviZo.Services;

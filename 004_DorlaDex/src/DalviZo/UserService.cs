@@ -5,8 +5,6 @@ using System.Net;
 using ObdeTix.Extensions;
 using Plugin.Fingerprint;
 using Plugin.Fingerprint.Abstractions;
-using V8M_WEmbedded;
-using Horseapp;
 using DalviZo.RENDARIO.User;
 using System.Collections.Generic;
 

@@ -9,8 +9,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using ObdeTix.Extensions;
 using ObdeTix.Helpers;
-using ObdeTix.Models;
-using ObdeTix.Models.Base;
 using DorlaDex.Pages.Base;
 using DorlaDex.Interfaces;
 

@@ -119,11 +119,11 @@ namespace DorlaDex {
 		}
 
 		public void ShowTheHorseDetailsPage(Horse horse) {
-			_nativeNavigationService.PushPage(new VetExamHorseDetailsPage(horse, ShowWithDetailsViewVM.Show), "veterinary_examination".t(), animated: true, addToViewStack: true);
+			_nativeNavigationService.PushPage(new VetExamHorseDetailsPage(horse, ShowWithDetailsViewVM.Show), "veterinary_examination".t(), animated: true);
 		}
 
 		public void ShowFullHorseScannedList() {
-			_nativeNavigationService.PushPage(new VetExamHorsesListPage(ShowWithDetailsViewVM.Show.ShowUid, ShowWithDetailsViewVM.Show.IsAssigned), "scanned_horses".t(), animated: true, addToViewStack: true);
+			_nativeNavigationService.PushPage(new VetExamHorsesListPage(ShowWithDetailsViewVM.Show.ShowUid, ShowWithDetailsViewVM.Show.IsAssigned), "scanned_horses".t(), animated: true);
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace DorlaDex {
 		/// unchanged.
 		/// </summary>
 		void SelectUnableToScanReason(UnableToScanEnum unableToScanType) {
-			_nativeNavigationService.PushPage(new VetExamUnableToScanPage(ShowWithDetailsViewVM.Show, unableToScanType,true), "veterinary_examination".t(), animated: true, addToViewStack: true);
+			_nativeNavigationService.PushPage(new VetExamUnableToScanPage(ShowWithDetailsViewVM.Show, unableToScanType,true), "veterinary_examination".t(), animated: true);
 		}
 
 	}

@@ -1,8 +1,6 @@
 using Android.Content;
 using Android.Webkit;
 using ObdeTix.Extensions;
-using VallaVel.Fragments;
-using DorlaDex.Models;
 using System;
 using System.Linq;
 using System.Text;
@@ -11,7 +9,6 @@ using Xamarin.Forms;
 using Android.Graphics;
 
 using Android.Graphics.Drawables;
-using User = DorlaDex.Models.User;
 using System.IO;
 using Java.IO;
 using Android.Hardware;

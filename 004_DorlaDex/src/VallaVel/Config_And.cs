@@ -10,10 +10,8 @@ using Android.App;
 using Android.OS;
 using Android.Widget;
 using Android.Graphics;
-using VallaVel.Activity_Class;
 using Android.Text;
 using Android.Text.Style;
-using DorlaDex.Provider;
 using System.Net.NetworkInformation;
 using Android.Webkit;
 using Android.Locations;
@@ -22,6 +20,7 @@ using Android.Runtime;
 using Android.Views;
 using VallaVel.Usefull_Class;
 using Android.Content.Res;
+using PribeNia.Extensions;
 
 namespace VallaVel
 {

@@ -14,7 +14,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using DalviZo;
-using DalviZo.SpecializedForms;
 using OpenCV.Android;
 using Plugin.CurrentActivity;
 using Plugin.Media.Abstractions;
@@ -31,7 +30,6 @@ using System.Runtime;
 using Exception = System.Exception;
 using Android.Transitions;
 using static Java.Util.Jar.Attributes;
-using Xamarin.CommunityToolkit.Extensions;
 using Build = Android.OS.Build;
 using static Android.Provider.MediaStore;
 

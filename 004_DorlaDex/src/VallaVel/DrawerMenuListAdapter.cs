@@ -71,7 +71,7 @@ namespace VallaVel
             }
 
             item = this[position];
-            if (item.menuRow == HorseDetailsAndDocumentListActivity.MenuRow.Title) {
+            if (item.menuRow == HorseDetailsAndDocumentListActivity.MenuRow.Profile) {
                 // We use this menu row just to display some text. No need to create callbacks
                 view = layoutInflater.Inflate(Resource.Layout.DrawerMenuListRowTitle, parent, false);
 

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using OpenCV.Android;
 using OpenCV.ImgProc;
 using OpenCV.Core;
-using OpenCV.Features2d;
 using Color = Android.Graphics.Color;
 using Android.Runtime;
 using Android.Media;

@@ -660,7 +660,7 @@ namespace VallaVel
         {
             AndHUD.Shared.Show(this, "", -1, MaskType.Black);
             // When no scan has been recorded, a fixed placeholder string is sent as the device id.
-            ObdeTix_Application.Instance.HorseService.SearchHorseWithChipID(chipId, latitude, longitude, null, null, BluetoothHelper.LastScan?.DeviceId ?? "No device ID", locationMethod: DalviZo.Enums.LocationMethodEnum.Scan, success: (horse) =>
+            ObdeTix_Application.Instance.HorseService.SearchHorseWithChipID(chipId, latitude, longitude, null, null, BluetoothHelper.LastScan?.DeviceId ?? "No device ID", null, null, null, locationMethod: DalviZo.Enums.LocationMethodEnum.Scan, onSuccess: (horse) =>
             {
                 // Without a RendarioId the second lookup cannot run, so this is reported as an
                 // error.
@@ -714,7 +714,7 @@ namespace VallaVel
                     AndHUD.Shared.Dismiss();
                     Snackbar.Make(FindViewById(Android.Resource.Id.Content)!, AndroidUtils.T("error_occurred") + ": " + errorDetails, Snackbar.LengthLong).Show();
                 });
-            }, notFoundAction: (httpStatusCode) =>
+            }, onFailed: (httpStatusCode) =>
             {
                 AndHUD.Shared.Dismiss();
 

@@ -9,7 +9,6 @@ using AndroidX.SwipeRefreshLayout.Widget;
 using Calratix.BottomSheetActions;
 using DalviZo;
 using DorlaDex.Helpers;
-using DorlaDex.Models;
 using Google.Android.Material.Snackbar;
 using Stream = System.IO.Stream;
 using System;

@@ -2,7 +2,7 @@ using Android.OS;
 using Android.Views;
 using AndroidX.Fragment.App;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using AndroidX.ViewPager.Widget;
 using System;
 using Android.Graphics;
@@ -17,10 +17,7 @@ using AndroidX.RecyclerView.Widget;
 using ObdeTix.Extensions;
 using DalviZo.Enums;
 using DorlaDex.Pages;
-using DorlaDex.Pages.ManageEvent;
-using DorlaDex.Pages.VaccinationsRecords;
 using DorlaDex.ViewModels;
-using DorlaDex.ViewModels.ManageEvent;
 using Android.Graphics.Drawables;
 
 namespace VallaVel

@@ -11,7 +11,7 @@ using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
-using ObdeTix_Application;
+using static VallaVel.ObdeTix_Application;
 using DalviZo;
 using Rg.Plugins.Popup;
 

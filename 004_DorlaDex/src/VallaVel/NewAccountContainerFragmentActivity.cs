@@ -10,9 +10,7 @@ using ObdeTix.Extensions;
 using VallaVel.DependencyServices;
 using DorlaDex.Interfaces;
 using DorlaDex.Pages.AccountCreation;
-using DorlaDex.Pages.LicenseManagement;
 using DorlaDex.ViewModels.AccountCreation;
-using DorlaDex.ViewModels.LicenseManagement;
 using Xamarin.Forms.Platform.Android;
 
 namespace VallaVel

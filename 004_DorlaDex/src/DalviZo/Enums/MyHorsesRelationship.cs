@@ -5,6 +5,20 @@ using ObdeTix.Extensions;
 
 namespace DalviZo.Enums
 {
+    /// <summary>
+    /// A person's relationship to a horse; the picker lists the values in this order.
+    /// </summary>
+    public enum MyHorsesRelationship
+    {
+        Athlete,
+        Groom,
+        Owner,
+        Trainer,
+        Veterinarian,
+        AthleteManager,
+        Other
+    }
+
     public static class MyHorsesExtensions {
         /// <summary>
         /// Matching is case-sensitive. Null, unknown codes and "other" all map to Other, so this

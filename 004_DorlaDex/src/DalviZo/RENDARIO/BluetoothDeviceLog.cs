@@ -31,8 +31,10 @@ namespace DalviZo.RENDARIO
         public String ScanDateString => ScanDate.ToString("F");
 
         /// <summary>
-        /// The only constructor; Newtonsoft matches its parameters to JSON values by name.
+        /// The constructor JSON reading uses; Newtonsoft matches its parameters to JSON values by
+        /// name.
         /// </summary>
+        [JsonConstructor]
         public BluetoothDeviceLog(string deviceName, string rawDataScanned, string successDataScanned, DateTime scanDate, bool isiOS, bool isAndroid)
         {
             DeviceName = deviceName;
@@ -41,6 +43,13 @@ namespace DalviZo.RENDARIO
             ScanDate = scanDate;
             IsiOS = isiOS;
             IsAndroid = isAndroid;
+        }
+
+        /// <summary>
+        /// A log entry written now on Android, with no successful read.
+        /// </summary>
+        public BluetoothDeviceLog(string deviceName, string rawDataScanned) : this(deviceName, rawDataScanned, null, DateTime.UtcNow, false, true)
+        {
         }
     }
 }

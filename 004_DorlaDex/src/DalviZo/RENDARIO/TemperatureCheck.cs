@@ -1,5 +1,4 @@
 using System;
-using DalviZo.Utils;
 using Newtonsoft.Json;
 using Xamarin.Forms;
 

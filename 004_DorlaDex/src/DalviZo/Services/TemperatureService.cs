@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using ObdeTix;
 using DalviZo.Interfaces;
-using DalviZo.Utils;
 using Xamarin.Essentials;
 
 namespace DalviZo.Services

@@ -1,6 +1,5 @@
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.ModelAPI;
 using DorlaDex.ViewModels;
 using System;
 using System.Linq;

@@ -1,7 +1,6 @@
 using ObdeTix.Helpers;
 using DalviZo;
 using DalviZo.Enums;
-using DorlaDex.LocaleResources;
 using DorlaDex.Pages;
 using Rg.Plugins.Popup.Pages;
 using System;

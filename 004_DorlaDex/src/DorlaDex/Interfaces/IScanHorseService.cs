@@ -1,7 +1,7 @@
 using ObdeTix.Extensions;
 using DalviZo;
 using DalviZo.Enums;
-using DalviZo.Scan;
+using static DalviZo.Scan;
 using System;
 using System.Threading.Tasks;
 

@@ -1,8 +1,6 @@
 using ObdeTix.Extensions;
 using DorlaDex.Interfaces;
-using DorlaDex.Models;
 using DorlaDex.Pages.Base;
-using DorlaDex.Services;
 using DorlaDex.ViewModels;
 using System;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@
 
 using System;
 using DalviZo;
-using DorlaDex.Messages;
 using DorlaDex.Pages.Base;
 using DorlaDex.ViewModels;
 using Xamarin.Forms;

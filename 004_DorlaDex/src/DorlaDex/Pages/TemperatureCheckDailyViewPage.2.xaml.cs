@@ -2,11 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using DorlaDex;
-using DorlaDex.CustomCells;
 using DorlaDex.Pages.Base;
-using DorlaDex.Utilities;
 using DorlaDex.ViewModels;
-using DorlaDex.ViewModels.TemperatureCheck;
 using DorlaDex.Views;
 using iOSSpecific = Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 
@@ -79,14 +76,7 @@ namespace DorlaDex.Pages
             Grid.SetRow(DatesListCollectionView, 2);
             DatesListCollectionView.SetBinding(SelectableItemsView.SelectedItemProperty, new Binding("DatesListSelectedItem"));
             DatesListCollectionView.SetBinding(ItemsView.ItemsSourceProperty, new Binding("DatesListItemsSource"));
-            var datesTemplate = new DataTemplate();
-            var datesTemplateLoader = new mm
-            {
-                parentValues = new object[] { datesTemplate, DatesListCollectionView, rootGrid, this },
-                root = this
-            };
-            ((IDataTemplate)datesTemplate).LoadTemplate = datesTemplateLoader.LoadDataTemplate;
-            DatesListCollectionView.ItemTemplate = datesTemplate;
+            DatesListCollectionView.ItemTemplate = CreateDateItemTemplate();
             rootGrid.Children.Add(DatesListCollectionView);
 
             var horsesListView = new ListView(ListViewCachingStrategy.RecycleElement)
@@ -280,14 +270,7 @@ namespace DorlaDex.Pages
             headerGrid.Children.Add(emptyListLabel);
 
             horsesListView.Header = headerGrid;
-            var horsesTemplate = new DataTemplate();
-            var horsesTemplateLoader = new mn
-            {
-                parentValues = new object[] { horsesTemplate, horsesListView, rootGrid, this },
-                root = this
-            };
-            ((IDataTemplate)horsesTemplate).LoadTemplate = horsesTemplateLoader.LoadDataTemplate;
-            horsesListView.ItemTemplate = horsesTemplate;
+            horsesListView.ItemTemplate = CreateTemperatureCheckItemTemplate();
             rootGrid.Children.Add(horsesListView);
 
             var keyboardView = new KeyboardViewForIos();

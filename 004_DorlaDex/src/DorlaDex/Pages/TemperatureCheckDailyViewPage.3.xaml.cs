@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DorlaDex.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TemperatureCheckDailyViewPage : BasePage
     {
-        public TemperatureCheckDailyViewPage ()
-		{
-			InitializeComponent ();
-		}
-
 		/// <summary>
 		/// Builds one list row as a 2-row by 4-column grid: column 0 holds name over ID, column 1
 		/// examination over checkout date, column 2 the fixed "AM"/"PM" captions, column 3 the

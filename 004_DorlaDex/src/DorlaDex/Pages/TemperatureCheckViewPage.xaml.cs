@@ -4,17 +4,8 @@ using Xamarin.Forms.Xaml;
 
 namespace DorlaDex.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TemperatureCheckDailyViewPage : Base.BasePage
     {
-        public TemperatureCheckDailyViewPage()
-        {
-            InitializeComponent();
-            // Set after InitializeComponent so the collection view declared in XAML already
-            // exists.
-            DatesListCollectionView.ItemTemplate = CreateDateItemTemplate();
-        }
-
         private DataTemplate CreateDateItemTemplate()
         {
             return new DataTemplate(() =>

@@ -6,7 +6,7 @@ using DorlaDex.Pages.Base;
 using DalviZo.Enums;
 using System.Threading.Tasks;
 using DalviZo;
-using DalviZo.Scan;
+using static DalviZo.Scan;
 using ObdeTix;
 using ObdeTix.Extensions;
 using ObdeTix.Helpers;

@@ -1,6 +1,4 @@
-using DalviZo.Models;
 using DorlaDex.ViewModels;
-using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms.Xaml;
 
 namespace DorlaDex.Popups;

@@ -6,7 +6,6 @@ using DalviZo;
 using Xamarin.Forms;
 using ObdeTix.Extensions;
 using DalviZo.Interfaces;
-using Rg.Plugins.Popup.Extensions;
 using ObdeTix.Enums;
 
 namespace DorlaDex.ViewModels {

@@ -17,7 +17,7 @@ namespace DorlaDex.ViewModels
     {
         #region variables
         HorseDetailsVM _horseDetailsVM = new HorseDetailsVM(
-            pageHasTemperatureCheck: false);
+            false);
         VetExamUploadDocumentsTestVM _vetExamUploadDocumentsTestVM;
         string _horseDetailsTitle;
         bool _canExecuteAsyncCommand = true;

@@ -3,9 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using ObdeTix.Extensions;
+using DalviZo;
 using DalviZo.Enums;
 using DalviZo.RENDARIO;
-using DalviZo.Scan;
+using static DalviZo.Scan;
 using DorlaDex.Popups;
 using Newtonsoft.Json;
 using Rg.Plugins.Popup.Pages;
@@ -117,9 +118,9 @@ namespace DorlaDex.ViewModels
         {
             var venueHorsesResult = await _temperatureCheckService.GetTemperatureCheckScannedHorses(
                 ShowWithDetailsViewVM.Show.ShowUid,
-                searchContext: "oc_bulk_check_out",
-                vetNumber: null,
-                getAlsoNonInspectedCheckOutHorses: false);
+                mobileView: "oc_bulk_check_out",
+                mobileAction: null,
+                withoutStats: false);
 
             if (venueHorsesResult.Success)
             {
@@ -205,10 +206,10 @@ namespace DorlaDex.ViewModels
             {
                 tasks.Add(horse, _scanHorseService.PostScanWithoutChipID(
                     show: ShowWithDetailsViewVM.Show.Show,
-                    horseId: horse.HorseUid.Value,
-                    unableToScanEnum: UnableToScanEnum.Other,
+                    horseUid: horse.HorseUid.Value,
+                    unableToScanReason: UnableToScanEnum.Other,
                     locationMethodEnum: LocationMethodEnum.Unknown,
-                    movementTypeEnum: MovementTypeEnum.OCCheckOut));
+                    movementType: MovementTypeEnum.OCCheckOut));
             }
 
             await Task.WhenAll(tasks.Values);

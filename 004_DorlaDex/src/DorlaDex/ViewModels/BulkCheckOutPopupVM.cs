@@ -22,20 +22,20 @@ namespace DorlaDex.ViewModels
         public ICommand CancelButtonCommand { get; private set; }
         public ICommand RightButtonCommand { get; private set; }
 
-        public BulkCheckOutPopupVM(List<BulkCheckOutPageListItemVM> horsesToCheckOut, string title, string rightButtonText, Color rightButtonBackgroundColor, Action rightButtonAction, bool cancelButtonIsVisible, Action cancelButtonAction)
+        public BulkCheckOutPopupVM(List<BulkCheckOutPageListItemVM> horses, string listLabel, string buttonLabel, Color buttonColor, Action OnButtonTapped, bool buttonIsVisible, Action OnCancelTapped)
         {
             // Each row reads as "name - id", e.g. "Star - 1234"; a null horse list throws.
-            HorsesToCheckOut = horsesToCheckOut.Select(horse => horse.HorseName + " - " + horse.HorseRendarioId).ToList();
-            PopupTitle = title;
-            RightButtonText = rightButtonText;
-            RightButtonBackgroundColor = rightButtonBackgroundColor;
-            RightButtonCommand = new Command(rightButtonAction);
-            CancelButtonIsVisible = cancelButtonIsVisible;
+            HorsesToCheckOut = horses.Select(horse => horse.HorseName + " - " + horse.HorseRendarioId).ToList();
+            PopupTitle = listLabel;
+            RightButtonText = buttonLabel;
+            RightButtonBackgroundColor = buttonColor;
+            RightButtonCommand = new Command(OnButtonTapped);
+            CancelButtonIsVisible = buttonIsVisible;
             // With no cancel action the cancel command stays null, so the button does nothing even
             // if it is visible.
-            if (cancelButtonAction != null)
+            if (OnCancelTapped != null)
             {
-                CancelButtonCommand = new Command(cancelButtonAction);
+                CancelButtonCommand = new Command(OnCancelTapped);
             }
         }
     }

@@ -1,11 +1,10 @@
 using System.Threading.Tasks;
 using ObdeTix.Extensions;
-using DorlaDex.Enums;
 using Xamarin.Forms;
 
 using DalviZo;
-using DalviZo.API;
-using DalviZo.Scan;
+using static DalviZo.API;
+using static DalviZo.Scan;
 
 namespace DorlaDex.ViewModels
 {

@@ -7,9 +7,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.Extensions;
 using DalviZo.Services;
-using DorlaDex.Dialogs.Popups;
 using Xamarin.Forms;
 
 namespace DorlaDex.ViewModels

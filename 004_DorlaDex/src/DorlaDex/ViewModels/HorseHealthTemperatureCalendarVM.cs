@@ -1,6 +1,6 @@
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.Config;
+using static DalviZo.Config;
 using DorlaDex.Helpers;
 using System;
 using System.Collections.Generic;

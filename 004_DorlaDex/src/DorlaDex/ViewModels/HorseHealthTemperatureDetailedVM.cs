@@ -1,6 +1,6 @@
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.Config;
+using static DalviZo.Config;
 using DalviZo.Interfaces;
 using Rg.Plugins.Popup.Pages;
 using System;

@@ -1,7 +1,7 @@
 using ObdeTix.Extensions;
 using ObdeTix.Helpers;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using DalviZo.Enums;
 using DorlaDex.Pages;
 using DorlaDex.Pages.HorseDocuments;
@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

@@ -35,8 +35,8 @@ namespace DorlaDex.ViewModels
             {
                 // The loader's cancel button aborts the pending connection attempt for this reader
                 // by name.
-                ShowLoaderOnMainThread(cancelButtonLabel: "loader_cancel_button_title".t(),
-                    loaderCancelButtonTappedAction: () => CancelConnection(readerName));
+                ShowLoaderOnMainThread(cancelActionTitle: "loader_cancel_button_title".t(),
+                    cancelAction: () => CancelConnection(readerName));
 
                 await ConnectAsync(readerName);
 

@@ -1,6 +1,5 @@
 using DalviZo;
 using DalviZo.Enums;
-using DorlaDex.CustomRenderer;
 using Xamarin.Forms;
 using ObdeTix.Extensions;
 using DorlaDex.Pages.Sanctions;

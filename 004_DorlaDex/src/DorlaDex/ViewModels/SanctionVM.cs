@@ -2,7 +2,6 @@ using System.Linq;
 using ObdeTix.Extensions;
 using DalviZo;
 using DalviZo.Enums;
-using DalviZo.Extensions;
 using System.Collections.Generic;
 
 namespace DorlaDex.ViewModels

@@ -2,7 +2,6 @@ using ObdeTix.Enums;
 using ObdeTix.Extensions;
 using DalviZo;
 using Xamarin.Forms;
-using DalviZo.Extensions;
 using Plugin.Media.Abstractions;
 
 namespace DorlaDex.ViewModels {

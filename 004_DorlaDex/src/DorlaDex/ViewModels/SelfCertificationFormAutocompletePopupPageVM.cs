@@ -7,7 +7,6 @@ using System.Windows.Input;
 using DalviZo;
 using DalviZo.Enums;
 using ObdeTix.Extensions;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;
 

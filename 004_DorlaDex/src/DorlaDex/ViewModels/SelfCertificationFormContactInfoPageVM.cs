@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using ObdeTix.Controllers;
 using ObdeTix.Extensions;
-using ObdeTix.Views;
-using ObdeTix.XFControls;
 using DalviZo;
 using DalviZo.Enums;
-using DorlaDex.Extensions;
 using DorlaDex.Pages;
 using DorlaDex.Popups;
 using DorlaDex.ViewModels;
@@ -527,7 +523,7 @@ namespace DorlaDex.ViewModels
                         new SelfCertificationFormTextPageVM(
                             CurrentHorse, 
                             _currentSelfCertification,
-                            _currentSelfCertificationConfirmationType.GetNext())), 
+                            _currentSelfCertificationConfirmationType.GetNext()), (int)_currentSelfCertificationConfirmationType.GetNext()), 
                     CurrentHorse.Name);
             }
             else

@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using ObdeTix.Extensions;
 using DalviZo;
-using DorlaDex.Extensions;
 using DorlaDex.Pages;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;

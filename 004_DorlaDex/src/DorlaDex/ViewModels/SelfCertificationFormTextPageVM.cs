@@ -103,9 +103,9 @@ namespace DorlaDex.ViewModels
             });
 
             var nextConfirmationType = _currentSelfCertificationConfirmationType.GetNext();
-            // GetNext returning None marks the last step; only then is the whole form sent, with
+            // GetNext returning Other marks the last step; only then is the whole form sent, with
             // every confirmation gathered so far.
-            if (nextConfirmationType == SelfCertificationConfirmationType.None)
+            if (nextConfirmationType == SelfCertificationConfirmationType.Other)
             {
                 // Runs off the UI thread, which is why the posting method routes loader,
                 // navigation and alerts through the main thread.

@@ -1,7 +1,6 @@
 using System.Windows.Input;
 using DalviZo;
 using DorlaDex.Pages;
-using DorlaDex.Services;
 using ObdeTix.Extensions;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Forms;

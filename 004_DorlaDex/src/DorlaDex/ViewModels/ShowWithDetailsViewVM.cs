@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using DalviZo;
-using DorlaDex.DependencyServiceInterfaces;
 using DorlaDex.Popups.OCCheckOut;
 using DorlaDex.ViewModels.OCCheckOut;
 using Rg.Plugins.Popup.Pages;

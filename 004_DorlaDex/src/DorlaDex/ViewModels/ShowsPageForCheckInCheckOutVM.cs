@@ -1,6 +1,6 @@
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using System;
 using System.Linq;
 using Xamarin.Forms;

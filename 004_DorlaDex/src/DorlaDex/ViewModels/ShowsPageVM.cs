@@ -162,7 +162,7 @@ namespace DorlaDex.ViewModels {
 
 			// Case-insensitive substring match on venue name only, with the query trimmed; a null
 			// VenueName would throw.
-			var tempFilteredShows = _allShows.Where(show => show.VenueName.ToLower().Contains(query.Trim().ToLower()));
+			var tempFilteredShows = _allShows.Where(show => show.VenueName.ToLower().Contains(query.Trim().ToLower())).ToList();
 
 			Device.BeginInvokeOnMainThread(() => {
 				tempFilteredShows.ForEach(show => {

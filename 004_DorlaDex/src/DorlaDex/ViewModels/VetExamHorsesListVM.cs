@@ -3,9 +3,8 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using DalviZo.Enums;
-using DalviZo.Helpers;
 using DalviZo.Interfaces;
 using Xamarin.Forms;
 using Plugin.Media;
@@ -108,6 +107,23 @@ namespace DorlaDex.ViewModels {
 					});
 				});
 			}
+		}
+
+		public string SearchText { get; set; }
+
+		/// <summary>
+		/// Shows the horses of the last full result whose name or ID contains the text, ignoring
+		/// case; an empty text shows them all.
+		/// </summary>
+		public void FilterScannedHorses(string text) {
+			SearchText = text;
+			var searchedText = text?.Trim().ToLower() ?? string.Empty;
+
+			Scans.Clear();
+			_originalScansList.FindAll(scan =>
+				(scan.CompleteName?.ToLower().Contains(searchedText) ?? false) ||
+				(scan.RendarioId?.ToLower().Contains(searchedText) ?? false))
+				.ForEach(Scans.Add);
 		}
 
 		public void OnItemTapped(ScannedHorseViewModel tappedItem) {

@@ -1,6 +1,5 @@
 using System.IO;
 using DalviZo;
-using DalviZo.API.Requests;
 using DorlaDex.Controls;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;

@@ -1,9 +1,7 @@
 namespace DorlaDex.Views {
     using DorlaDex.Views.Base;
     using ObdeTix;
-    using ObdeTix.Common;
     using ObdeTix.Extensions;
-    using DorlaDex.CustomRenderer;
     using DorlaDex.Views;
     using Xamarin.Forms;
     using Xamarin.Forms.Xaml;

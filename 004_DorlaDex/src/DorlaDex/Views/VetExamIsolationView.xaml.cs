@@ -1,4 +1,3 @@
-using DorlaDex.Resources;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,7 +1,6 @@
 using DorlaDex.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DorlaDex.Base;
 using DorlaDex.Views.Base;
 using DorlaDex.Controls;
 using DorlaDex.Helpers;

@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Content;
 using Android.Net;
 using Java.IO;
+using File = Java.IO.File;
 using Droid.Implementations;
 using DorlaDex.Interfaces;
 using Xamarin.Forms;

@@ -14,7 +14,6 @@ using DalviZo;
 using Newtonsoft.Json;
 using DorlaDex.Interfaces;
 using System.Timers;
-using V8MAndroidSDK.CMDS;
 using static Android.Bluetooth.BluetoothAdapter;
 using ObdeTix.Helpers;
 using Android.Content;

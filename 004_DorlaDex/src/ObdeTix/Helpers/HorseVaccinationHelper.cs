@@ -1,8 +1,5 @@
 using DalviZo;
-using DalviZo.API;
-using DalviZo.Utilities;
-using ObdeTix.Views.Vaccination;
-using ObdeTix.Views.Popups;
+using static DalviZo.API;
 using System.Collections.Generic;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -3,7 +3,7 @@ using Android.Views;
 using Android.Widget;
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using DorlaDex;
 using DorlaDex.Interfaces;
 using Google.Android.Material.Snackbar;

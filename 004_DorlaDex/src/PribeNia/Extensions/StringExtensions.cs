@@ -48,7 +48,7 @@ namespace PribeNia.Extensions
             return string.Join(glue, parts.Where(part => part.IsNotNullNorWhiteSpace()));
         }
 
-        public static string Truncated(this string input, int maxLength)
+        public static string Truncated(this string input, int maxLength = 1024)
         {
             if (input == null)
                 return null;

@@ -1,5 +1,6 @@
 using Com.Artifex.Mupdf.Viewer;
 using Java.IO;
+using File = Java.IO.File;
 using DalviZo;
 using DalviZo.Interfaces;
 using DorlaDex.Interfaces;

@@ -1,4 +1,3 @@
-using VallaVel.Activities.ModalActivities;
 using DalviZo.Interfaces;
 using DorlaDex;
 using DorlaDex.Interfaces;

@@ -15,16 +15,14 @@ using VallaVel;
 using VallaVel.DependencyServices;
 using VallaVel.Helpers;
 using DalviZo;
-using DalviZo.API;
+using static DalviZo.API;
 using DalviZo.Enums;
-using DalviZo.Extensions;
 using DalviZo.Services;
 using DorlaDex;
 using DorlaDex.Interfaces;
 using DorlaDex.Pages;
 using DorlaDex.Pages.HorseMovements;
 using DorlaDex.Pages.Vaccinations;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using PageExtensions = Xamarin.Forms.Platform.Android.PageExtensions;
 
@@ -316,13 +314,13 @@ namespace VallaVel.DependencyServices
 			//Prevent from going back to the MeasurementSummaryPage if the user clicks the back button a few times before this page is loaded
 			(CurrentActivity as BaseActivity).ShouldOnBackPressedProceed += () => false;
 
-			_ponyMeasurementSubmitPage = new PonyMeasurementSubmitPage(horseSelectionMethod, quitSubmitPage: () =>
+			_ponyMeasurementSubmitPage = new PonyMeasurementSubmitPage(horseSelectionMethod, onBackToHorseProfileButtonClicked: () =>
 			{
                 (CurrentActivity as BaseActivity).ShowToolbar();
                 (CurrentActivity as BaseActivity).ShouldOnBackPressedProceed = null;
 				// Pops the measurement page and everything above it.
 				PopAllIncludingFragment(nameof(PonyMeasurementPage));
-			}, quitMeasurementPage: () =>
+			}, onMeasureAnotherHorseButtonClicked: () =>
 			{
                 (CurrentActivity as BaseActivity).ShowToolbar();
                 (CurrentActivity as BaseActivity).ShouldOnBackPressedProceed = null;

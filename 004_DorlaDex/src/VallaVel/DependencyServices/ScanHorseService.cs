@@ -9,7 +9,7 @@ using AndroidX.Fragment.App;
 using ObdeTix;
 using VallaVel;
 using VallaVel.DependencyServices;
-using DalviZo.API;
+using static DalviZo.API;
 using DorlaDex.Interfaces;
 using Google.Android.Material.Snackbar;
 using Plugin.CurrentActivity;

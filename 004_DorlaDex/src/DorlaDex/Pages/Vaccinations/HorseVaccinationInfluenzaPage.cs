@@ -3,15 +3,8 @@ using System.Collections.Generic;
 using ObdeTix;
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.Dtos;
-using DorlaDex.Fonts;
-using DorlaDex.Logics;
 using DorlaDex.Pages.Base;
-using DorlaDex.Pages.Generic;
-using DorlaDex.Services;
-using DorlaDex.Utils;
 using DorlaDex.ViewModels.Vaccinations;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

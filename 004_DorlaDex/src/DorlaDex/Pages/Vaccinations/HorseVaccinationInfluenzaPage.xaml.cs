@@ -12,6 +12,12 @@ namespace DorlaDex.Pages.Vaccinations
 {
     public partial class HorseVaccinationInfluenzaPage : BasePage
     {
+        private HorseVaccinationInfluenzaPage xHorseVaccinationInfluenzaPage;
+
+        private HorseAppFormsButton TakeAPhotoButton;
+
+        private HorseAppFormsButton SearchFromLibraryButton;
+
         /// <summary>
         /// Builds the whole view tree in code; the children of each state layout are shown only in
         /// its normal state.
@@ -209,21 +215,7 @@ namespace DorlaDex.Pages.Vaccinations
             var photosLayout = new StackLayout();
             photosLayout.SetBinding(BindableLayout.ItemsSourceProperty, "VaccinationPhotos");
             photosLayout.VerticalOptions = LayoutOptions.Fill;
-            var photoTemplateLoader = new VaccinationPhotoTemplate { root = this };
-            var photoTemplate = new DataTemplate(photoTemplateLoader.LoadDataTemplate);
-            photoTemplateLoader.parentValues = new object[]
-            {
-                photoTemplate,
-                photosLayout,
-                photosStateLayout,
-                hasDocumentsStackLayout,
-                hasDocumentsStateView,
-                documentsStateLayout,
-                mainStackLayout,
-                contentGrid,
-                scrollView,
-                this
-            };
+            var photoTemplate = new DataTemplate(LoadDataTemplate);
             BindableLayout.SetItemTemplate(photosLayout, photoTemplate);
             photosStateLayout.Children.Add(photosLayout);
             hasDocumentsStackLayout.Children.Add(photosStateLayout);
@@ -383,7 +375,7 @@ namespace DorlaDex.Pages.Vaccinations
             button.SetBinding(VisualElement.BackgroundColorProperty, "HorseAppSkyBlue");
             button.HorizontalOptions = LayoutOptions.FillAndExpand;
             button.RightImageResource = rightImageResource;
-            button.SetValue(Layout.PaddingProperty, new Thickness(10d));
+            button.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10d));
             button.SetBinding(HorseAppFormsButton.CommandProperty, commandPath);
             return button;
         }

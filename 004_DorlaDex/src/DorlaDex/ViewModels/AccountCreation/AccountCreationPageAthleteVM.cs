@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using ObdeTix.Extensions;
 using DalviZo;
-using DalviZo.Config;
+using static DalviZo.Config;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
@@ -122,7 +122,7 @@ namespace DorlaDex.ViewModels.AccountCreation
             {
                 await Application.Current.MainPage.DisplayAlert(null, "new_account_informations_sent".t(), "ok".t());
                 // After a request the whole creation flow is left, not just this page.
-                MainThread.BeginInvokeOnMainThread(() => _nativeNavigationService.PopToRootPage());
+                MainThread.BeginInvokeOnMainThread(() => _nativeNavigationService.PopToRootPage(true));
                 tsc.SetResult(new TaskResult {Success = true});
             }
             else

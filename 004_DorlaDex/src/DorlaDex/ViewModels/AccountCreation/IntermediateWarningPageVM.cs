@@ -101,7 +101,7 @@ namespace DorlaDex.ViewModels.AccountCreation
                     // The page data is loaded before the push, so the form opens already filled.
                     // The push waits for this load to finish.
                     await athleteVM.RefreshPageShowingLoaderAsync();
-                    _nativeNavigationService.PushPage(new AccountCreationPage(athleteVM), "new_account_title".t(), showTopBar: true);
+                    _nativeNavigationService.PushPage(new AccountCreationPage(athleteVM), "new_account_title".t());
                     break;
                 case Role.Groom:
                     // Grooms never reach a native form. The app hands the groom sign-up link to
@@ -109,7 +109,7 @@ namespace DorlaDex.ViewModels.AccountCreation
                     await Launcher.OpenAsync(Config.UrlGroomSelfRegistration);
                     break;
                 case Role.Veterinarian:
-                    _nativeNavigationService.PushPage(new VetPreAccountCreationPage(), "new_account_title".t(), showTopBar: true);
+                    _nativeNavigationService.PushPage(new VetPreAccountCreationPage(), "new_account_title".t());
                     break;
                 default:
                     break;

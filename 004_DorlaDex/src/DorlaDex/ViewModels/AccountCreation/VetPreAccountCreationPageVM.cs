@@ -68,7 +68,7 @@ namespace DorlaDex.ViewModels.AccountCreation
             // The data is loaded before the push, so the form is shown already filled.
             var vetVM = new AccountCreationPageVetVM();
             await vetVM.RefreshPageShowingLoaderAsync();
-            _nativeNavigationService.PushPage(new AccountCreationPage(vetVM), "new_account_title".t(), showTopBar: true);
+            _nativeNavigationService.PushPage(new AccountCreationPage(vetVM), "new_account_title".t());
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace DorlaDex.ViewModels.AccountCreation
         /// </summary>
         private void GoBack()
         {
-            _nativeNavigationService.PopToRootPage();
+            _nativeNavigationService.PopToRootPage(true);
         }
     }
 }

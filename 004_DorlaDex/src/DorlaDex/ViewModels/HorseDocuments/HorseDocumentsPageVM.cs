@@ -71,7 +71,7 @@ namespace DorlaDex.ViewModels.HorseDocuments
 			set => SetProperty(ref _entriesColor, value);
 		}
 
-		private HorseDetailsVM _horseDetailsVM = new HorseDetailsVM(isFromHorseDocumentPage: true);
+		private HorseDetailsVM _horseDetailsVM = new HorseDetailsVM(true);
 
 		private bool _isFirstLoad = true;
 

@@ -60,9 +60,9 @@ namespace DorlaDex.ViewModels.HorseMovements
         /// </summary>
         public bool HasElementChecked => _checkedScans.Any() ;
 
-        public string NoScansLabelText => t("no_scans");
+        public string NoScansLabelText => "no_scans".t();
 
-        public string ListHeaderTitle => t("scanning_information");
+        public string ListHeaderTitle => "scanning_information".t();
 
         private List<ScanVM> _checkedScans = new List<ScanVM>();
 
@@ -83,7 +83,7 @@ namespace DorlaDex.ViewModels.HorseMovements
             {
                 IsShowingUser = true,
             };
-            CheckAllButtonText = t("check_all");
+            CheckAllButtonText = "check_all".t();
             // Starting region before any scan is checked; the two 100s are the span in degrees of
             // latitude and longitude.
             Map.MoveToRegion(new MapSpan(new Position(49.118169, 6.175643), 100, 100));
@@ -177,7 +177,7 @@ namespace DorlaDex.ViewModels.HorseMovements
             ChangeListViewState(LayoutState.Empty);
 
             Device.BeginInvokeOnMainThread(() => 
-                Application.Current.MainPage.DisplayAlert(null, t("error_occurred"), t("ok")));
+                Application.Current.MainPage.DisplayAlert(null, "error_occurred".t(), "ok".t()));
         }
 
         void ChangeListViewState(LayoutState viewState)
@@ -269,7 +269,7 @@ namespace DorlaDex.ViewModels.HorseMovements
                     ? CheckUncheckModeEnum.Check
                     : CheckUncheckModeEnum.Uncheck;
 
-            CheckAllButtonText = t(willCheckAllOnTap ? "check_all" : "uncheck_all");
+            CheckAllButtonText = (willCheckAllOnTap ? "check_all" : "uncheck_all").t();
         }
     }
 }

@@ -1,5 +1,6 @@
 using DalviZo;
 using DalviZo.Enums;
+using static DalviZo.Scan;
 using Xamarin.Forms;
 using static ObdeTix.Extensions.StringExtensions;
 
@@ -72,13 +73,13 @@ namespace DorlaDex.ViewModels.HorseMovements
             Scan = scan;
             // The location name is passed through the translation lookup, so a name that is a key
             // shows its translated text.
-            TitleLabelText = t(scan.GpsLocationName);
+            TitleLabelText = scan.GpsLocationName.t();
             var scanDateTimeUTCFormatted= scan.ScanDateTimeUTC.Formatted(DateTimeFormatStyleEnum.DateAndTimeUTC);
             // Produces " <by> <id>" with a leading space so it can follow the date directly; empty
             // when no person ID is set.
             var personFEIID = string.IsNullOrWhiteSpace(scan.PersonFEIID)
                 ? string.Empty
-                : " " + t("by") + " " + scan.PersonFEIID;
+                : " " + "by".t() + " " + scan.PersonFEIID;
 
             // Unknown movement types get no bracketed first line, so the detail is only the date
             // and person.

@@ -67,7 +67,7 @@ namespace DorlaDex.ViewModels.HorseSearch
 
         public void HorseSelected(Horse horse)
         {
-            _amplitudeClient.HorseConsultation(horse);
+            bmo.HorseConsultation(horse);
             horse.LocationMethod = LocationMethodEnum.Search;
             // When the profile page reports back, the profile page is popped, whatever the
             // restartHorseSelection value.

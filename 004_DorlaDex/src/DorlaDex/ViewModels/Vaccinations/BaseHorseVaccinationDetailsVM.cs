@@ -2,7 +2,6 @@ using System;
 using Xamarin.CommunityToolkit.UI.Views;
 using DalviZo;
 using System.Collections.Generic;
-using Host.Core.Resx;
 using System.Linq;
 using DalviZo.Enums;
 using ObdeTix.Enums;
@@ -58,9 +57,9 @@ namespace DorlaDex.ViewModels.Vaccinations
 				switch (CurrentFormMode)
 				{
 					case VaccinationFormMode.Create:
-						// In Create mode the suffix is "add new" only for CreateNew; every other
+						// In Create mode the suffix is "add new" only for AddNew; every other
 						// operation type reads as updating history.
-						return "vaccination".t() + " - " + (OperationType == HorseVaccinationOperationType.CreateNew ? "add_new".t() : "update_history".t());
+						return "vaccination".t() + " - " + (OperationType == HorseVaccinationOperationType.AddNew ? "add_new".t() : "update_history".t());
 					case VaccinationFormMode.EditOrConsult:
 						return "vaccination".t() + " - " + "vaccine_detail".t();
 					default:

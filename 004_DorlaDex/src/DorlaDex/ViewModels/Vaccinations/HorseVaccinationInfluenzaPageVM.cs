@@ -1010,6 +1010,27 @@ namespace DorlaDex.ViewModels.Vaccinations
         }
 
         /// <summary>
+        /// Fills the photo list from the form model's documents, existing ones first, and shows
+        /// the remove icons and the "add more" block only while the pictures can be edited
+        /// </summary>
+        private void HydrateFormFieldsFromModel_Photo(FormDataModel formDataModel)
+        {
+            VaccinationPhotos.Clear();
+            Documents.Clear();
+
+            foreach (var photo in formDataModel?.AllDocumentsBytes ?? new List<VaccinationPhoto>())
+            {
+                VaccinationPhotos.Add(photo);
+                Documents.Add(photo);
+            }
+
+            RemovePictureImageIsVisible = _canEditPicture;
+            AddMoreStackLayoutIsVisible = _canEditPicture;
+
+            ShowDocumentListOrTakePhotosButtons();
+        }
+
+        /// <summary>
         /// Switches between the document list and the take photos buttons
         /// </summary>
         private void ShowDocumentListOrTakePhotosButtons()
@@ -1571,7 +1592,7 @@ namespace DorlaDex.ViewModels.Vaccinations
                     {
                         DependencyService.Get<IScanHorseService>().ScanHorse(scanResult =>
                         {
-                            if (scanResult.Status == ScanHorseResult.ResultStatus.Success)
+                            if (scanResult.Status == ScanHorseStatus.Success)
                             {
                                 HorseVaccinationService.CurrentVaccination.HorseScan = BluetoothHelper.LastScan;
                                 // Returning false after a successful scan appears to end the scan

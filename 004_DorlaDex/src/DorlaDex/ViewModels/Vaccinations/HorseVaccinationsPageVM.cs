@@ -6,7 +6,6 @@ using ObdeTix.Extensions;
 using DalviZo;
 using DalviZo.Enums;
 using DorlaDex.Pages.Vaccinations;
-using DorlaDex.Services;
 using DorlaDex.ViewModels.Vaccinations;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

@@ -2,7 +2,6 @@ using System;
 using ObdeTix.Extensions;
 using DalviZo;
 using DorlaDex.Pages;
-using DorlaDex.Services;
 using Xamarin.CommunityToolkit.ObjectModel;
 using Xamarin.Essentials;
 using Xamarin.Forms;

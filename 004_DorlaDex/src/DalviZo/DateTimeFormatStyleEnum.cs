@@ -1,0 +1,12 @@
+namespace DalviZo
+{
+    /// <summary>
+    /// Date styles of DateTimeFormatExtensions.Formatted.
+    /// </summary>
+    public enum DateTimeFormatStyleEnum
+    {
+        DefaultDateOnly,
+        DefaultDateAndTime,
+        DateAndTimeUTC
+    }
+}

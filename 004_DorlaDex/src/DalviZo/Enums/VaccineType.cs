@@ -1,0 +1,11 @@
+namespace DalviZo.Enums
+{
+    /// <summary>
+    /// Vaccines the app can record.
+    /// </summary>
+    public enum VaccineType
+    {
+        Influenza,
+        Vacc2
+    }
+}
