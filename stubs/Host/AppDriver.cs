@@ -57,7 +57,9 @@ namespace HorseApp.Host
         /// <summary>Android starts the app: its [Application] (OnCreate), then its MainLauncher activity. Returns the screen.</summary>
         public string Start()
         {
-            Directory.CreateDirectory(DataDir);
+            // The app's own files go to the Personal and LocalApplicationData folders, which .NET finds under HOME only when they exist.
+            Directory.CreateDirectory(Path.Combine(DataDir, "Documents"));
+            Directory.CreateDirectory(Path.Combine(DataDir, ".local", "share"));
             Environment.SetEnvironmentVariable("HORSEAPP_DATA_DIR", DataDir);
             Environment.SetEnvironmentVariable("HOME", DataDir);
             Context.DataDirPath = DataDir;
@@ -284,7 +286,7 @@ namespace HorseApp.Host
         {
             List<string> events;
             lock (ScreenLog.Entries)
-                events = ScreenLog.Entries.Skip(logMark).Where(e => !e.StartsWith("[dialog]") && !e.StartsWith("[snackbar]")).ToList();
+                events = ScreenLog.Entries.Skip(logMark).Where(e => !e.StartsWith("[dialog]") && !e.StartsWith("[snackbar]") && !e.StartsWith("[notification]")).ToList();
             var device = Xamarin.Essentials.DeviceActions.Log;
             events.AddRange(device.Skip(deviceMark).Select(d => "[device] " + d));
             var text = ScreenView.Read(events).ToString();

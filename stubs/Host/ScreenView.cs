@@ -1,6 +1,5 @@
 // Plays the user's eyes: what the top activity, its Forms pages, popups, dialogs, snackbar, loader and notifications show, and what a tap or typing reaches there.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
@@ -137,7 +136,7 @@ namespace HorseApp.Host
             return t;
         }
 
-        static string Quote(string s) => "\"" + (s ?? "").Replace("\n", "\\n") + "\"";
+        static string Quote(string s) => "\"" + (s ?? "").Replace("\n", "\\n").Replace("\t", "  ") + "\"";
 
         void CollectFragmentViews(AndroidX.Fragment.App.FragmentManager fm)
         {
@@ -220,7 +219,8 @@ namespace HorseApp.Host
                     Add(id, cb.Text, Click(v));
                     return;
                 case EditText et:
-                    Line($"{Head(v, id)} {Quote(et.Text)}" + (string.IsNullOrEmpty(et.Hint) ? "" : " hint=" + Quote(et.Hint)));
+                    bool secret = et.Attributes?.GetAttributeValue("http://schemas.android.com/apk/res/android", "inputType")?.Contains("Password") == true;
+                    Line($"{Head(v, id)} {Quote(secret ? new string('•', et.Text.Length) : et.Text)}" + (string.IsNullOrEmpty(et.Hint) ? "" : " hint=" + Quote(et.Hint)));
                     Add(id, et.Text, Click(v), text => { et.RequestFocus(); et.Text = text; }).Text ??= et.Hint;
                     return;
                 case TextView tv:

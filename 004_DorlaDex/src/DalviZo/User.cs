@@ -11,9 +11,9 @@ namespace DalviZo
 {
     public class User
     {
-        public static User Instance { get; private set; } = new User();
-
         public static string AUTHORIZATION_HEADER_BEARER_TOKEN_PREFIX = "Bearer ";
+
+        public static User Instance { get; private set; } = new User();
 
 		#region Properties
 

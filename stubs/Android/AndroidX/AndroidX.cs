@@ -250,16 +250,28 @@ namespace AndroidX.Lifecycle
         }
     }
 
-    /// <summary>The whole process: started while any activity is started.</summary>
+    /// <summary>The whole process: started while any activity is started. As on Android, the stop waits 700 ms, so going from one activity to the next is no trip to the background.</summary>
     public sealed class ProcessLifecycleOwner : Java.Lang.Object
     {
         static readonly ProcessLifecycleOwner instance = new ProcessLifecycleOwner();
         static int started;
+        static bool stopSent = true;
         public static ProcessLifecycleOwner Get() => instance;
         public Lifecycle Lifecycle { get; } = new Lifecycle();
 
-        internal static void ActivityStarted() { if (++started == 1) instance.Lifecycle.Raise(typeof(Lifecycle.Event.OnStartAttribute)); }
-        internal static void ActivityStopped() { if (--started == 0) instance.Lifecycle.Raise(typeof(Lifecycle.Event.OnStopAttribute)); }
+        internal static void ActivityStarted()
+        {
+            if (++started == 1 && stopSent) { stopSent = false; instance.Lifecycle.Raise(typeof(Lifecycle.Event.OnStartAttribute)); }
+        }
+
+        internal static void ActivityStopped()
+        {
+            if (--started == 0)
+                new Android.OS.Handler(Android.OS.Looper.MainLooper).PostDelayed(() =>
+                {
+                    if (started == 0 && !stopSent) { stopSent = true; instance.Lifecycle.Raise(typeof(Lifecycle.Event.OnStopAttribute)); }
+                }, 700);
+        }
     }
 
     public abstract class ViewModel : Java.Lang.Object

@@ -4,6 +4,7 @@ using ObdeTix;
 using DalviZo.Interfaces;
 using Xamarin.Essentials;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DalviZo.Services.TemperatureService))]
 namespace DalviZo.Services
 {
     /// <summary>

@@ -4,6 +4,7 @@ using VallaVel.CustomRenderer;
 using DorlaDex.Controls;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DorlaDex.Controls.BorderlessPicker), typeof(VallaVel.CustomRenderer.BorderlessPickerRenderer))]
 namespace VallaVel.CustomRenderer
 {
 	public class BorderlessPickerRenderer : PickerRenderer

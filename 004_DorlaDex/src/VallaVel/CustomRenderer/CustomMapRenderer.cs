@@ -7,6 +7,7 @@ using DorlaDex.Controls;
 using DorlaDex.Pages;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DorlaDex.Controls.CustomMap), typeof(VallaVel.CustomRenderer.CustomMapRenderer))]
 namespace VallaVel.CustomRenderer
 {
 	public class CustomMapRenderer : Xamarin.Forms.Maps.Android.MapRenderer

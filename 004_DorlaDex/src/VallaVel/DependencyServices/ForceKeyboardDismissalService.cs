@@ -3,6 +3,7 @@ using DalviZo.Interfaces;
 using DorlaDex;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.ForceKeyboardDismissalService))]
 namespace VallaVel.DependencyServices
 {
     public class ForceKeyboardDismissalService : IForceKeyboardDismissalService

@@ -8,6 +8,7 @@ using AndroidX.Fragment.App;
 using Uri = Android.Net.Uri;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.HorseDocumentViewerService))]
 namespace VallaVel.DependencyServices
 {
     public class HorseDocumentViewerService : IHorseDocumentViewerService

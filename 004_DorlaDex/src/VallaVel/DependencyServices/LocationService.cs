@@ -4,6 +4,7 @@ using VallaVel.Helpers;
 using DalviZo.Interfaces;
 using DorlaDex;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.LocationService))]
 namespace VallaVel.DependencyServices
 {
     /// <summary>

@@ -17,6 +17,7 @@ using AndroidX.Fragment.App;
 using Android.Content.PM;
 using Android.Content;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.NativeFeaturesService))]
 namespace VallaVel.DependencyServices
 {
     /// <summary>

@@ -26,6 +26,7 @@ using DorlaDex.Pages.Vaccinations;
 using Rg.Plugins.Popup.Pages;
 using PageExtensions = Xamarin.Forms.Platform.Android.PageExtensions;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.NativeNavigationService))]
 namespace VallaVel.DependencyServices
 {
     public partial class NativeNavigationService : INativeNavigationService

@@ -24,6 +24,7 @@ using DalviZo.Enums;
 using Xamarin.Forms.PlatformConfiguration.TizenSpecific;
 using DalviZo.Services;
 
+[assembly: Xamarin.Forms.Dependency(typeof(VallaVel.DependencyServices.ScanHorseService))]
 namespace VallaVel.DependencyServices
 {
     public class ScanHorseService : IScanHorseService

@@ -5,6 +5,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using DorlaDex.Effects;
 
+[assembly: ResolutionGroupName("ObdeTix")]
+[assembly: ExportEffect(typeof(VallaVel.Effects.AutoFitFontSizeEffect), nameof(VallaVel.Effects.AutoFitFontSizeEffect))]
 namespace VallaVel.Effects
 {
     public class AutoFitFontSizeEffect : PlatformEffect
