@@ -10,7 +10,7 @@ namespace HorseApp.Tests
     {
         static Task<(string Jwt, HttpStatusCode? Code, LoginErrorResponse Error)> Login(string id, string password)
         {
-            _ = TestEnvironment.Server;
+            _ = TestEnvironment.App;
             var done = new TaskCompletionSource<(string, HttpStatusCode?, LoginErrorResponse)>(TaskCreationOptions.RunContinuationsAsynchronously);
             new UserService().Login(id, password, jwt => done.TrySetResult((jwt, null, null)), (code, error) => done.TrySetResult((null, code, error)));
             return done.Task.WaitAsync(System.TimeSpan.FromSeconds(20));

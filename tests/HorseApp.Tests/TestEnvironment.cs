@@ -1,31 +1,54 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using HorseApp.Host;
 using HorseApp.Server;
 using Microsoft.AspNetCore.Builder;
 
 namespace HorseApp.Tests
 {
-    // One server stand-in for the whole run on a free loopback port, the app pointed at it by its settings, and a
-    // clean data folder; set before the app's singletons (API, User) are first made.
+    // One server stand-in for the whole run on a free loopback port; the app started by the host driver, pointed at
+    // it by its settings, each time in a clean data folder.
     public static class TestEnvironment
     {
-        static readonly Lazy<WebApplication> server = new Lazy<WebApplication>(() =>
-        {
-            var app = HorseAppServer.Start();
-            var url = HorseAppServer.BaseUrl(app);
-            Environment.SetEnvironmentVariable("HORSEAPP_API_URL", url);
-            Environment.SetEnvironmentVariable("HORSEAPP_MOBILE_API_URL", url + "/mobile-api");
-            Environment.SetEnvironmentVariable("HORSEAPP_S3_URL", url + "/s3");
-            Environment.SetEnvironmentVariable("HORSEAPP_DATA_URL", url + "/data");
-            var data = Path.Combine(Path.GetTempPath(), "horseapp-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("HORSEAPP_DATA_DIR", data);
-            Environment.SetEnvironmentVariable("HOME", data);
-            return app;
-        });
+        static readonly Lazy<WebApplication> server = new Lazy<WebApplication>(() => HorseAppServer.Start());
 
         public static WebApplication Server => server.Value;
 
+        public static string ServerUrl => HorseAppServer.BaseUrl(Server);
+
         public static Store Store => HorseAppServer.StoreOf(Server);
+
+        public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "horseapp-tests", Guid.NewGuid().ToString("N"));
+
+        static readonly Lazy<AppDriver> app = new Lazy<AppDriver>(() => StartApp());
+
+        /// <summary>An app started once for the tests that only need it running (its Application and preferences).</summary>
+        public static AppDriver App => app.Value;
+
+        /// <summary>Android starts the app (ObdeTix_Application, then MainActivity) in this process.</summary>
+        public static AppDriver StartApp(string dataDir = null)
+        {
+            var driver = new AppDriver(dataDir ?? NewDataDir(), ServerUrl);
+            driver.Start();
+            return driver;
+        }
+
+        /// <summary>The host as its own process, as the README starts it: a new start of the app on the data folder, running the commands.</summary>
+        public static string RunHost(string dataDir, params string[] commands)
+        {
+            var script = Path.Combine(Path.GetTempPath(), "horseapp-tests", Guid.NewGuid().ToString("N") + ".txt");
+            Directory.CreateDirectory(Path.GetDirectoryName(script));
+            File.WriteAllLines(script, commands);
+            var start = new ProcessStartInfo("dotnet") { RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false };
+            foreach (var a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--server", ServerUrl, "--data", dataDir, "--script", script })
+                start.ArgumentList.Add(a);
+            using var host = Process.Start(start);
+            host.ErrorDataReceived += (s, e) => { };
+            host.BeginErrorReadLine();
+            var screen = host.StandardOutput.ReadToEnd();
+            if (!host.WaitForExit(120000)) host.Kill(true);
+            return screen;
+        }
     }
 }

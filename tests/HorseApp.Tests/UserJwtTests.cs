@@ -25,6 +25,7 @@ namespace HorseApp.Tests
                 ["rendarioId"] = 10021, ["firstName"] = "Anna", ["familyName"] = "Berg", ["is2FAActive"] = true, ["onlyAth"] = false,
                 ["rolesAndAuthorizations"] = new JObject { ["VET"] = new JArray("canVaccinate", "canExaminateHorses", "unknownRight"), ["XYZ"] = new JArray() }
             };
+            _ = TestEnvironment.App;
             var user = User.Instance;
             Assert.True(user.LoginWithJWT(User.AUTHORIZATION_HEADER_BEARER_TOKEN_PREFIX + Jwt(request, DateTimeOffset.UtcNow.AddHours(1).ToUnixTimeSeconds()), "secret", false));
 
@@ -44,6 +45,7 @@ namespace HorseApp.Tests
         [Fact]
         public void TokenWithoutRendarioIdOrThreePartsIsRefused()
         {
+            _ = TestEnvironment.App;
             var user = User.Instance;
             Assert.False(user.LoginWithJWT(Jwt(new JObject { ["firstName"] = "Anna" }, 0), "secret", false));
             Assert.False(user.LoginWithJWT("abc.def", "secret", false));
