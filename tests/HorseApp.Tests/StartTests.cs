@@ -21,7 +21,7 @@ namespace HorseApp.Tests
         {
             var data = TestEnvironment.NewDataDir();
             TestEnvironment.RunHost(data, "type rendarioIdTextInput 10000001", "type passwordTextInput athlete1",
-                "tap stayLoggedInSwitch", "tap loginButton", "wait My horses");
+                "tap stayLoggedInSwitch", "tap loginButton", "wait Scan a microchip");
 
             var restart = TestEnvironment.RunHost(data, "screen");
             Assert.Contains("[activity] HorseDetailsAndDocumentListActivity", restart);
