@@ -19,12 +19,13 @@ namespace Xamarin.Essentials
 
         static bool IsMainThread => !HasPlatform || !Device.IsInvokeRequired;
 
+        /// <summary>Runs at once when already on the main thread, as Essentials does; else posts to it.</summary>
         public static void BeginInvokeOnMainThread(Action action)
         {
-            if (HasPlatform)
-                Device.BeginInvokeOnMainThread(action);
-            else
+            if (IsMainThread)
                 action();
+            else
+                Device.BeginInvokeOnMainThread(action);
         }
 
         public static Task InvokeOnMainThreadAsync(Action action)

@@ -1,12 +1,16 @@
+using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using DalviZo;
+using DalviZo.Enums;
+using DalviZo.Payloads;
 using Xunit;
 
 namespace HorseApp.Tests
 {
-    // The app's own UserService against the server stand-in: the password is checked and the JWT it answers logs in.
-    public class ServerLoginTests
+    // The app's own services against the server stand-in: the password is checked, the JWT it answers logs in, and
+    // what a POST stores a later GET returns.
+    public class ServerTests
     {
         static Task<(string Jwt, HttpStatusCode? Code, LoginErrorResponse Error)> Login(string id, string password)
         {
@@ -38,6 +42,23 @@ namespace HorseApp.Tests
             Assert.Equal(HttpStatusCode.Forbidden, expiredCode);
             Assert.Equal(LoginErrorResponse.ErrorCode.HorseAppAthleteAllowLogin, error.MyErrorCode);
             Assert.NotNull(error.MyDateTime);
+        }
+
+        [Fact]
+        public async Task AssociationPostedIsInMyHorsesAndCannotBePostedTwice()
+        {
+            var (jwt, _, _) = await Login("10000002", "vet12345");
+            Assert.True(new UserService().LoginWithJWT(jwt, "vet12345", false));
+            var payload = new PostMyHorsesAssociationPayload { HorseUid = 2003, RelationshipEnum = MyHorsesRelationship.Groom, Comment = "stable 4" };
+            API.APIError error = null;
+            await API.Instance.PostMyHorsesAssociation(payload, () => { }, e => error = e);
+            Assert.Null(error);
+
+            var mine = await API.Instance.GetMyHorses();
+            Assert.Contains(mine.Result, h => h.HorseUid == 2003);
+            await API.Instance.PostMyHorsesAssociation(payload, () => { }, e => error = e);
+            Assert.Equal(HttpStatusCode.Conflict, error.StatusCode);
+            Assert.Equal("api_alreadyAssociated", error.MessageKey);
         }
     }
 }

@@ -978,7 +978,7 @@ namespace DalviZo
 			{
                 Console.WriteLine("[API] Login response:\n" + responseContentString.Truncated(1024));
 				var jwtToken = HttpRequest.GetHeaderValue(responseHeaders, "Authorization");
-				if(jwtToken != null) onSuccess(jwtToken);
+				onSuccess(jwtToken);
 			};
 			
 			HttpRequest.FailedJSON failedJSON = (httpStatusCode, responseContentString, responseContentJson, responseHeaders) =>

@@ -27,8 +27,8 @@ namespace DalviZo
     /// request is multipart/form-data: the JSON as the field "json", each image as a file part
     /// named by its imageDataKey ("file" when it has none), with imageName as the file name. A 2xx
     /// reply goes to the success callback; any other reply, or none (code 0), to the failure one.
-    /// After Abort no callback runs. Callbacks run off the calling thread; an exception thrown by
-    /// one is logged.
+    /// After Abort no callback runs. Callbacks run off the calling thread, except ExecuteSync's; an
+    /// exception thrown by one is logged.
     /// </summary>
     public class HttpRequest
     {
@@ -111,11 +111,11 @@ namespace DalviZo
         }
 
         /// <summary>
-        /// Blocks the calling thread until a callback has run.
+        /// Blocks the calling thread until the reply is in, then runs the callback on that thread.
         /// </summary>
         public void ExecuteSync(SuccessJSON onSuccess, FailedJSON onFailed)
         {
-            ExecuteTaskAsync(onSuccess, onFailed).GetAwaiter().GetResult();
+            Reply(SendAsync().GetAwaiter().GetResult(), onSuccess, onFailed);
         }
 
         /// <summary>
@@ -123,7 +123,11 @@ namespace DalviZo
         /// </summary>
         public async Task ExecuteTaskAsync(SuccessJSON onSuccess, FailedJSON onFailed)
         {
-            var reply = await SendAsync().ConfigureAwait(false);
+            Reply(await SendAsync().ConfigureAwait(false), onSuccess, onFailed);
+        }
+
+        void Reply((HttpStatusCode, byte[], Dictionary<string, string>)? reply, SuccessJSON onSuccess, FailedJSON onFailed)
+        {
             if (reply == null)
                 return;
 

@@ -127,7 +127,8 @@ namespace VallaVel
         /// </summary>
         public override void OnBackPressed()
         {
-            Popup.SendBackPressed(() => base.OnBackPressed());
+            if (Popup.SendBackPressed())
+                return;
 
             // only do OnBackPressed if the page is not inside a popup
             if (ShouldOnBackPressedProceed?.Invoke() ?? true)

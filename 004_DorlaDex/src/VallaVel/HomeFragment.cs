@@ -110,8 +110,8 @@ namespace VallaVel {
         }
 
         public void OnBackStackChanged() {
-            // Index 2 is taken to be the recent horses tab.
-            if (pager.CurrentItem == 2) {
+            // The recent horses tab comes after the show actions tab, which only some users have.
+            if (pager.CurrentItem == (_userService.CanDisplayShowActions ? 2 : 1)) {
                 this.adapter.RefreshRecentHorses();
             }
         }

@@ -195,11 +195,12 @@ namespace VallaVel {
                       Config_And.ShowAlertView(null, GetString(Colibri_App.Resource.String.login_invalid_combination), this);
                       return;
                   } else if (errorCode == HttpStatusCode.Forbidden) {
-                      // A 403 with a response body shows no message at all.
+                      // A 403 with a response body tells from when the account may log in again.
                       if (errorResponse == null) {
                           Config_And.ShowAlertView(null, GetString(Colibri_App.Resource.String.login_account_expired), this);
                           return;
                       }
+                      Config_And.ShowAlertView(null, string.Format(GetString(Colibri_App.Resource.String.login_allowed_from), errorResponse.DateTimeFormatted), this);
                   } else {
                       Config_And.ShowAlertView(null, GetString(Colibri_App.Resource.String.login_general_error_message), this);
                   }

@@ -376,8 +376,8 @@ namespace VallaVel.DependencyServices
 
 		public void LogoutAndReturnToLogScreen()
 		{
-			User.Instance.Logout();
 			ObdeTix_Application.Instance.MyUserService.DeleteDeviceTokenFromDB();
+			User.Instance.Logout();
 			CurrentActivity.Finish();
 			CurrentActivity.StartActivity(typeof(LoginActivity));
 		}
