@@ -22,7 +22,7 @@ namespace HorseApp.Host
 {
     /// <summary>
     /// The app in this process, driven as a user drives it. <see cref="Start"/> launches it; <see cref="Run"/> takes one command
-    /// (screen, tap, type, back, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
+    /// (screen, tap, type, back, background, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
     /// </summary>
     public sealed class AppDriver
     {
@@ -159,6 +159,8 @@ namespace HorseApp.Host
                 case "back":
                     OnMain(() => { AsUser(Back); return 0; });
                     break;
+                case "background":
+                    return Background();
                 case "wait":
                     if (rest.Length == 0) throw new HostException("wait what?");
                     var end = DateTime.UtcNow + WaitLimit;
@@ -191,7 +193,7 @@ namespace HorseApp.Host
                     Push(rest);
                     break;
                 default:
-                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, type, back, wait, reader, photo, barcode, location, push)");
+                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, type, back, background, wait, reader, photo, barcode, location, push)");
             }
             Settle();
             return Output(true);
@@ -219,6 +221,16 @@ namespace HorseApp.Host
             if (found.Count < nth)
                 throw new HostException($"nothing {(typing ? "to type into" : "to tap")} called {Quote(Unquote(query))}{(nth > 1 ? " #" + nth : "")} on the screen");
             return found[nth - 1];
+        }
+
+        /// <summary>The user leaves the app with the Home button and, once Android has seen it in the background, opens it again; whileAway runs in between.</summary>
+        public string Background(Action whileAway = null)
+        {
+            OnMain(() => { AsUser(Activity.UserLeavesApp); return 0; });
+            Thread.Sleep(1000);
+            OnMain(() => { whileAway?.Invoke(); AsUser(Activity.UserReturnsToApp); return 0; });
+            Settle();
+            return Output(true);
         }
 
         /// <summary>The back key: a dialog takes it first, then an open drawer, then the top activity.</summary>

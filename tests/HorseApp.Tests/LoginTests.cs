@@ -174,6 +174,26 @@ namespace HorseApp.Tests
         }
 
         [Fact]
+        public void ReturnFromBackgroundAsksForTheRoleAndCodeAgainOnceTheSessionIsOver()
+        {
+            // In this process the app's user may be logged in by an earlier test: start from the login screen.
+            _ = TestEnvironment.App;
+            DalviZo.User.Instance.Logout();
+            var app = TestEnvironment.StartApp();
+            foreach (var command in new[] { "type rendarioIdTextInput 10000004", "type passwordTextInput multi123", "tap loginButton", "tap actAsOCButton" })
+                app.Run(command);
+            app.Run($"type twoFactorCodeInput {EmailedCode(10000004)}");
+            Assert.StartsWith("[activity] HorseDetailsAndDocumentListActivity", app.Run("tap twoFactorVerifyButton"));
+
+            Assert.StartsWith("[activity] HorseDetailsAndDocumentListActivity", app.Background());
+            // Away for longer than the 2FA session: the clock of the last backgrounding is put back while away.
+            var backgroundedAt = typeof(DalviZo.UserService).GetField("AppLastBackgroundedAtDateTimeUTC", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var screen = app.Background(() => backgroundedAt.SetValue(VallaVel.ObdeTix_Application.Instance.MyUserService,
+                DateTime.UtcNow - DalviZo.Config.User2FASessionDuration - TimeSpan.FromMinutes(1)));
+            Assert.StartsWith("[activity] ActAsActivity", screen);
+        }
+
+        [Fact]
         public void DrawerOpensProfileHelpReaderSettingsAndLogsOut()
         {
             var data = TestEnvironment.NewDataDir();

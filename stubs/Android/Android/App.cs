@@ -201,6 +201,12 @@ namespace Android.App
             if (!resumed) OnResume();
         }
 
+        /// <summary>The user leaves the app with the Home button: the top activity stops.</summary>
+        public static void UserLeavesApp() => Top?.PerformStop();
+
+        /// <summary>The user comes back to the app from the launcher: the top activity restarts.</summary>
+        public static void UserReturnsToApp() => Top?.PerformResume(true);
+
         internal void PerformPause() { if (resumed) OnPause(); }
         internal void PerformStop() { PerformPause(); if (started) OnStop(); }
 
