@@ -294,7 +294,8 @@ namespace HorseApp.Host
         {
             Line($"{Head(wv, id)} {wv.Url}");
             string html = wv.Data;
-            if (html == null && wv.Url != null && (wv.Url.StartsWith("http://") || wv.Url.StartsWith("https://")))
+            // Only pages of this machine are loaded (the server stand-in); any other address is shown by its URL alone.
+            if (html == null && Uri.TryCreate(wv.Url, UriKind.Absolute, out var uri) && (uri.Scheme == "http" || uri.Scheme == "https") && uri.IsLoopback)
                 lock (pages)
                     if (!pages.TryGetValue(wv.Url, out html))
                     {

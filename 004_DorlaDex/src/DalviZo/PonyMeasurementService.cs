@@ -5,14 +5,14 @@ namespace DalviZo
 {
     internal class PonyMeasurementService
     {
-        public void SendPonyMeasurement(PonyMeasurement ponyMeasurement, int horseUid, Action<Horse> onSuccess, Action<API.APIError> onFailure)
+        public void SendPonyMeasurement(PonyMeasurement ponyMeasurement, int horseUid, Action<Horse> onSuccess, Action<API.APIError> onError)
         {
-            API.Instance.SendPonyMeasurement(ponyMeasurement, horseUid, onSuccess, onFailure);
+            API.Instance.SendPonyMeasurement(ponyMeasurement, horseUid, onSuccess, onError);
         }
 
-        public void GetPonyMeasurementSession(Action<List<PonyMeasurementSession>> onSuccess, Action<API.APIError> onFailure)
+        public void GetPonyMeasurementSession(Action<List<PonyMeasurementSession>> onSuccess, Action<API.APIError> onError)
         { 
-            API.Instance.GetPonyMeasurementSessions(onSuccess, onFailure);
+            API.Instance.GetPonyMeasurementSessions(onSuccess, onError);
         }
     }
 }

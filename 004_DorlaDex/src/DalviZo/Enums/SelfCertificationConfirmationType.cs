@@ -10,7 +10,6 @@ namespace DalviZo.Enums
         Confirmation_2,
         Confirmation_3,
         Confirmation_4,
-        Other,
-        None
+        Other
     }
 }

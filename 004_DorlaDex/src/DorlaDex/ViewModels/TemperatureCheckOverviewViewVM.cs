@@ -44,7 +44,6 @@ namespace DorlaDex.ViewModels
         public string NumberOfHighTemperaturesPMLabelText => Count(TemperatureCheckOverview.PmHigh);
 
         public Color NumberOfTemperaturesRecordedAMLabelTextColor => HorseAppTextColor;
-        public Color NumberOfTemperaturesRecordedPMLabelTextColor => HorseAppTextColor;
         public Color NumberOfTemperaturesMissingAMLabelTextColor => CountColor(TemperatureCheckOverview.AmMissing, HorseAppOrange);
         public Color NumberOfTemperaturesMissingPMLabelTextColor => CountColor(TemperatureCheckOverview.PmMissing, HorseAppOrange);
         public Color NumberOfHighTemperaturesAMLabelTextColor => CountColor(TemperatureCheckOverview.AmHigh, HorseAppRed);

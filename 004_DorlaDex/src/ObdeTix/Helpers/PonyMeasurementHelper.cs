@@ -309,7 +309,7 @@ namespace ObdeTix.Helpers
                         Result = horse
                     });
                 },
-                onFailure: apiError =>
+                onError: apiError =>
                 {
                     tsc.SetResult(new TaskResult<Horse>
                     {
@@ -348,7 +348,7 @@ namespace ObdeTix.Helpers
                         Result = ponyMeasurementSessions[0],
                     });
                 },
-                onFailure: apiError =>
+                onError: apiError =>
                 {
                     tsc.SetResult(new TaskResult<PonyMeasurementSession>
                     {

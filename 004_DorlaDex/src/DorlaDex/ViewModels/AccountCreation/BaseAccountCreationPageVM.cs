@@ -250,8 +250,8 @@ namespace DorlaDex.ViewModels.AccountCreation {
             GenderPickerVM = new InlinePickerVM("gender".t(), placeHolderText, CustomColors.HorseAppTextColorGrey, Gender.List.Select(gender =>
             new PickerItem(gender.Code, gender.NameKey.t())).ToList(), _selectedGenderPickerItem, null);
 
-            FirstNameEntryVM = new InlineEntryVM("firstname".t(), placeHolderText, true);
-            LastNameEntryVM = new InlineEntryVM("lastname".t(), placeHolderText, true);
+            FirstNameEntryVM = new InlineEntryVM("firstname".t(), placeHolderText);
+            LastNameEntryVM = new InlineEntryVM("lastname".t(), placeHolderText);
             EmailAddressEntryVM = new InlineEntryVM("email_address".t(), placeHolderText, true,
                 entryKeyboardType: Keyboard.Email);
             // Country and language fields open a selection list through their command instead of
@@ -261,12 +261,12 @@ namespace DorlaDex.ViewModels.AccountCreation {
             NationalityEntryVM = new InlineEntryVM("nationality_ies".t(), placeHolderText, false, tappedCommand: new Command(ShowTheNationalityListView));
             LanguageEntryVM = new InlineEntryVM("spoken_language_s".t(), placeHolderText, false, tappedCommand: new Command(ShowTheLanguagePicker));
             CountryOfResidenceEntryVM = new InlineEntryVM("country_of_residence".t(), placeHolderText, false, tappedCommand: new Command(ShowTheCountryOfResidenceListView));
-            PhoneNumberEntryVM = new InlineEntryVM("phone_number".t(), placeHolderText, true);
-            SchoolEntryVM = new TwoLinesEntryVM("vet_school_univ".t(), placeHolderText, true);
+            PhoneNumberEntryVM = new InlineEntryVM("phone_number".t(), placeHolderText);
+            SchoolEntryVM = new TwoLinesEntryVM("vet_school_univ".t(), placeHolderText);
             CountryOfSchoolEntryVM = new TwoLinesEntryVM("vet_school_univ_country".t(), placeHolderText, false, tappedCommand: new Command(ShowTheVetCountryOfResidenceListView));
             YearOfGraduationEntryVM = new TwoLinesEntryVM("year_of_graduation".t(), placeHolderText, true, entryKeyboardType: Keyboard.Numeric);
-            LicensingBodyEntryVM = new TwoLinesEntryVM("licensing_body".t(), placeHolderText, true);
-            RegistrationNumbEntryVM = new TwoLinesEntryVM("registration_number".t(), placeHolderText, true);
+            LicensingBodyEntryVM = new TwoLinesEntryVM("licensing_body".t(), placeHolderText);
+            RegistrationNumbEntryVM = new TwoLinesEntryVM("registration_number".t(), placeHolderText);
 
             string termsAndConditions = "terms_and_conditions".t();
             string privacyPolicy = "privacy_policy".t();

@@ -112,7 +112,7 @@ namespace DorlaDex.ViewModels.Reusable.CustomFormsVM
 		/// </summary>
 		public InlineEntryVM(string labelText,
 			string entryPlaceholder,
-			bool entryIsEnabled,
+			bool entryIsEnabled = true,
 			string entryText = null,
 			Color? entryTextColor = null,
 			Color? entryPlaceholderColor = null,

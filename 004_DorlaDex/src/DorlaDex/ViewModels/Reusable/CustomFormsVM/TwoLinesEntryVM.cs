@@ -85,7 +85,7 @@ namespace DorlaDex.ViewModels.Reusable.CustomFormsVM
 		/// </summary>
 		public TwoLinesEntryVM(string labelText,
 			string entryPlaceholder,
-			bool entryIsEnabled,
+			bool entryIsEnabled = true,
 			string entryText = null,
 			Color? entryPlaceholderColor = null,
 			Keyboard entryKeyboardType = null,
