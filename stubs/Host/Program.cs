@@ -7,7 +7,7 @@ namespace HorseApp.Host
 {
     public static class Program
     {
-        const string Usage = "usage: Host [--server URL] [--data DIR] [--reader NAME,ADDRESS,SDK[,ble]]... [--script FILE]\n"
+        const string Usage = "usage: Host [--server URL] [--data DIR] [--reader NAME,ADDRESS,SDK[,ble|,][,PROTOCOL]]... [--script FILE]\n"
             + "commands: screen | tap TARGET [#N] | type TARGET TEXT | back | background | wait TEXT | reader CHIP | photo FILE | barcode TEXT | location LAT LNG | push JSON | quit";
 
         public static int Main(string[] args)
@@ -37,7 +37,7 @@ namespace HorseApp.Host
             foreach (var r in readers)
             {
                 if (r.Length < 3) { Console.Error.WriteLine(Usage); return 2; }
-                AppDriver.AddReader(r[0], r[1], r[2], r.Length > 3 && r[3] == "ble");
+                AppDriver.AddReader(r[0], r[1], r[2], r.Length > 3 && r[3] == "ble", r.Length > 4 ? r[4] : null);
             }
             screen.WriteLine(driver.Start());
             screen.Flush();
