@@ -30,10 +30,10 @@ namespace DalviZo
         private const string _keyChipId = "chipID";
         private const string _keyDateBirthTicks = "dateBirthTicks";
         /// <summary>
-        /// "G" with the invariant culture has second resolution, so two consultations within the
-        /// same second share one key.
+        /// The format keeps the ticks, so two consultations within the same second keep their own
+        /// keys and their order.
         /// </summary>
-        private const string _dateFormat = "G";
+        private const string _dateFormat = "yyyy-MM-dd'T'HH:mm:ss.fffffff";
         private readonly CultureInfo _cultureInfo = CultureInfo.InvariantCulture;
 
         // Recent horses are used by vet to speed up the access to recently scanned horses
@@ -230,8 +230,7 @@ namespace DalviZo
         {
             if (key == null)
                 return null;
-            // Round-tripping drops milliseconds, so a read-back key can differ slightly from the
-            // key that was saved.
+            // The format keeps the ticks, so a read-back key equals the saved one.
             return key?.ToString(_dateFormat, _cultureInfo);
         }
 
