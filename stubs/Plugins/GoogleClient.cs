@@ -1,4 +1,4 @@
-// Stand-in for Plugin.GoogleClient: Google sign-in with the device's Google account, which the host names.
+// Stand-in for Plugin.GoogleClient: a plain sign-in stand-in; the chooser is always cancelled, nobody signs in.
 using System;
 using System.Threading.Tasks;
 using Plugin.GoogleClient.Shared;
@@ -41,20 +41,14 @@ namespace Plugin.GoogleClient
     {
         public static IGoogleClientManager Current { get; } = new CrossGoogleClient();
 
-        /// <summary>The Google account on the device (host setting); without one the user can only cancel the chooser.</summary>
-        public static GoogleUser DeviceAccount { get; set; }
-
         public event EventHandler<GoogleClientResultEventArgs<GoogleUser>> OnLogin;
 
         public string AccessToken { get; private set; }
 
         public Task LoginAsync()
         {
-            var account = DeviceAccount;
-            AccessToken = account == null ? null : Guid.NewGuid().ToString("N");
-            Xamarin.Essentials.DeviceActions.Record("google sign-in " + (account?.Name ?? "cancelled"));
-            OnLogin?.Invoke(this, new GoogleClientResultEventArgs<GoogleUser>(account,
-                account == null ? GoogleActionStatus.Canceled : GoogleActionStatus.Completed));
+            Xamarin.Essentials.DeviceActions.Record("google sign-in cancelled");
+            OnLogin?.Invoke(this, new GoogleClientResultEventArgs<GoogleUser>(null, GoogleActionStatus.Canceled));
             return Task.CompletedTask;
         }
 

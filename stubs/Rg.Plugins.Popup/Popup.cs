@@ -1,5 +1,4 @@
 // Stand-in for Rg.Plugins.Popup's Android entry points: Init and the back button.
-using System;
 using System.Linq;
 using Rg.Plugins.Popup.Services;
 
@@ -13,15 +12,12 @@ namespace Rg.Plugins.Popup
         public static void Init(Android.Content.Context context) => _context = context;
 
         /// <summary>With popups shown, back goes to the top one, which is closed unless it handles back itself; true is returned.
-        /// Without popups, backPressedHandler runs and false is returned.</summary>
-        public static bool SendBackPressed(Action backPressedHandler = null)
+        /// Without popups, false is returned.</summary>
+        public static bool SendBackPressed()
         {
             var top = PopupNavigation.Instance.PopupStack.LastOrDefault();
             if (top == null)
-            {
-                backPressedHandler?.Invoke();
                 return false;
-            }
             if (!top.SendBackButtonPressed())
                 PopupNavigation.Instance.RemovePageAsync(top);
             return true;

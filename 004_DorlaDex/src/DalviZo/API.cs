@@ -338,7 +338,7 @@ namespace DalviZo
         }
 
         //                           $'{{base_url}}/horse/{{horse_uid}}/vaccination/{{code}}'
-        public Task<TaskResult<(Vaccination vaccination, APIError error)>> CreateVaccination(VaccinationDocumentsBody body)
+        public Task<TaskResult<(Vaccination Vaccination, APIError Error)>> CreateVaccination(VaccinationDocumentsBody body)
         {
             var tcs = new TaskCompletionSource<TaskResult<(Vaccination Vaccination, APIError Error)>>();
             var vaccinationCreationBody = body.Vaccination?.SerializeToJObject();

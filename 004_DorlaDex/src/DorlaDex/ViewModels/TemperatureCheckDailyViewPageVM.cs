@@ -19,24 +19,18 @@ namespace DorlaDex.ViewModels
     /// temperatures that day. The day is chosen in a horizontal list of the overview's days; the
     /// horses can be searched and filtered to those missing a temperature or with a high one.
     /// </summary>
-    public class TemperatureCheckDailyViewPageVM : BaseViewModel
+    public class TemperatureCheckDailyViewPageVM : TemperatureCheckHorsesPageVM
     {
         #region variables
-        readonly Show _show;
         ITemperatureService _temperatureService => DependencyService.Get<ITemperatureService>();
         List<TemperatureCheckScannedHorse> _scannedHorses = new List<TemperatureCheckScannedHorse>();
         List<TemperatureCheckDaily> _dailyTemperatures = new List<TemperatureCheckDaily>();
         TemperatureCheckDailyDateVM _datesListSelectedItem;
-        List<TemperatureCheckScannedHorseVM> _horsesListItemsSource = new List<TemperatureCheckScannedHorseVM>();
-        int _filterPickerSelectedIndex;
         bool _checkedOutHorsesSwitchIsToggled = true;
-        string _searchBarText;
         bool _temperatureInCelcius = true;
         #endregion
 
         #region properties
-        public ShowWithDetailsViewVM ShowWithDetailsViewVM { get; }
-
         /// <summary>
         /// Set by the page, which owns the dates list, to scroll it to a day.
         /// </summary>
@@ -74,12 +68,6 @@ namespace DorlaDex.ViewModels
             new TemperatureCheckFilterItem<TemperatureCheckDailyFilter>(TemperatureCheckDailyFilter.HighTemperatures, "high".t())
         };
 
-        public int FilterPickerSelectedIndex
-        {
-            get => _filterPickerSelectedIndex;
-            set => SetProperty(ref _filterPickerSelectedIndex, value);
-        }
-
         public bool CheckedOutHorsesSwitchIsToggled
         {
             get => _checkedOutHorsesSwitchIsToggled;
@@ -88,12 +76,6 @@ namespace DorlaDex.ViewModels
                 SetProperty(ref _checkedOutHorsesSwitchIsToggled, value);
                 RefreshListItems();
             }
-        }
-
-        public string SearchBarText
-        {
-            get => _searchBarText;
-            set => SetProperty(ref _searchBarText, value);
         }
 
         /// <summary>
@@ -110,44 +92,17 @@ namespace DorlaDex.ViewModels
             }
         }
 
-        public List<TemperatureCheckScannedHorseVM> HorsesListItemsSource
-        {
-            get => _horsesListItemsSource;
-            set
-            {
-                SetProperty(ref _horsesListItemsSource, value);
-                OnPropertyChanged(nameof(NumberOfResultsLabelText));
-                OnPropertyChanged(nameof(HorsesListHeaderIsVisible));
-                OnPropertyChanged(nameof(EmptyListLabelIsVisible));
-            }
-        }
-
-        public string NumberOfResultsLabelText => HorsesListItemsSource.Count.ToString();
-        public bool HorsesListHeaderIsVisible => HorsesListItemsSource.Any();
-        public bool EmptyListLabelIsVisible => !HorsesListHeaderIsVisible;
         #endregion
 
         #region Labels
-        public string FilterLabelText => "filter".t();
         public string CheckedOutHorsesLabelText => "show_checked_out_horses".t();
-        public string SearchBarPlaceholder => "placeholder_search_horse".t();
-        public string ListHeaderHorseText => "horse".t();
-        public string ListHeaderDatesText => "exam_date".t() + "\n" + "check_out".t();
         public string ListHeaderTemperaturesText => "temperature".t();
-        public string EmptyListLabelText => "no_results".t();
         #endregion
 
         #region constructor
         public TemperatureCheckDailyViewPageVM(Show show, TemperatureCheckOverviewViewVM latestTemperatureCheckOverview, List<TemperatureCheckOverview> temperatureCheckOverviews, TemperatureCheckOverview selectedTemperatureCheckOverview, TemperatureCheckDailyFilter filter)
+            : base(show, latestTemperatureCheckOverview)
         {
-            _show = show;
-            ShowWithDetailsViewVM = new ShowWithDetailsViewVM()
-            {
-                Show = new ShowViewModel(show),
-                ViewButtonIsVisible = false,
-                ShowDetailsLabelText = _temperatureCheckService.GetShowDetailsText(latestTemperatureCheckOverview?.TemperatureCheckOverview)
-            };
-
             // The days run from the oldest to the newest.
             DatesListItemsSource = temperatureCheckOverviews
                 .OrderBy(overview => overview.Date)
@@ -195,41 +150,11 @@ namespace DorlaDex.ViewModels
             }
         }
 
-        public void OnFilterPickerSelectedIndexChanged()
-        {
-            RefreshListItems();
-        }
-
-        public void OnSearchBarTextChanged()
-        {
-            RefreshListItems();
-        }
-
-        public async void OnListViewItemTapped(object tappedItem)
-        {
-            if (tappedItem is TemperatureCheckScannedHorseVM horseVM && horseVM.TemperatureCheckScannedHorse.HorseUid.HasValue)
-            {
-                ShowLoaderOnMainThread();
-                var horseResult = await _vetExaminationService.GetHorseCard(horseVM.TemperatureCheckScannedHorse.HorseUid.Value);
-                HideLoaderOnMainThread();
-
-                if (horseResult.Success)
-                {
-                    await Device.InvokeOnMainThreadAsync(() =>
-                        _nativeNavigationService.GoToHorseProfileFormsPage(horseResult.Result, HorseDocumentsOrigin.Unknown, HorseSelectionMethod.None, LocationMethodEnum.Unknown, null, false, false));
-                }
-                else
-                {
-                    _nativeFeaturesService.ShowAlertView(null, horseResult.Message);
-                }
-            }
-        }
-
         /// <summary>
         /// A horse is listed on the days from its examination to its checkout, with that day's
         /// temperatures when it has any.
         /// </summary>
-        void RefreshListItems()
+        protected override void RefreshListItems()
         {
             var day = DatesListSelectedItem?.Date;
             if (day == null)
@@ -264,6 +189,100 @@ namespace DorlaDex.ViewModels
             HorsesListItemsSource = horses.OrderBy(horse => horse.TemperatureCheckScannedHorse.HorseName).ToList();
         }
         #endregion
+    }
+
+    /// <summary>
+    /// What the temperature check pages listing a show's horses share: the show header, the
+    /// searchable list of horses with its labels, and the horse profile a row opens.
+    /// </summary>
+    public abstract class TemperatureCheckHorsesPageVM : BaseViewModel
+    {
+        protected readonly Show _show;
+        protected int _filterPickerSelectedIndex;
+        List<TemperatureCheckScannedHorseVM> _horsesListItemsSource = new List<TemperatureCheckScannedHorseVM>();
+        string _searchBarText;
+
+        protected TemperatureCheckHorsesPageVM(Show show, TemperatureCheckOverviewViewVM latestTemperatureCheckOverview)
+        {
+            _show = show;
+            ShowWithDetailsViewVM = new ShowWithDetailsViewVM()
+            {
+                Show = new ShowViewModel(show),
+                ViewButtonIsVisible = false,
+                ShowDetailsLabelText = _temperatureCheckService.GetShowDetailsText(latestTemperatureCheckOverview?.TemperatureCheckOverview)
+            };
+        }
+
+        public ShowWithDetailsViewVM ShowWithDetailsViewVM { get; }
+
+        public int FilterPickerSelectedIndex
+        {
+            get => _filterPickerSelectedIndex;
+            set => SetProperty(ref _filterPickerSelectedIndex, value);
+        }
+
+        public string SearchBarText
+        {
+            get => _searchBarText;
+            set => SetProperty(ref _searchBarText, value);
+        }
+
+        public List<TemperatureCheckScannedHorseVM> HorsesListItemsSource
+        {
+            get => _horsesListItemsSource;
+            set
+            {
+                SetProperty(ref _horsesListItemsSource, value);
+                OnPropertyChanged(nameof(NumberOfResultsLabelText));
+                OnPropertyChanged(nameof(HorsesListHeaderIsVisible));
+                OnPropertyChanged(nameof(EmptyListLabelIsVisible));
+            }
+        }
+
+        public string NumberOfResultsLabelText => HorsesListItemsSource.Count.ToString();
+        public bool HorsesListHeaderIsVisible => HorsesListItemsSource.Any();
+        public bool EmptyListLabelIsVisible => !HorsesListHeaderIsVisible;
+
+        public string FilterLabelText => "filter".t();
+        public string SearchBarPlaceholder => "placeholder_search_horse".t();
+        public string ListHeaderHorseText => "horse".t();
+        public string ListHeaderDatesText => "exam_date".t() + "\n" + "check_out".t();
+        public string EmptyListLabelText => "no_results".t();
+
+        protected abstract void RefreshListItems();
+
+        public void OnFilterPickerSelectedIndexChanged()
+        {
+            RefreshListItems();
+        }
+
+        public void OnSearchBarTextChanged()
+        {
+            RefreshListItems();
+        }
+
+        /// <summary>
+        /// The horse card is fetched first, since the profile page needs the whole horse.
+        /// </summary>
+        public async void OnListViewItemTapped(object tappedItem)
+        {
+            if (tappedItem is TemperatureCheckScannedHorseVM horseVM && horseVM.TemperatureCheckScannedHorse.HorseUid.HasValue)
+            {
+                ShowLoaderOnMainThread();
+                var horseResult = await _vetExaminationService.GetHorseCard(horseVM.TemperatureCheckScannedHorse.HorseUid.Value);
+                HideLoaderOnMainThread();
+
+                if (horseResult.Success)
+                {
+                    await Device.InvokeOnMainThreadAsync(() =>
+                        _nativeNavigationService.GoToHorseProfileFormsPage(horseResult.Result, HorseDocumentsOrigin.Unknown, HorseSelectionMethod.None, LocationMethodEnum.Unknown, null, false, false));
+                }
+                else
+                {
+                    _nativeFeaturesService.ShowAlertView(null, horseResult.Message);
+                }
+            }
+        }
     }
 
     public enum TemperatureCheckDailyFilter

@@ -15,7 +15,7 @@ namespace DorlaDex.ViewModels
     /// Every horse scanned at a show for the temperature check, with its measurements since arrival;
     /// the list can be searched, filtered and sorted by name or by number of measurements.
     /// </summary>
-    public class TemperatureCheckScannedHorsesPageVM : BaseViewModel
+    public class TemperatureCheckScannedHorsesPageVM : TemperatureCheckHorsesPageVM
     {
         public enum ScannedHorsesFilter
         {
@@ -25,61 +25,22 @@ namespace DorlaDex.ViewModels
         }
 
         #region variables
-        readonly Show _show;
         List<TemperatureCheckScannedHorseVM> _allHorses = new List<TemperatureCheckScannedHorseVM>();
-        List<TemperatureCheckScannedHorseVM> _horsesListItemsSource = new List<TemperatureCheckScannedHorseVM>();
-        int _filterPickerSelectedIndex;
-        string _searchBarText;
         bool _sortByMeasurements;
         bool _sortAscending = true;
         #endregion
 
         #region properties
-        public ShowWithDetailsViewVM ShowWithDetailsViewVM { get; }
-
         public List<TemperatureCheckFilterItem<ScannedHorsesFilter>> FilterPickerItemsSource { get; } = new List<TemperatureCheckFilterItem<ScannedHorsesFilter>>
         {
             new TemperatureCheckFilterItem<ScannedHorsesFilter>(ScannedHorsesFilter.All, "all".t()),
             new TemperatureCheckFilterItem<ScannedHorsesFilter>(ScannedHorsesFilter.NoMeasurementSinceArrival, "no_measurement_since_arrival".t()),
             new TemperatureCheckFilterItem<ScannedHorsesFilter>(ScannedHorsesFilter.CheckedOut, "checked_out_horses".t())
         };
-
-        public int FilterPickerSelectedIndex
-        {
-            get => _filterPickerSelectedIndex;
-            set => SetProperty(ref _filterPickerSelectedIndex, value);
-        }
-
-        public string SearchBarText
-        {
-            get => _searchBarText;
-            set => SetProperty(ref _searchBarText, value);
-        }
-
-        public List<TemperatureCheckScannedHorseVM> HorsesListItemsSource
-        {
-            get => _horsesListItemsSource;
-            set
-            {
-                SetProperty(ref _horsesListItemsSource, value);
-                OnPropertyChanged(nameof(NumberOfResultsLabelText));
-                OnPropertyChanged(nameof(HorsesListHeaderIsVisible));
-                OnPropertyChanged(nameof(EmptyListLabelIsVisible));
-            }
-        }
-
-        public string NumberOfResultsLabelText => HorsesListItemsSource.Count.ToString();
-        public bool HorsesListHeaderIsVisible => HorsesListItemsSource.Any();
-        public bool EmptyListLabelIsVisible => !HorsesListHeaderIsVisible;
         #endregion
 
         #region Labels
-        public string FilterLabelText => "filter".t();
-        public string SearchBarPlaceholder => "placeholder_search_horse".t();
-        public string ListHeaderHorseText => "horse".t();
-        public string ListHeaderDatesText => "exam_date".t() + "\n" + "check_out".t();
         public string ListHeaderMeasSinceArrivalLabelText => "measurements_since_arrival".t();
-        public string EmptyListLabelText => "no_results".t();
         #endregion
 
         #region commands
@@ -89,14 +50,8 @@ namespace DorlaDex.ViewModels
 
         #region constructor
         public TemperatureCheckScannedHorsesPageVM(Show show, TemperatureCheckOverviewViewVM latestTemperatureCheckOverview)
+            : base(show, latestTemperatureCheckOverview)
         {
-            _show = show;
-            ShowWithDetailsViewVM = new ShowWithDetailsViewVM()
-            {
-                Show = new ShowViewModel(show),
-                ViewButtonIsVisible = false,
-                ShowDetailsLabelText = _temperatureCheckService.GetShowDetailsText(latestTemperatureCheckOverview?.TemperatureCheckOverview)
-            };
         }
         #endregion
 
@@ -120,44 +75,6 @@ namespace DorlaDex.ViewModels
             RefreshListItems();
         }
 
-        public void OnFilterPickerSelectedIndexChanged()
-        {
-            RefreshListItems();
-        }
-
-        public void OnSearchBarTextChanged()
-        {
-            RefreshListItems();
-        }
-
-        public async void OnListViewItemTapped(object tappedItem)
-        {
-            if (tappedItem is TemperatureCheckScannedHorseVM horseVM && horseVM.TemperatureCheckScannedHorse.HorseUid.HasValue)
-            {
-                await OpenHorseProfile(horseVM.TemperatureCheckScannedHorse.HorseUid.Value);
-            }
-        }
-
-        /// <summary>
-        /// The horse card is fetched first, since the profile page needs the whole horse.
-        /// </summary>
-        async Task OpenHorseProfile(int horseUid)
-        {
-            ShowLoaderOnMainThread();
-            var horseResult = await _vetExaminationService.GetHorseCard(horseUid);
-            HideLoaderOnMainThread();
-
-            if (horseResult.Success)
-            {
-                await Device.InvokeOnMainThreadAsync(() =>
-                    _nativeNavigationService.GoToHorseProfileFormsPage(horseResult.Result, HorseDocumentsOrigin.Unknown, HorseSelectionMethod.None, LocationMethodEnum.Unknown, null, false, false));
-            }
-            else
-            {
-                _nativeFeaturesService.ShowAlertView(null, horseResult.Message);
-            }
-        }
-
         /// <summary>
         /// Sorting again by the same column reverses the order.
         /// </summary>
@@ -168,7 +85,7 @@ namespace DorlaDex.ViewModels
             RefreshListItems();
         }
 
-        void RefreshListItems()
+        protected override void RefreshListItems()
         {
             var searchedText = SearchBarText?.Trim().ToLower() ?? string.Empty;
             var filter = FilterPickerItemsSource.ElementAtOrDefault(FilterPickerSelectedIndex)?.Filter ?? ScannedHorsesFilter.All;

@@ -69,7 +69,7 @@ namespace ObdeTix.Helpers
 
                 // Later steps read body.Vaccination, so the created record replaces the local one
                 // here. The vaccination parameter itself keeps its null Uid.
-                body.Vaccination = result.Result.vaccination;
+                body.Vaccination = result.Result.Vaccination;
             }
 
             // Treats both null and empty image lists as "no documents".
