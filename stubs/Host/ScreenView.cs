@@ -326,7 +326,8 @@ namespace HorseApp.Host
             if (d is AlertDialog a)
             {
                 Line("[dialog] " + string.Join(" | ", new[] { a.Title, a.Message }.Where(s => !string.IsNullOrEmpty(s)))
-                    + " " + string.Join(" ", a.Buttons.Select(b => $"[{b.text}]")));
+                    + " " + string.Join(" ", a.Items.Concat(a.Buttons.Select(b => b.text)).Select(t => $"[{t}]")));
+                for (int i = 0; i < a.Items.Count; i++) { int index = i; Add(null, a.Items[i], () => a.Choose(index)); }
                 foreach (var (which, text) in a.Buttons) Add(null, text, () => a.Click(which));
                 return;
             }

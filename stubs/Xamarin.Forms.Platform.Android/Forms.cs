@@ -31,6 +31,7 @@ namespace Xamarin.Forms
             Device.Info = new Platform.Android.AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
+            Platform.Android.PopupManager.Subscribe();
             IsInitialized = true;
         }
     }
@@ -110,12 +111,46 @@ namespace Xamarin.Forms.Platform.Android
         public override double ScalingFactor => 3;
     }
 
+    /// <summary>A page's DisplayAlert and DisplayActionSheet, shown as Android alert dialogs on the top activity.</summary>
+    static class PopupManager
+    {
+        static readonly object subscriber = new object();
+
+        public static void Subscribe()
+        {
+            MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, a) =>
+            {
+                var builder = new global::Android.App.AlertDialog.Builder(global::Android.App.Activity.Top ?? Forms.Context).SetTitle(a.Title).SetMessage(a.Message);
+                if (a.Accept != null) builder.SetPositiveButton(a.Accept, (s, e) => a.SetResult(true));
+                builder.SetNegativeButton(a.Cancel, (s, e) => a.SetResult(false));
+                builder.Create().CancelEvent += (s, e) => a.SetResult(false);
+                builder.Show();
+            });
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, a) =>
+            {
+                var items = a.Buttons?.ToArray() ?? Array.Empty<string>();
+                var builder = new global::Android.App.AlertDialog.Builder(global::Android.App.Activity.Top ?? Forms.Context).SetTitle(a.Title)
+                    .SetItems(items, (s, e) => a.SetResult(items[e.Which]));
+                if (a.Destruction != null) builder.SetPositiveButton(a.Destruction, (s, e) => a.SetResult(a.Destruction));
+                if (a.Cancel != null) builder.SetNegativeButton(a.Cancel, (s, e) => a.SetResult(a.Cancel));
+                builder.Create().CancelEvent += (s, e) => a.SetResult(null);
+                builder.Show();
+            });
+        }
+    }
+
     public static class PageExtensions
     {
-        /// <summary>A fragment showing the page: the page appears while the fragment is resumed.</summary>
+        static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+        /// <summary>A fragment showing the page: the page appears while the fragment is resumed. A page no application holds becomes
+        /// the main page of an application of its own, which is then Application.Current, as Forms' embedding does.</summary>
         public static AndroidX.Fragment.App.Fragment CreateSupportFragment(this ContentPage view, Context context)
         {
             if (!Forms.IsInitialized) throw new InvalidOperationException("call Forms.Init() before this");
+            if (!(view.RealParent is Application))
+                Application.Current = new Application { MainPage = view };
+            isPlatformEnabled.SetValue(view, true);
             return new PageFragment(view);
         }
     }

@@ -251,6 +251,7 @@ namespace Android.App
         public bool Cancelable { get; private set; } = true;
         public bool IsShowing { get { lock (Showing) return Showing.Contains(this); } }
         public event EventHandler DismissEvent;
+        public event EventHandler CancelEvent;
 
         public void SetContentView(View view) => ContentView = view;
         public void SetCancelable(bool flag) => Cancelable = flag;
@@ -265,7 +266,12 @@ namespace Android.App
             lock (Showing) { if (!Showing.Remove(this)) return; }
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-        public void Cancel() { if (Cancelable) Dismiss(); }
+        public void Cancel()
+        {
+            if (!Cancelable) return;
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
     }
 
     public class AlertDialog : Dialog
@@ -279,6 +285,16 @@ namespace Android.App
         public string Message { get; private set; }
         /// <summary>The buttons shown (Android shows none for a null label), positive first.</summary>
         public IEnumerable<(int which, string text)> Buttons => buttons.Where(b => b.Value.text != null).OrderByDescending(b => b.Key).Select(b => (b.Key, b.Value.text));
+        /// <summary>The list of choices (SetItems), each tapped by its index.</summary>
+        public IReadOnlyList<string> Items { get; private set; } = Array.Empty<string>();
+        EventHandler<DialogClickEventArgs> itemChosen;
+
+        /// <summary>The user taps a choice of the list: the dialog closes and its handler gets the index.</summary>
+        public void Choose(int index)
+        {
+            Dismiss();
+            itemChosen?.Invoke(this, new DialogClickEventArgs(index));
+        }
 
         /// <summary>The user taps a button: its handler runs and the dialog closes.</summary>
         public void Click(int which)
@@ -288,7 +304,7 @@ namespace Android.App
             handler?.Invoke(this, new DialogClickEventArgs(which));
         }
 
-        protected override string Describe() => $"{Title} | {Message} | {string.Join(" / ", Buttons.Select(b => b.text))}";
+        protected override string Describe() => $"{Title} | {Message} | {string.Join(" / ", Items.Concat(Buttons.Select(b => b.text)))}";
 
         public class Builder : Java.Lang.Object
         {
@@ -300,6 +316,7 @@ namespace Android.App
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons[ButtonPositive] = (text, handler); return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons[ButtonNegative] = (text, handler); return this; }
             public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.buttons[ButtonNeutral] = (text, handler); return this; }
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.Items = items; dialog.itemChosen = handler; return this; }
             public AlertDialog Create() => dialog;
             public AlertDialog Show() { dialog.Show(); return dialog; }
         }
