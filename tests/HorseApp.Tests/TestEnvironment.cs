@@ -34,6 +34,30 @@ namespace HorseApp.Tests
             return driver;
         }
 
+        /// <summary>The app started afresh in this process and logged in from its login screen as a seeded user, acting as the role
+        /// whose button ActAsActivity shows (actAsVetButton, actAsOCButton, actAsDefaultButton, …), with the e-mailed code when 2FA asks.</summary>
+        public static AppDriver LogIn(string rendarioId, string password, string roleButton = null)
+        {
+            // In this process the app's user may be logged in by an earlier test: start from the login screen.
+            _ = App;
+            DalviZo.User.Instance.Logout();
+            var app = StartApp();
+            app.Run($"type rendarioIdTextInput {rendarioId}");
+            app.Run($"type passwordTextInput {password}");
+            var screen = app.Run("tap loginButton");
+            if (roleButton != null) screen = app.Run("tap " + roleButton);
+            if (screen.Contains("#twoFactorCodeInput"))
+            {
+                string code = null;
+                for (var end = DateTime.UtcNow.AddSeconds(30); code == null && DateTime.UtcNow < end; System.Threading.Thread.Sleep(100))
+                    lock (Store.Lock) code = (string)Store.Root["two_fa_codes"]?[rendarioId];
+                app.Run($"type twoFactorCodeInput {code}");
+                screen = app.Run("tap twoFactorVerifyButton");
+            }
+            if (!screen.StartsWith("[activity] HorseDetailsAndDocumentListActivity")) throw new InvalidOperationException("not logged in:\n" + screen);
+            return app;
+        }
+
         /// <summary>The host as its own process, as the README starts it: a new start of the app on the data folder, running the commands.</summary>
         public static string RunHost(string dataDir, params string[] commands)
         {
