@@ -239,7 +239,11 @@ namespace PribeNia.Essentials.Auth
                         // "API" stored until the outer catch removes it.
                         await SecureStorage.SetAsync("AuthType", "API");
                         await SecureStorage.SetAsync("UserId", userIDHeader);
-                        await SecureStorage.SetAsync("RefreshToken", refreshTokenHeader);
+                        // A server that issues no refresh token leaves none stored (SetAsync refuses null).
+                        if (!string.IsNullOrWhiteSpace(refreshTokenHeader))
+                            await SecureStorage.SetAsync("RefreshToken", refreshTokenHeader);
+                        else
+                            SecureStorage.Remove("RefreshToken");
                         APIData.IdOrJWT = userIDHeader;
 
                         // The finish callback runs before the result callback on both branches, so

@@ -1171,7 +1171,7 @@ namespace PribeNia.Essentials.Bridge {
                 foreach(var parameter in formData){
                     var fieldKey = parameter.Item1;
                     var fieldValue = parameter.Item2;
-                    multipartData.Add((new StringContent(fieldKey), fieldValue, null));
+                    multipartData.Add((new StringContent(fieldValue), fieldKey, null));
                 }
             }
 

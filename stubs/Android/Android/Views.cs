@@ -169,10 +169,25 @@ namespace Android.Views
     {
         public SurfaceView(Context context) : base(context) { Holder = new SurfaceHolder(); }
         public ISurfaceHolder Holder { get; }
+
+        /// <summary>Laid out, the view has its surface: the holder's callbacks hear that it exists and its size.</summary>
+        protected override void OnLayout(bool changed, int left, int top, int right, int bottom) => ((SurfaceHolder)Holder).Laid(Width, Height);
+
         sealed class SurfaceHolder : Java.Lang.Object, ISurfaceHolder
         {
             readonly List<ISurfaceHolderCallback> callbacks = new List<ISurfaceHolderCallback>();
+            bool created;
             public void AddCallback(ISurfaceHolderCallback callback) => callbacks.Add(callback);
+
+            public void Laid(int width, int height)
+            {
+                foreach (var c in callbacks.ToList())
+                {
+                    if (!created) c.SurfaceCreated(this);
+                    c.SurfaceChanged(this, Format.Rgba8888, width, height);
+                }
+                created = true;
+            }
         }
     }
 

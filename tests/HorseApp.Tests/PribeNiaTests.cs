@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using PribeNia.Essentials.Bridge;
+using PribeNia.Essentials.Photo;
+using Plugin.Connectivity;
+using SkiaSharp;
+using Xamarin.Forms;
+using Xunit;
+
+namespace HorseApp.Tests
+{
+    // 001's library calls that the app does not make: Bridge's fetch with its cache, and the crop page.
+    public class PribeNiaTests
+    {
+        [Serializable, FetchAll(Route = "/shows"), FetchOne(Route = "/shows/{0}", PayloadIsResource = true)]
+        public class Show : IdentifiableResource
+        {
+            [JsonProperty("show_uid")] public override string Id { get; set; }
+            [JsonProperty("show_code")] public string Code { get; set; }
+        }
+
+        [Fact]
+        public async Task BridgeFetchesFromTheServerAndANewBridgeReadsItsCacheOffline()
+        {
+            using var http = new HttpClient();
+            var login = await http.PostAsync(TestEnvironment.ServerUrl + "/login", new StringContent("{\"rendarioId\": 10000002, \"password\": \"vet12345\"}", Encoding.UTF8, "application/json"));
+            var token = login.Headers.GetValues("Authorization").Single().Replace("Bearer ", "");
+            var cache = TestEnvironment.NewDataDir();
+
+            var online = await new Bridge(TestEnvironment.ServerUrl, cache, "shows", token).FetchAll<Show>();
+            Assert.True(online.Success);
+            Assert.False(online.FromCache);
+            Assert.Contains("CSI3-FRA-01", online.Resources.Select(s => s.Code));
+            Assert.True(File.Exists(Path.Combine(cache, "Bridge_Cache_shows.bin")));
+
+            CrossConnectivity.Current.IsConnected = false;
+            try
+            {
+                var bridge = new Bridge(TestEnvironment.ServerUrl, cache, "shows", token);
+                var all = await bridge.FetchAll<Show>();
+                Assert.True(all.FromCache);
+                Assert.Equal(online.Resources.Select(s => s.Code), all.Resources.Select(s => s.Code));
+                var one = await bridge.FetchOne<Show>("3001");
+                Assert.True(one.FromCache);
+                Assert.Equal("CSI3-FRA-01", one.Resource.Code);
+            }
+            finally { CrossConnectivity.Current.IsConnected = true; }
+        }
+
+        [Fact]
+        public async Task CropPageTurnsTheImageAndCropsTheCentredSquare()
+        {
+            _ = TestEnvironment.App;
+            // 400x300, red on the left half, blue on the right.
+            byte[] image;
+            using (var bitmap = new SKBitmap(400, 300))
+            {
+                using (var canvas = new SKCanvas(bitmap))
+                {
+                    canvas.Clear(SKColors.Blue);
+                    canvas.DrawRect(0, 0, 200, 300, new SKPaint { Color = SKColors.Red });
+                }
+                image = bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            }
+            var cropped = new TaskCompletionSource<byte[]>(TaskCreationOptions.RunContinuationsAsynchronously);
+            await Device.InvokeOnMainThreadAsync(async () =>
+            {
+                var navigation = new NavigationPage(new ContentPage()).Navigation;
+                await Photo.EditAsync(navigation, null, image, PhotoCropperCanvasView.CropStyle.Square, true, 200, 1f, b => cropped.TrySetResult(b));
+                var page = (PhotoCroppingPage)navigation.NavigationStack.Last();
+                Assert.Equal("Edit photo", page.Title);
+                page.FindByName<Slider>("MySlider").Value = 90;
+                ((IButtonController)page.FindByName<Button>("CropButton")).SendClicked();
+            });
+
+            // Turned a quarter clockwise the red half is on top (300x400); the 200 px square centred on the
+            // original 400x300 frame takes rows 50-250 of it: red above row 150, blue below.
+            using var result = SKBitmap.Decode(await cropped.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+            Assert.Equal((200, 200), (result.Width, result.Height));
+            Assert.True(result.GetPixel(100, 20).Red > 200 && result.GetPixel(100, 20).Blue < 60);
+            Assert.True(result.GetPixel(100, 190).Blue > 200 && result.GetPixel(100, 190).Red < 60);
+        }
+    }
+}
