@@ -154,7 +154,9 @@ namespace HorseApp.Host
                     break;
                 case "type":
                     var (target, text) = SplitTarget(rest);
-                    OnMain(() => { var t = Find(target, true, 1); AsUser(() => t.Type(text)); return 0; });
+                    var which = Regex.Match(text, @"^#(\d+)\s+(.*)$");
+                    if (which.Success) text = Unquote(which.Groups[2].Value);
+                    OnMain(() => { var t = Find(target, true, which.Success ? int.Parse(which.Groups[1].Value) : 1); AsUser(() => t.Type(text)); return 0; });
                     break;
                 case "back":
                     OnMain(() => { AsUser(Back); return 0; });

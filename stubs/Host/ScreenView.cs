@@ -329,6 +329,8 @@ namespace HorseApp.Host
                     + " " + string.Join(" ", a.Items.Concat(a.Buttons.Select(b => b.text)).Select(t => $"[{t}]")));
                 for (int i = 0; i < a.Items.Count; i++) { int index = i; Add(null, a.Items[i], () => a.Choose(index)); }
                 foreach (var (which, text) in a.Buttons) Add(null, text, () => a.Click(which));
+                if (a is DatePickerDialog picker)
+                    Add("date", a.Message, null, s => { var date = DateTime.Parse(s, CultureInfo.InvariantCulture); picker.UpdateDate(date.Year, date.Month - 1, date.Day); });
                 return;
             }
             if (d is JavaLibraries.Calratix.BottomSheet sheet)
@@ -455,9 +457,11 @@ namespace HorseApp.Host
             var taps = rowTaps;
             return () =>
             {
+                string disabled = null;
                 for (var x = target; x != null && !(x is Page); x = x.Parent)
                 {
-                    if (x is VisualElement ve && !ve.IsEnabled) throw new HostException(x.GetType().Name + " is disabled");
+                    // As Forms' renderers do, a disabled element leaves the tap to its parents.
+                    if (x is VisualElement ve && !ve.IsEnabled) { disabled ??= x.GetType().Name + " is disabled"; continue; }
                     switch (x)
                     {
                         case FButton _:
@@ -476,7 +480,7 @@ namespace HorseApp.Host
                     }
                     if (taps.TryGetValue(x, out var row)) { row(); return; }
                 }
-                throw new HostException("nothing reacts to a tap there");
+                throw new HostException(disabled ?? "nothing reacts to a tap there");
             };
         }
 

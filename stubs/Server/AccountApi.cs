@@ -99,12 +99,13 @@ namespace HorseApp.Server
                     return store["device_tokens"].Remove(store.Find("device_tokens", "mobile_device_token_uid", code)) ? Ok() : NotFound("Token");
             });
 
-            // Vet account request: the person is kept for review.
-            api.MapPost("/account/vet", async (HttpContext c) =>
+            // Vet account request, sent before any login: the person is kept for review.
+            app.MapPost("/account/vet", async (HttpContext c) =>
             {
                 var person = (await ReadBody(c.Request)).Json;
                 if (string.IsNullOrWhiteSpace((string)person["email"]) || string.IsNullOrWhiteSpace((string)person["familyname"]))
                     return Error(400, "api_missingFields", "Mandatory fields are missing");
+                if (!IsEmail((string)person["email"])) return Error(400, "api_invalidEmail", "The e-mail address is not valid");
                 lock (store.Lock)
                 {
                     person["request_uid"] = store.NextId();
@@ -117,6 +118,8 @@ namespace HorseApp.Server
             app.MapPost("/mobile-api/account", async (HttpContext c) =>
             {
                 var body = (await ReadBody(c.Request)).Json;
+                lock (store.Lock) store["account_matches"].Add(body.DeepClone());
+                if (!IsEmail((string)body["email"])) return Error(400, "api_invalidEmail", "The e-mail address is not valid");
                 bool Same(JsonObject u, string userKey, string key) => string.Equals(((string)u[userKey])?.Trim(), ((string)body[key])?.Trim(), StringComparison.OrdinalIgnoreCase);
                 lock (store.Lock)
                 {
@@ -200,6 +203,8 @@ namespace HorseApp.Server
         }
 
         static Version Version(string v) => System.Version.TryParse(v, out var parsed) ? parsed : new Version(0, 0);
+
+        static bool IsEmail(string s) => System.Net.Mail.MailAddress.TryCreate(s?.Trim(), out var a) && a.Address == s.Trim() && a.Host.Contains('.');
 
         static string Html(JsonNode n) => WebUtility.HtmlEncode(n?.ToString() ?? "");
 

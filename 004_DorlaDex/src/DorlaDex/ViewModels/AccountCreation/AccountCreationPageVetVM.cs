@@ -65,9 +65,8 @@ namespace DorlaDex.ViewModels.AccountCreation
             _vetAccountCreationHelper.CurrentPerson.PhoneNumber = _phoneNumber;
             _vetAccountCreationHelper.CurrentPerson.SetVetLicensingBody(_licensingBody);
             _vetAccountCreationHelper.CurrentPerson.VetSchool = _school;
-            // A null year becomes null, but any non-numeric text, including an empty string, makes
-            // int.Parse throw.
-            _vetAccountCreationHelper.CurrentPerson.VetYearOfGraduation = _yearOfGraduation == null ? (int?)null : int.Parse(_yearOfGraduation);
+            // A year left empty or not a number becomes null, which the mandatory check below reports.
+            _vetAccountCreationHelper.CurrentPerson.VetYearOfGraduation = int.TryParse(_yearOfGraduation, out int year) ? year : (int?)null;
             _vetAccountCreationHelper.CurrentPerson.VetRegistrationNumber = _registrationNumb;
 
             // The loader is hidden before the alert so the message is not covered, and nothing is
