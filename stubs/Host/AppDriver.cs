@@ -183,10 +183,13 @@ namespace HorseApp.Host
                     ZXing.Mobile.MobileBarcodeScanner.BarcodeInView = Unquote(rest);
                     break;
                 case "location":
+                    // "location off": the user turns the app's location access off (and refuses it when asked).
+                    if (rest == "off") { Xamarin.Essentials.Permissions.Refused.Add(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse)); break; }
+                    Xamarin.Essentials.Permissions.Refused.Remove(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
                     var ll = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (ll.Length != 2 || !double.TryParse(ll[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                         || !double.TryParse(ll[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
-                        throw new HostException("location LAT LNG");
+                        throw new HostException("location LAT LNG | location off");
                     Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lng);
                     break;
                 case "push":
@@ -236,8 +239,7 @@ namespace HorseApp.Host
         /// <summary>The back key: a dialog takes it first, then an open drawer, then the top activity.</summary>
         static void Back()
         {
-            Dialog dialog;
-            lock (Dialog.Showing) dialog = Dialog.Showing.LastOrDefault();
+            var dialog = Dialog.Visible().LastOrDefault();
             if (dialog != null) { dialog.Cancel(); return; }
             var top = Activity.Top;
             if (top == null) throw new HostException("no activity to go back from");
@@ -290,6 +292,7 @@ namespace HorseApp.Host
             {
                 if (e is TargetInvocationException { InnerException: { } inner }) e = inner;
                 Console.Error.WriteLine("[crash] " + e);
+                AndroidEnvironment.RaiseUnhandled(e);
                 ScreenLog.Add("crash", e.GetType().Name + ": " + e.Message);
             }
         }

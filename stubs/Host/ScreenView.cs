@@ -94,7 +94,7 @@ namespace HorseApp.Host
                 Page(popup, "[popup] ");
             }
             List<Dialog> dialogs;
-            lock (Android.App.Dialog.Showing) dialogs = Android.App.Dialog.Showing.ToList();
+            dialogs = Android.App.Dialog.Visible();
             foreach (var d in dialogs) ShowDialog(d);
             var snack = Snackbar.Current;
             if (snack != null)

@@ -159,8 +159,8 @@ namespace VallaVel
         }
 
         /// <summary>
-        /// Only Optional and Recommended show a dialog. Any other criticality, or no criticality,
-        /// shows nothing. Optional also offers an ignore button.
+        /// Optional offers the update with an ignore button; Recommended and Required show a prompt
+        /// that cannot be dismissed and only leads to the store. No criticality shows nothing.
         /// </summary>
         protected async void CheckForUpdateAndShowAlertIfNeeded()
         {
@@ -182,6 +182,7 @@ namespace VallaVel
                         }, AndroidUtils.T("ignore"), null);
                     break;
                     case UpdateCriticality.Recommended:
+                    case UpdateCriticality.Required:
                         Config_And.ShowAlertView(null, appUpdateInfo.LocalizedMessage, this, 
                         () => {
                             AndroidUtils.OpenExternalUrl(this, appUpdateInfo.StoreUrl);

@@ -242,6 +242,9 @@ namespace Android.App
     {
         public static readonly List<Dialog> Showing = new List<Dialog>();
 
+        /// <summary>The dialogs the user sees: those of the top activity; a dialog of an activity below it waits on that activity's window.</summary>
+        public static List<Dialog> Visible() { lock (Showing) return Showing.Where(d => !(d.Context is Activity a) || a == Activity.Top).ToList(); }
+
         public Dialog(Context context) { Context = context; }
         public Dialog(Context context, int themeResId) { Context = context; }
         public Dialog(IntPtr handle, JniHandleOwnership transfer) : base(handle, transfer) { }

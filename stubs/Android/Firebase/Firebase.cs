@@ -1,6 +1,9 @@
-// Stand-in for Firebase: Crashlytics (recorded exceptions stay as unsent reports until sent or deleted) and Cloud Messaging (the service receiving pushes and tokens, the remote message).
+// Stand-in for Firebase: Crashlytics (recorded exceptions and crashes stay as unsent reports in the app's data folder until sent or deleted) and Cloud Messaging (the service receiving pushes and tokens, the remote message).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
@@ -20,27 +23,54 @@ namespace Firebase.Crashlytics
     public class FirebaseCrashlytics : Java.Lang.Object
     {
         public static FirebaseCrashlytics Instance { get; } = new FirebaseCrashlytics();
-        readonly List<Java.Lang.Throwable> unsent = new List<Java.Lang.Throwable>();
+        static readonly object gate = new object();
         bool collectionEnabled = true;
+
+        // A crash of the app (an exception its main thread does not catch) is a report too.
+        FirebaseCrashlytics() => AndroidEnvironment.UnhandledExceptionRaiser += (s, e) => Record(e.Exception.GetType().Name + ": " + e.Exception.Message);
+
+        /// <summary>The reports not sent yet, kept from one start of the app to the next.</summary>
+        static string UnsentFile => Path.Combine(Android.Content.Context.DataDirPath, "crashlytics_unsent.json");
+
+        static List<string> Unsent() => File.Exists(UnsentFile) ? JsonSerializer.Deserialize<List<string>>(File.ReadAllText(UnsentFile)) : new List<string>();
+
+        static void Keep(List<string> reports)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(UnsentFile));
+            File.WriteAllText(UnsentFile, JsonSerializer.Serialize(reports));
+        }
 
         public void SetCrashlyticsCollectionEnabled(bool enabled) => collectionEnabled = enabled;
 
-        public void RecordException(Java.Lang.Throwable throwable)
+        public void RecordException(Java.Lang.Throwable throwable) => Record(throwable.ToString());
+
+        void Record(string report)
         {
-            Console.WriteLine("[crashlytics] " + throwable);
-            lock (unsent) unsent.Add(throwable);
+            Console.WriteLine("[crashlytics] " + report);
+            lock (gate) Keep(Unsent().Append(report).ToList());
             if (collectionEnabled) SendUnsentReports();
         }
 
         public Android.Gms.Tasks.Task CheckForUnsentReports()
         {
             bool any;
-            lock (unsent) any = unsent.Count > 0;
+            lock (gate) any = Unsent().Count > 0;
             return new Android.Gms.Tasks.Task(Task.FromResult<object>(any));
         }
 
-        public void SendUnsentReports() { lock (unsent) { foreach (var t in unsent) Console.WriteLine("[crashlytics] sent: " + t.Message); unsent.Clear(); } }
-        public void DeleteUnsentReports() { lock (unsent) unsent.Clear(); }
+        public void SendUnsentReports() => Clear("sent");
+        public void DeleteUnsentReports() => Clear("deleted");
+
+        static void Clear(string how)
+        {
+            lock (gate)
+            {
+                var reports = Unsent();
+                if (reports.Count == 0) return;
+                Keep(new List<string>());
+                ScreenLog.Add("crashlytics", $"{reports.Count} crash report{(reports.Count > 1 ? "s" : "")} {how}");
+            }
+        }
     }
 }
 
