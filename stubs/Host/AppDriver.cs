@@ -180,7 +180,7 @@ namespace HorseApp.Host
                     Plugin.Media.CrossMedia.NextPicture = file;
                     break;
                 case "barcode":
-                    ZXing.Mobile.MobileBarcodeScanner.BarcodeInView = Unquote(rest);
+                    OnMain(() => { AsUser(() => ZXing.Mobile.MobileBarcodeScanner.Show(Unquote(rest))); return 0; });
                     break;
                 case "location":
                     var ll = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
@@ -239,6 +239,7 @@ namespace HorseApp.Host
             Dialog dialog;
             lock (Dialog.Showing) dialog = Dialog.Showing.LastOrDefault();
             if (dialog != null) { dialog.Cancel(); return; }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning) { ZXing.Mobile.MobileBarcodeScanner.Show(null); return; }
             var top = Activity.Top;
             if (top == null) throw new HostException("no activity to go back from");
             var drawer = Descendants(top.Window.DecorView).OfType<DrawerLayout>().FirstOrDefault(d => d.IsOpen);
@@ -319,7 +320,7 @@ namespace HorseApp.Host
             while (DateTime.UtcNow < end)
             {
                 var now = Output(false);
-                bool busy = HttpWatch.InFlight > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
+                bool busy = HttpWatch.InFlight > 0 || Android.OS.Handler.DelayedPending > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
                 stable = !busy && now == last ? stable + 1 : 0;
                 if (stable >= 5) return;
                 last = now;

@@ -93,6 +93,11 @@ namespace HorseApp.Host
                 Layer(true);
                 Page(popup, "[popup] ");
             }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning)
+            {
+                Layer(true);
+                Line("[camera] scanning a barcode");
+            }
             List<Dialog> dialogs;
             lock (Android.App.Dialog.Showing) dialogs = Android.App.Dialog.Showing.ToList();
             foreach (var d in dialogs) ShowDialog(d);
@@ -468,6 +473,10 @@ namespace HorseApp.Host
                         case FCheckBox cb: cb.IsChecked = !cb.IsChecked; return;
                         case RadioButton rb: rb.IsChecked = true; return;
                         case InputView iv: iv.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); return;
+                        // A swipe across its content runs its items.
+                        case SwipeView sv:
+                            foreach (var item in (sv.LeftItems.Count > 0 ? sv.LeftItems : sv.RightItems).OfType<ISwipeItem>()) item.OnInvoked();
+                            return;
                     }
                     if (x is FView v)
                     {

@@ -26,8 +26,22 @@ namespace ZXing.Mobile
         /// <summary>The camera's preview sizes.</summary>
         static readonly int[,] PreviewSizes = { { 640, 480 }, { 1280, 720 }, { 1920, 1080 }, { 4032, 3024 } };
 
-        /// <summary>The barcode held in front of the camera at the next scan (host setting), used once; null means the user backs out.</summary>
+        /// <summary>The barcode held in front of the camera at the next scan (host setting), used once.</summary>
         public static string BarcodeInView { get; set; }
+
+        static TaskCompletionSource<string> scanning;
+
+        /// <summary>True while the camera is open, waiting for a barcode.</summary>
+        public static bool Scanning => scanning != null;
+
+        /// <summary>The user holds a barcode in front of the open camera, or at the next scan; null while scanning: the user backs out.</summary>
+        public static void Show(string text)
+        {
+            var open = scanning;
+            scanning = null;
+            if (open != null) open.SetResult(text);
+            else BarcodeInView = text;
+        }
 
         public bool UseCustomOverlay { get; set; }
         public Android.Views.View CustomOverlay { get; set; }
@@ -37,7 +51,7 @@ namespace ZXing.Mobile
         {
         }
 
-        public Task<Result> Scan(MobileBarcodeScanningOptions options)
+        public async Task<Result> Scan(MobileBarcodeScanningOptions options)
         {
             var sizes = new List<CameraResolution>();
             for (int i = 0; i < PreviewSizes.GetLength(0); i++)
@@ -48,13 +62,15 @@ namespace ZXing.Mobile
             var text = BarcodeInView;
             BarcodeInView = null;
             if (text == null)
-                return Task.FromResult<Result>(null);
+                text = await (scanning = new TaskCompletionSource<string>()).Task;
+            if (text == null)
+                return null;
 
             // The camera frame: the barcode as a QR code, read back as the scanner reads a preview frame.
             var frame = new BarcodeWriterPixelData { Format = BarcodeFormat.QR_CODE, Options = new EncodingOptions { Width = 400, Height = 400 } }.Write(text);
             var reader = new BarcodeReaderGeneric { AutoRotate = options?.AutoRotate ?? false };
             reader.Options.TryHarder = options?.TryHarder ?? false;
-            return Task.FromResult(reader.Decode(new RGBLuminanceSource(frame.Pixels, frame.Width, frame.Height, RGBLuminanceSource.BitmapFormat.BGRA32)));
+            return reader.Decode(new RGBLuminanceSource(frame.Pixels, frame.Width, frame.Height, RGBLuminanceSource.BitmapFormat.BGRA32));
         }
     }
 }

@@ -38,6 +38,12 @@ namespace VallaVel
                 // No show: the barcode only finds the horse.
                 await _scanHorseService.ScanQRCode(0, horse =>
                 {
+                    // The server knows no horse with this barcode.
+                    if (horse == null)
+                    {
+                        Config_And.ShowAlertView(null, "no_horse_search_barcode".t(), Activity);
+                        return;
+                    }
                     horse.LocationMethod = LocationMethodEnum.QR;
                     _nativeNavigationService.GoToHorseProfileFormsPage(horse, HorseDocumentsOrigin.Search, HorseSelectionMethod.ByBarcodeScan, LocationMethodEnum.QR);
                 });

@@ -94,9 +94,19 @@ namespace Android.OS
         public Handler() : this(Looper.MainLooper) { }
         public Handler(Looper looper) { this.looper = looper; }
         public bool Post(Action action) { looper.Post(action); return true; }
+        static int delayedPending;
+
+        /// <summary>Work posted with a delay that has not run yet.</summary>
+        public static int DelayedPending => Volatile.Read(ref delayedPending);
+
         public bool PostDelayed(Action action, long delayMillis)
         {
-            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => looper.Post(action));
+            Interlocked.Increment(ref delayedPending);
+            Task.Delay(TimeSpan.FromMilliseconds(delayMillis)).ContinueWith(_ => looper.Post(() =>
+            {
+                Interlocked.Decrement(ref delayedPending);
+                action();
+            }));
             return true;
         }
     }
