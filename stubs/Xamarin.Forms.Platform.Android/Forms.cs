@@ -144,12 +144,29 @@ namespace Xamarin.Forms.Platform.Android
         static readonly PropertyInfo isPlatformEnabled = typeof(VisualElement).GetProperty("IsPlatformEnabled", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 
         /// <summary>A fragment showing the page: the page appears while the fragment is resumed. A page no application holds becomes
-        /// the main page of an application of its own, which is then Application.Current, as Forms' embedding does.</summary>
+        /// the main page of an application of its own, which is then Application.Current, as Forms' embedding does; its modals
+        /// appear and disappear over it.</summary>
         public static AndroidX.Fragment.App.Fragment CreateSupportFragment(this ContentPage view, Context context)
         {
             if (!Forms.IsInitialized) throw new InvalidOperationException("call Forms.Init() before this");
             if (!(view.RealParent is Application))
-                Application.Current = new Application { MainPage = view };
+            {
+                var application = new Application { MainPage = view };
+                // As Forms' platform does: the page under a modal disappears while the modal shows, and appears again once it is popped.
+                application.ModalPushed += (s, e) =>
+                {
+                    var stack = application.MainPage.Navigation.ModalStack;
+                    (stack.Count > 1 ? stack[stack.Count - 2] : application.MainPage).SendDisappearing();
+                    e.Modal.SendAppearing();
+                };
+                application.ModalPopped += (s, e) =>
+                {
+                    e.Modal.SendDisappearing();
+                    var stack = application.MainPage.Navigation.ModalStack;
+                    (stack.Count > 0 ? stack[stack.Count - 1] : application.MainPage).SendAppearing();
+                };
+                Application.Current = application;
+            }
             isPlatformEnabled.SetValue(view, true);
             return new PageFragment(view);
         }
