@@ -431,6 +431,12 @@ namespace HorseApp.Host
                     Line($"{head} {tp.Time}{off}");
                     Add(name, null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
                     return;
+                case Xamarin.Forms.Maps.Map map:
+                    string At(Xamarin.Forms.Maps.Position p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####})", p.Latitude, p.Longitude);
+                    var region = map.VisibleRegion;
+                    Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1}°", At(region.Center), region.LatitudeDegrees / 2))
+                        + $" pins: {(map.Pins.Count == 0 ? "none" : string.Join(" ", map.Pins.Select(p => At(p.Position))))}");
+                    return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");
                     return;

@@ -181,8 +181,25 @@ namespace Xamarin.Forms.Platform.Android
         public override AView OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             if (Page.Parent == null && Application.Current != null) Page.Parent = Application.Current;
+            Render(Page);
+            Page.DescendantAdded += (s, e) => Render(e.Element);
             return new PageView(Context, Page);
         }
+
+        /// <summary>The renderers the app exports take the elements they render, as Forms' platform gives each shown element its renderer.</summary>
+        void Render(Element element)
+        {
+            var handler = Xamarin.Forms.Internals.Registrar.Registered.GetHandlerType(element.GetType());
+            var setElement = handler?.GetMethod("SetElement");
+            if (setElement != null && !rendered.Contains(element))
+            {
+                rendered.Add(element);
+                setElement.Invoke(Activator.CreateInstance(handler, Context), new object[] { element });
+            }
+            foreach (var child in ((IElementController)element).LogicalChildren) Render(child);
+        }
+
+        readonly System.Collections.Generic.HashSet<Element> rendered = new System.Collections.Generic.HashSet<Element>();
 
         public override void OnResume() { base.OnResume(); Page.SendAppearing(); }
         public override void OnPause() { Page.SendDisappearing(); base.OnPause(); }
