@@ -391,7 +391,7 @@ namespace HorseApp.Host
                     return;
                 case Entry en:
                     Line($"{head} {Quote(en.IsPassword ? new string('•', en.Text?.Length ?? 0) : en.Text)}" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " placeholder=" + Quote(en.Placeholder)) + off);
-                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder;
+                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder ?? head;
                     return;
                 case Editor ed:
                     Line($"{head} {Quote(ed.Text)}" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : " placeholder=" + Quote(ed.Placeholder)) + off);
