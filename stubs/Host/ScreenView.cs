@@ -383,7 +383,7 @@ namespace HorseApp.Host
                     return;
                 case FButton b:
                     Line($"{head} {Quote(b.Text)}{off}");
-                    Add(name, b.Text, Tap(b));
+                    Add(name, string.IsNullOrEmpty(b.Text) ? head : b.Text, Tap(b));
                     return;
                 case Xamarin.Forms.ImageButton ib:
                     Line($"{head} <{(ib.Source as FileImageSource)?.File}>{off}");
@@ -522,6 +522,7 @@ namespace HorseApp.Host
             TextCell t => string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s))),
             SwitchCell s => $"{s.Text} [{(s.On ? "x" : " ")}]",
             EntryCell e => $"{e.Label} {Quote(e.Text)}",
+            ViewCell v when v.View is Label l => l.Text,
             _ => null,
         };
 

@@ -246,6 +246,74 @@ namespace HorseApp.Tests
         }
 
         [Fact]
+        public void RequirementsViolationsListEachOffencePeriodWithItsSanctions()
+        {
+            var app = VetOnHorseSelection();
+            Assert.Contains("Label \"EHV-1 requirements violations\"\n    Label \"2\"", OpenBySearch(app, "105XY04", "Golden Arrow"));
+            var summary = app.Run("tap Button");
+            Assert.Contains("[page] HorseHealthRequirementsSummaryPage", summary);
+            string Day(int days) => DateTime.Today.AddDays(days).ToString("dd/MM/yyyy");
+            Assert.Contains($"[group] Offense period {Day(-61)}-{Day(-56)}\n        [0,0] Label \"Badminton Park (GBR)", summary);
+            Assert.Contains("Label \"Arrived after the deadline\" | Label \"Temperature not recorded\" | Label \"Level: 1\"", summary);
+            Assert.Contains($"[group] Offense period {Day(-121)}-{Day(-115)}\n        [1,0] Label \"RDS Showgrounds (IRL)", summary);
+
+            // A horse without any: the page says so.
+            app.Run("back");
+            app.Run("back");
+            app.Run("back");
+            OpenBySearch(app, "105XY05", "Nordic Star");
+            Assert.Contains("Label \"No sanctions\"", app.Run("tap Button"));
+        }
+
+        [Fact]
+        public void TransportationsAreCreatedCancelledAndCompletedOnTheServer()
+        {
+            Athlete();
+            var repository = new HorseRepository();
+            var horse = new Horse { HorseUid = 2005, Name = "Nordic Star" };
+            JsonObject[] Stored()
+            {
+                lock (TestEnvironment.Store.Lock)
+                    return TestEnvironment.Store["transportations"].OfType<JsonObject>().Where(t => (int)t["horse_uid"] == 2005).ToArray();
+            }
+            // True when the request's success callback runs, false when its error one does.
+            bool Call(Action<Action, Action> request)
+            {
+                var done = new System.Threading.Tasks.TaskCompletionSource<bool>();
+                request(() => done.TrySetResult(true), () => done.TrySetResult(false));
+                return done.Task.Wait(10000) && done.Task.Result;
+            }
+
+            var trip = new Transportation
+            {
+                DestinationCountry = "Germany", DestinationCity = "Aachen", Types = new List<string> { "road" }, Comment = "Two horses in the van",
+                DepartureDatetimeUtc = new DateTime(2026, 6, 1, 8, 0, 0, DateTimeKind.Utc), ArrivalDatetimeUtc = new DateTime(2026, 6, 1, 18, 0, 0, DateTimeKind.Utc)
+            };
+            Assert.True(Call((ok, failed) => repository.CreateTransportation(horse, trip, ok, failed)));
+            var created = Stored().Last();
+            Assert.Equal("Aachen", (string)created["destinationCity"]);
+            Assert.Equal("ongoing", (string)created["status"]);
+            trip.TransportationUid = (int)created["transportationUid"];
+
+            foreach (var (type, name) in new[] { (TransportationStepTypeEnum.Departure, "Stockholm stables"), (TransportationStepTypeEnum.Arrival, "Aachen show grounds") })
+            {
+                var step = new TransportationStep { Type = type, Name = name, Scan = new Scan { Microchip = "752098100998877", GpsLat = 50.79, GpsLng = 6.09, LocationCountry = "Germany", LocationCity = "Aachen" } };
+                Assert.True(Call((ok, failed) => repository.CreateTransportationStep(horse, trip, step, ok, failed)));
+            }
+            Assert.Equal(new[] { "Stockholm stables", "Aachen show grounds" }, created["steps"].AsArray().Select(x => (string)x["name"]));
+            Assert.Equal("752098100998877", (string)created["steps"][1]["horse_scan"]["microchip"]);
+            Assert.Equal("completed", (string)created["status"]);
+
+            Assert.True(Call((ok, failed) => repository.CreateTransportation(horse, new Transportation { DestinationCountry = "France", DestinationCity = "Paris" }, ok, failed)));
+            var second = new Transportation { TransportationUid = (int)Stored().Last()["transportationUid"] };
+            Assert.True(Call((ok, failed) => repository.CancelTransportation(horse, second, ok, failed)));
+            Assert.Equal("cancelled", (string)Stored().Last()["status"]);
+
+            // One the server does not know: the error callback.
+            Assert.False(Call((ok, failed) => repository.CancelTransportation(horse, new Transportation { TransportationUid = 1 }, ok, failed)));
+        }
+
+        [Fact]
         public void SuggestingAChangeOpensTheHorsesDocuments()
         {
             var app = Athlete();
