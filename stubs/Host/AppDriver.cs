@@ -182,7 +182,7 @@ namespace HorseApp.Host
                     Plugin.Media.CrossMedia.NextPicture = file;
                     break;
                 case "barcode":
-                    ZXing.Mobile.MobileBarcodeScanner.BarcodeInView = Unquote(rest);
+                    OnMain(() => { AsUser(() => ZXing.Mobile.MobileBarcodeScanner.Show(Unquote(rest))); return 0; });
                     break;
                 case "location":
                     // "location off": the user turns the app's location access off (and refuses it when asked).
@@ -243,6 +243,7 @@ namespace HorseApp.Host
         {
             var dialog = Dialog.Visible().LastOrDefault();
             if (dialog != null) { dialog.Cancel(); return; }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning) { ZXing.Mobile.MobileBarcodeScanner.Show(null); return; }
             var top = Activity.Top;
             if (top == null) throw new HostException("no activity to go back from");
             var drawer = Descendants(top.Window.DecorView).OfType<DrawerLayout>().FirstOrDefault(d => d.IsOpen);
@@ -324,7 +325,7 @@ namespace HorseApp.Host
             while (DateTime.UtcNow < end)
             {
                 var now = Output(false);
-                bool busy = HttpWatch.InFlight > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
+                bool busy = HttpWatch.InFlight > 0 || Android.OS.Handler.DelayedPending > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
                 stable = !busy && now == last ? stable + 1 : 0;
                 if (stable >= 5) return;
                 last = now;

@@ -93,6 +93,11 @@ namespace HorseApp.Host
                 Layer(true);
                 Page(popup, "[popup] ");
             }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning)
+            {
+                Layer(true);
+                Line("[camera] scanning a barcode");
+            }
             List<Dialog> dialogs;
             dialogs = Android.App.Dialog.Visible();
             foreach (var d in dialogs) ShowDialog(d);
@@ -380,7 +385,7 @@ namespace HorseApp.Host
                     return;
                 case FButton b:
                     Line($"{head} {Quote(b.Text)}{off}");
-                    Add(name, b.Text, Tap(b));
+                    Add(name, string.IsNullOrEmpty(b.Text) ? head : b.Text, Tap(b));
                     return;
                 case Xamarin.Forms.ImageButton ib:
                     Line($"{head} <{(ib.Source as FileImageSource)?.File}>{off}");
@@ -388,11 +393,11 @@ namespace HorseApp.Host
                     return;
                 case Entry en:
                     Line($"{head} {Quote(en.IsPassword ? new string('•', en.Text?.Length ?? 0) : en.Text)}" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " placeholder=" + Quote(en.Placeholder)) + off);
-                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder;
+                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder ?? head;
                     return;
                 case Editor ed:
                     Line($"{head} {Quote(ed.Text)}" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : " placeholder=" + Quote(ed.Placeholder)) + off);
-                    Add(name, ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder;
+                    Add(name, ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder ?? head;
                     return;
                 case SearchBar sb:
                     Line($"{head} {Quote(sb.Text)}" + (string.IsNullOrEmpty(sb.Placeholder) ? "" : " placeholder=" + Quote(sb.Placeholder)));
@@ -427,6 +432,12 @@ namespace HorseApp.Host
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
                     Add(name, null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    return;
+                case Xamarin.Forms.Maps.Map map:
+                    string At(Xamarin.Forms.Maps.Position p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####})", p.Latitude, p.Longitude);
+                    var region = map.VisibleRegion;
+                    Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1}°", At(region.Center), region.LatitudeDegrees / 2))
+                        + $" pins: {(map.Pins.Count == 0 ? "none" : string.Join(" ", map.Pins.Select(p => At(p.Position))))}");
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");
@@ -472,6 +483,10 @@ namespace HorseApp.Host
                         case FCheckBox cb: cb.IsChecked = !cb.IsChecked; return;
                         case RadioButton rb: rb.IsChecked = true; return;
                         case InputView iv: iv.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); return;
+                        // A swipe across its content runs its items.
+                        case SwipeView sv:
+                            foreach (var item in (sv.LeftItems.Count > 0 ? sv.LeftItems : sv.RightItems).OfType<ISwipeItem>()) item.OnInvoked();
+                            return;
                     }
                     if (x is FView v)
                     {
@@ -511,6 +526,7 @@ namespace HorseApp.Host
             TextCell t => string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s))),
             SwitchCell s => $"{s.Text} [{(s.On ? "x" : " ")}]",
             EntryCell e => $"{e.Label} {Quote(e.Text)}",
+            ViewCell v when v.View is Label l => l.Text,
             _ => null,
         };
 
