@@ -183,10 +183,19 @@ namespace HorseApp.Host
                     ZXing.Mobile.MobileBarcodeScanner.BarcodeInView = Unquote(rest);
                     break;
                 case "location":
+                    // The user turns the location off and refuses the app its permission, or is somewhere.
+                    var refused = Xamarin.Essentials.Permissions.Refused;
+                    if (rest == "off")
+                    {
+                        lock (refused) refused.Add(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
+                        Xamarin.Essentials.Geolocation.DeviceLocation = null;
+                        break;
+                    }
                     var ll = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (ll.Length != 2 || !double.TryParse(ll[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                         || !double.TryParse(ll[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
-                        throw new HostException("location LAT LNG");
+                        throw new HostException("location LAT LNG | location off");
+                    lock (refused) refused.Remove(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
                     Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lng);
                     break;
                 case "push":

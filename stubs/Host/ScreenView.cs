@@ -157,7 +157,7 @@ namespace HorseApp.Host
 
         static string Head(AView v, string id) => (id != null ? "#" + id + " " : "") + v.GetType().Name;
 
-        /// <summary>A tap on a view: its own click listener, else the nearest parent's, as Android passes an unhandled tap up; in a list row, the row.</summary>
+        /// <summary>A tap on a view: its own click listener (else its touch handler), else the nearest parent's, as Android passes an unhandled tap up; in a list row, the row.</summary>
         Action Click(AView v)
         {
             var row = rowTap;
@@ -165,11 +165,14 @@ namespace HorseApp.Host
             {
                 if (v is EditText) { v.RequestFocus(); return; }
                 for (var x = v; x != null; x = x.Parent as AView)
-                    if (x.Enabled && x.PerformClick()) return;
+                    if (x.Enabled && (x.PerformClick() || Touch(x))) return;
                 if (row != null) { row(); return; }
                 throw new HostException("nothing reacts to a tap there");
             };
         }
+
+        static bool Touch(AView v) =>
+            v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0)) | v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
 
         void Native(AView v)
         {
@@ -383,6 +386,11 @@ namespace HorseApp.Host
                 case Xamarin.Forms.ImageButton ib:
                     Line($"{head} <{(ib.Source as FileImageSource)?.File}>{off}");
                     Add(name, (ib.Source as FileImageSource)?.File, Tap(ib));
+                    return;
+                case Xamarin.Forms.Image im when im.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    // An image that reacts to a tap, as a button, by its picture.
+                    Line($"{head} <{(im.Source as FileImageSource)?.File}>{off}");
+                    Add(name, (im.Source as FileImageSource)?.File, Tap(im));
                     return;
                 case Entry en:
                     Line($"{head} {Quote(en.IsPassword ? new string('•', en.Text?.Length ?? 0) : en.Text)}" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " placeholder=" + Quote(en.Placeholder)) + off);

@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Essentials Permissions: this device grants every permission the app asks for.
+// Stand-in for Xamarin.Essentials Permissions: this device grants every permission the app asks for, but those the host's user refuses.
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -7,6 +7,9 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
+        /// <summary>The permissions the user refuses, by class name (e.g. LocationWhenInUse); set by the host.</summary>
+        public static readonly System.Collections.Generic.HashSet<string> Refused = new System.Collections.Generic.HashSet<string>();
+
         public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new() =>
             new TPermission().CheckStatusAsync();
 
@@ -15,12 +18,15 @@ namespace Xamarin.Essentials
 
         public abstract class BasePermission
         {
-            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
+            bool IsRefused { get { lock (Refused) return Refused.Contains(GetType().Name); } }
+
+            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(IsRefused ? PermissionStatus.Denied : PermissionStatus.Granted);
 
             public virtual Task<PermissionStatus> RequestAsync()
             {
-                DeviceActions.Record("permission granted: " + GetType().Name);
-                return Task.FromResult(PermissionStatus.Granted);
+                var refused = IsRefused;
+                DeviceActions.Record((refused ? "permission denied: " : "permission granted: ") + GetType().Name);
+                return Task.FromResult(refused ? PermissionStatus.Denied : PermissionStatus.Granted);
             }
         }
 

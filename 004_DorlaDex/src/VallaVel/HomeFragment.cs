@@ -98,7 +98,8 @@ namespace VallaVel {
 
         private void OnMicrochipIDFound(object sender, string chipId) {
             // Scans are ignored unless one of these views is the current breadcrumb view.
-            if (_nativeNavigationService.IsCurrentView("ShowActionsPage") ||
+            if (_nativeNavigationService.IsCurrentView(nameof(HomeFragment)) ||
+              _nativeNavigationService.IsCurrentView("ShowActionsPage") ||
               _nativeNavigationService.IsCurrentView("HorseSelectionTabFragment") ||
               _nativeNavigationService.IsCurrentView("RecentHorsesPage") ||
               _nativeNavigationService.IsCurrentView("MyHorsesPage")) {

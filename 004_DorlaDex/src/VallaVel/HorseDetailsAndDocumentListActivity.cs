@@ -131,6 +131,7 @@ namespace VallaVel
 
             drawerMenuAdapter = new DrawerMenuListAdapter(this);
             mDrawerList.Adapter = drawerMenuAdapter;
+            ShowBTDeviceLogsPage = () => _nativeNavigationService.PushPage(new DorlaDex.Pages.BTDeviceLogsPage(), null);
             UpdateMenuItems();
 
             mDrawerList.ItemClick += (sender, e) => SelectItem(e.Position);

@@ -4,9 +4,11 @@ using Android.Content;
 using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
+using DalviZo;
 using DorlaDex.Interfaces;
 using ObdeTix.Extensions;
 using ObdeTix.Helpers;
+using VallaVel.Helpers;
 
 namespace VallaVel
 {
@@ -71,8 +73,26 @@ namespace VallaVel
 
         void CancelScan()
         {
-            // Stopping makes ConnectAndScan return, which then closes this screen as cancelled.
+            // Stopping makes ConnectAndScan return, which then closes this screen as cancelled. An SDK
+            // reader is not stopped by it: its pending connection and scan end as failed instead.
             BluetoothHelper.StopEverything(true);
+            var device = BluetoothHelper.LastUsedDevice;
+            if (device == null)
+                return;
+            BluetoothHelper.CancelConnection(device);
+            var stopped = new TaskResult<string> { Success = false };
+            switch (device.SdkType)
+            {
+                case SdkType.V8MSDK:
+                    V8mSdkHelper.Instance.ScanTcs?.TrySetResult(stopped);
+                    break;
+                case SdkType.Valbelio:
+                    ValbelioSdkHelper.Instance.ScanTcs?.TrySetResult(stopped);
+                    break;
+                case SdkType.OmniMax:
+                    RenvifenSdkHelper.Instance.ScanTcs?.TrySetResult(stopped);
+                    break;
+            }
         }
 
         public override void OnBackPressed()

@@ -35,6 +35,9 @@ namespace Android.Bluetooth
             lock (devices) devices.Add(device);
             return device;
         }
+
+        /// <summary>The host unpairs a reader: the phone no longer sees it.</summary>
+        public void RemoveDevice(BluetoothDevice device) { lock (devices) devices.Remove(device); }
     }
 
     [Register("android/bluetooth/BluetoothDevice", DoNotGenerateAcw = true)]
@@ -49,14 +52,14 @@ namespace Android.Bluetooth
         public bool IsBle { get; }
         public BluetoothClass BluetoothClass { get; } = new BluetoothClass();
 
-        /// <summary>What the reader sends (a read chip): to its open sockets and its subscribed BLE characteristics.</summary>
-        public void Transmit(byte[] data)
+        /// <summary>What the reader sends (a read chip): to its open sockets and its subscribed BLE characteristics. False when none takes it.</summary>
+        public bool Transmit(byte[] data)
         {
             List<BluetoothSocket> s; List<BluetoothGatt> g;
             lock (sockets) s = sockets.Where(x => x.IsConnected).ToList();
             lock (gatts) g = gatts.ToList();
             foreach (var socket in s) socket.Receive(data);
-            foreach (var gatt in g) gatt.Notify(data);
+            return g.Count(gatt => gatt.Notify(data)) + s.Count > 0;
         }
 
         /// <summary>The hidden createRfcommSocket(int) the app reaches through Java reflection.</summary>
@@ -184,11 +187,12 @@ namespace Android.Bluetooth
 
         public void Close() { connected = false; device.Forget(this); }
 
-        internal void Notify(byte[] data)
+        internal bool Notify(byte[] data)
         {
-            if (!connected || !characteristic.Notifying) return;
+            if (!connected || !characteristic.Notifying) return false;
             characteristic.Value = data;
             callback.OnCharacteristicChanged(this, characteristic);
+            return true;
         }
     }
 
