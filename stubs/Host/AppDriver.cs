@@ -185,13 +185,19 @@ namespace HorseApp.Host
                     OnMain(() => { AsUser(() => ZXing.Mobile.MobileBarcodeScanner.Show(Unquote(rest))); return 0; });
                     break;
                 case "location":
-                    // "location off": the user turns the app's location access off (and refuses it when asked).
-                    if (rest == "off") { Xamarin.Essentials.Permissions.Refused.Add(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse)); break; }
-                    Xamarin.Essentials.Permissions.Refused.Remove(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
+                    // The user turns the location off and refuses the app its permission, or is somewhere.
+                    var refused = Xamarin.Essentials.Permissions.Refused;
+                    if (rest == "off")
+                    {
+                        lock (refused) refused.Add(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
+                        Xamarin.Essentials.Geolocation.DeviceLocation = null;
+                        break;
+                    }
                     var ll = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (ll.Length != 2 || !double.TryParse(ll[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                         || !double.TryParse(ll[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
                         throw new HostException("location LAT LNG | location off");
+                    lock (refused) refused.Remove(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
                     Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lng);
                     break;
                 case "push":

@@ -1,5 +1,4 @@
 // Stand-in for Xamarin.Essentials Permissions: this device grants every permission the app asks for, but those the host's user refuses.
-using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -8,23 +7,25 @@ namespace Xamarin.Essentials
 
     public static class Permissions
     {
+        /// <summary>The permissions the user refuses, by class name (e.g. LocationWhenInUse); set by the host.</summary>
+        public static readonly System.Collections.Generic.HashSet<string> Refused = new System.Collections.Generic.HashSet<string>();
+
         public static Task<PermissionStatus> CheckStatusAsync<TPermission>() where TPermission : BasePermission, new() =>
             new TPermission().CheckStatusAsync();
 
         public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new() =>
             new TPermission().RequestAsync();
 
-        /// <summary>The permissions (class names, e.g. LocationWhenInUse) the user turned off and refuses when asked.</summary>
-        public static readonly HashSet<string> Refused = new HashSet<string>();
-
         public abstract class BasePermission
         {
-            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(Refused.Contains(GetType().Name) ? PermissionStatus.Denied : PermissionStatus.Granted);
+            bool IsRefused { get { lock (Refused) return Refused.Contains(GetType().Name); } }
+
+            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(IsRefused ? PermissionStatus.Denied : PermissionStatus.Granted);
 
             public virtual Task<PermissionStatus> RequestAsync()
             {
-                var refused = Refused.Contains(GetType().Name);
-                DeviceActions.Record($"permission {(refused ? "refused" : "granted")}: " + GetType().Name);
+                var refused = IsRefused;
+                DeviceActions.Record((refused ? "permission denied: " : "permission granted: ") + GetType().Name);
                 return Task.FromResult(refused ? PermissionStatus.Denied : PermissionStatus.Granted);
             }
         }
