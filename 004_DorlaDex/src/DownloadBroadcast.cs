@@ -4,17 +4,16 @@ using Android.App;
 using Android.Content;
 
 /// <summary>
-/// Fires for every finished DownloadManager download, not only this app's, so the callback receives
-/// no download id.
+/// Fires for every finished DownloadManager download; the callback receives the download's id.
 /// </summary>
 [BroadcastReceiver]
 [IntentFilter(new[] { DownloadManager.ActionDownloadComplete })]
 public class DownloadBroadcast : BroadcastReceiver
 {
-    public static Action OnDownloadCompletedAction;
+    public static Action<long> OnDownloadCompletedAction;
 
     public override void OnReceive(Context context, Intent intent)
     {
-        OnDownloadCompletedAction?.Invoke();
+        OnDownloadCompletedAction?.Invoke(intent.GetLongExtra(DownloadManager.ExtraDownloadId, -1));
     }
 }

@@ -128,10 +128,8 @@ namespace HorseApp.Server
                 {
                     var show = store.Show(suid);
                     if (show == null) return NotFound("Show");
-                    // For the bulk check-out: every horse at the venue not yet checked out; otherwise the examined horses.
-                    var horses = bulkCheckOut
-                        ? Present(store, suid).Where(h => h.Out == null).ToList()
-                        : Arrivals(store, suid);
+                    // For the bulk check-out: every horse at the venue, those checked out with their date; otherwise the examined horses.
+                    var horses = bulkCheckOut ? Present(store, suid) : Arrivals(store, suid);
                     return Json(new JsonArray(horses.Select(h =>
                     {
                         var horse = store.Horse(h.Uid);

@@ -18,7 +18,7 @@ namespace Android.App
 
     public class DownloadManager : Java.Lang.Object
     {
-        public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE";
+        public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE", ExtraDownloadId = "extra_download_id";
         static readonly HttpClient http = new HttpClient();
         static long nextId;
         static readonly Dictionary<long, CancellationTokenSource> running = new Dictionary<long, CancellationTokenSource>();
@@ -43,7 +43,7 @@ namespace Android.App
                     await File.WriteAllBytesAsync(request.Destination, await response.Content.ReadAsByteArrayAsync(cts.Token), cts.Token);
                     lock (running) running.Remove(id);
                     if (request.Visibility == DownloadVisibility.VisibleNotifyCompleted) ScreenLog.Add("notification", "Download complete: " + Path.GetFileName(request.Destination));
-                    context.SendBroadcast(new Intent(ActionDownloadComplete));
+                    context.SendBroadcast(new Intent(ActionDownloadComplete).PutExtra(ExtraDownloadId, id));
                 }
                 catch (OperationCanceledException) { }
             });

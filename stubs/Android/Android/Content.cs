@@ -96,12 +96,14 @@ namespace Android.Content
         public Intent PutExtra(string key, string value) { E.Put(key, value); return this; }
         public Intent PutExtra(string key, bool value) { E.Put(key, value); return this; }
         public Intent PutExtra(string key, double value) { E.Put(key, value); return this; }
+        public Intent PutExtra(string key, long value) { E.Put(key, value); return this; }
         public Intent PutExtra(string key, string[] value) { E.Put(key, value); return this; }
         public Intent PutExtra(string key, Java.Lang.Object value) { E.Put(key, value); return this; }
         public bool HasExtra(string key) => extras != null && extras.ContainsKey(key);
         public string GetStringExtra(string key) => extras?.GetString(key);
         public bool GetBooleanExtra(string key, bool def) => extras?.GetBoolean(key, def) ?? def;
         public double GetDoubleExtra(string key, double def) => extras?.GetDouble(key, def) ?? def;
+        public long GetLongExtra(string key, long def) => extras?.GetLong(key, def) ?? def;
         public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraIntent, target).PutExtra(ExtraTitle, title);
 
         public override string ToString() => ComponentType?.Name ?? $"{Action} {Data}".Trim();

@@ -31,6 +31,7 @@ namespace Android.OS
         public string GetString(string key) => values.TryGetValue(key, out var v) ? v as string : null;
         public bool GetBoolean(string key, bool defaultValue = false) => values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;
         public double GetDouble(string key, double defaultValue = 0) => values.TryGetValue(key, out var v) && v is double d ? d : defaultValue;
+        public long GetLong(string key, long defaultValue = 0) => values.TryGetValue(key, out var v) && v is long l ? l : defaultValue;
 
         /// <summary>A plain value read back through <see cref="Get"/>, as Java boxes it.</summary>
         sealed class JavaValue : Java.Lang.Object

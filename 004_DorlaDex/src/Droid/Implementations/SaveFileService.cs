@@ -31,8 +31,9 @@ namespace Droid.Implementations
 			// caller's task is never completed.
 			_tsc = new TaskCompletionSource<DownloadFileTaskResult>();
 
-			DownloadBroadcast.OnDownloadCompletedAction = () =>
+			DownloadBroadcast.OnDownloadCompletedAction = downloadId =>
 			{
+				if (downloadId != _currentDownloadId) return;
 				// The path is rebuilt from the same external-files Downloads folder and file name
 				// passed to SetDestinationInExternalFilesDir below.
 				File directoryDownload = Android.App.Application.Context.GetExternalFilesDir(Environment.DirectoryDownloads);
