@@ -16,9 +16,12 @@ namespace HorseApp.Tests
 {
     // Horses checked in and out of shows from the app's start: by the vet from the horse's profile, by the OC member from
     // the show picker with its GPS check (unable to scan, single and bulk check-out), and the show reports.
-    public class ShowsTests
+    public class ShowsTests : IDisposable
     {
         const string Venue = "location 48.4051 2.6990", Paris = "location 48.8566 2.3522";
+
+        /// <summary>The scans' location, cached in memory for this process, goes with the app as a new start would drop it.</summary>
+        public void Dispose() => (DalviZo.Config.LastLocationRequestDate, DalviZo.Config.LastScanLocation) = (null, null);
 
         static JsonObject[] Scans(int horseUid, int showUid)
         {
