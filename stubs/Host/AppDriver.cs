@@ -22,7 +22,7 @@ namespace HorseApp.Host
 {
     /// <summary>
     /// The app in this process, driven as a user drives it. <see cref="Start"/> launches it; <see cref="Run"/> takes one command
-    /// (screen, tap, type, back, background, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
+    /// (screen, tap, drag, type, back, background, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
     /// </summary>
     public sealed class AppDriver
     {
@@ -152,6 +152,12 @@ namespace HorseApp.Host
                     int nth = m.Success ? int.Parse(m.Groups[2].Value) : 1;
                     OnMain(() => { var t = Find(query, false, nth); AsUser(t.Tap); return 0; });
                     break;
+                case "drag":
+                    var dm = Regex.Match(rest, @"^(\S+)\s+(-?[\d.]+)\s+(-?[\d.]+)\s+(-?[\d.]+)\s+(-?[\d.]+)$");
+                    if (!dm.Success) throw new HostException("drag ID X Y X2 Y2");
+                    float F(int g) => float.Parse(dm.Groups[g].Value, CultureInfo.InvariantCulture);
+                    OnMain(() => { AsUser(() => Drag(dm.Groups[1].Value, F(2), F(3), F(4), F(5))); return 0; });
+                    break;
                 case "type":
                     var (target, text) = SplitTarget(rest);
                     OnMain(() => { var t = Find(target, true, 1); AsUser(() => t.Type(text)); return 0; });
@@ -193,7 +199,7 @@ namespace HorseApp.Host
                     Push(rest);
                     break;
                 default:
-                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, type, back, background, wait, reader, photo, barcode, location, push)");
+                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, drag, type, back, background, wait, reader, photo, barcode, location, push)");
             }
             Settle();
             return Output(true);
@@ -244,6 +250,17 @@ namespace HorseApp.Host
             var drawer = Descendants(top.Window.DecorView).OfType<DrawerLayout>().FirstOrDefault(d => d.IsOpen);
             if (drawer != null) { drawer.CloseDrawer(null); return; }
             top.OnBackPressed();
+        }
+
+        /// <summary>A finger goes down on the view (by its id name) at x, y, moves to x2, y2 and is lifted there.</summary>
+        static void Drag(string id, float x, float y, float x2, float y2)
+        {
+            var view = Activity.Top == null ? null : Descendants(Activity.Top.Window.DecorView)
+                .FirstOrDefault(v => v.Visibility == ViewStates.Visible && v.Id > 0 && Android.Content.Res.Resources.NameOf(v.Id) == "id/" + id);
+            if (view == null) throw new HostException($"nothing to drag called {Quote(id)} on the screen");
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, x2, y2));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x2, y2));
         }
 
         static IEnumerable<View> Descendants(View v)

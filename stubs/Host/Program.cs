@@ -8,7 +8,7 @@ namespace HorseApp.Host
     public static class Program
     {
         const string Usage = "usage: Host [--server URL] [--data DIR] [--reader NAME,ADDRESS,SDK[,ble|,][,PROTOCOL]]... [--script FILE]\n"
-            + "commands: screen | tap TARGET [#N] | type TARGET TEXT | back | background | wait TEXT | reader CHIP | photo FILE | barcode TEXT | location LAT LNG | push JSON | quit";
+            + "commands: screen | tap TARGET [#N] | drag ID X Y X2 Y2 | type TARGET TEXT | back | background | wait TEXT | reader CHIP | photo FILE | barcode TEXT | location LAT LNG | push JSON | quit";
 
         public static int Main(string[] args)
         {

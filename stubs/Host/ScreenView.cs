@@ -204,7 +204,8 @@ namespace HorseApp.Host
                     for (int i = 1; i < dl.ChildCount; i++) Native(dl.GetChildAt(i));
                     return;
                 case ViewGroup g:
-                    if (id != null) Add(id, null, Click(v));
+                    // A tap on a pull-to-refresh layout pulls its list down.
+                    if (id != null) Add(id, null, g is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout pull ? pull.PerformRefresh : Click(v));
                     var children = g.Children.ToList();
                     if (g is FrameLayout && !(g is Android.Widget.ScrollView))
                     {

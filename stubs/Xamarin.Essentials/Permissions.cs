@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.Essentials Permissions: this device grants every permission the app asks for.
+// Stand-in for Xamarin.Essentials Permissions: this device grants every permission the app asks for, but those the user refuses.
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace Xamarin.Essentials
@@ -13,14 +14,19 @@ namespace Xamarin.Essentials
         public static Task<PermissionStatus> RequestAsync<TPermission>() where TPermission : BasePermission, new() =>
             new TPermission().RequestAsync();
 
+        /// <summary>The permissions the user refuses, by class name (Camera, StorageWrite, …); a test sets them.</summary>
+        public static readonly HashSet<string> Refused = new HashSet<string>();
+
         public abstract class BasePermission
         {
-            public virtual Task<PermissionStatus> CheckStatusAsync() => Task.FromResult(PermissionStatus.Granted);
+            public virtual Task<PermissionStatus> CheckStatusAsync() =>
+                Task.FromResult(Refused.Contains(GetType().Name) ? PermissionStatus.Denied : PermissionStatus.Granted);
 
             public virtual Task<PermissionStatus> RequestAsync()
             {
-                DeviceActions.Record("permission granted: " + GetType().Name);
-                return Task.FromResult(PermissionStatus.Granted);
+                var refused = Refused.Contains(GetType().Name);
+                DeviceActions.Record((refused ? "permission refused: " : "permission granted: ") + GetType().Name);
+                return Task.FromResult(refused ? PermissionStatus.Denied : PermissionStatus.Granted);
             }
         }
 

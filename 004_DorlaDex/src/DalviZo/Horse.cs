@@ -167,10 +167,11 @@ namespace DalviZo
 
         /// <summary>
         /// Reads the "documents" array of json, as the mobile /horse/{uid}/documents reply sends
-        /// it: {"documents": [HorseDocument, ...]}, each with its "parts". Documents already held
-        /// are updated in place (matched by horse_document_uid), so screens holding one see the
-        /// change; without updateDocumentsParts their parts are kept as they are. Without
-        /// updateDocuments nothing changes.
+        /// it: {"documents": [HorseDocument, ...]}, each with its "parts", which replace the parts
+        /// held (so a refresh shows a new page's status). Documents already held are updated in
+        /// place (matched by horse_document_uid), so screens holding one see the change. Without
+        /// updateDocuments nothing changes; updateDocumentsParts (PDFs of several pages cut into one
+        /// part a page) asks for nothing more here, as the reply's parts are shown as they come.
         /// </summary>
         public void UpdateProperties(JObject json, bool updateDocuments, bool updateDocumentsParts)
         {
@@ -180,13 +181,8 @@ namespace DalviZo
             var documents = new List<HorseDocument>();
             foreach (JObject documentJson in documentsJson)
             {
-                var document = Documents?.Find(held => held.HorseDocumentUid == (int?)documentJson["horse_document_uid"]);
-                var values = (JObject)documentJson.DeepClone();
-                if (document != null && !updateDocumentsParts)
-                    values.Remove("parts");
-
-                document ??= new HorseDocument();
-                document.Update(values, this);
+                var document = Documents?.Find(held => held.HorseDocumentUid == (int?)documentJson["horse_document_uid"]) ?? new HorseDocument();
+                document.Update(documentJson, this);
                 documents.Add(document);
             }
             Documents = documents;

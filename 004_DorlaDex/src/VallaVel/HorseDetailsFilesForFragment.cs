@@ -102,9 +102,7 @@ namespace VallaVel
                 {
                     // With three static cells, tapping position 5 selects Parts[2].
                     lastIndexItemTouched = e.Position - ObdeTix_Application.STATIC_CELLS_NUMBER;
-                    // When Parts is empty, no tap opens a sheet, including the add row, because
-                    // the adapter puts a placeholder text row before it.
-                    if (lastIndexItemTouched >= 0 && horseDocument.Parts.Count > 0)
+                    if (lastIndexItemTouched >= 0)
                     {
                         BottomSheet.Builder builder = new BottomSheet.Builder(Activity);
 
@@ -257,6 +255,7 @@ namespace VallaVel
                 refreshSwipe.Refreshing = false;
                 Activity?.RunOnUiThread(() =>
                 {
+                    horseDocument = horse.Documents?.Find(document => document.HorseDocumentUid == horseDocument.HorseDocumentUid) ?? horseDocument;
                     horseDetailsFilesForListAdapter.MyHorseDocument = horseDocument;
                 });
             }, () =>
@@ -328,9 +327,8 @@ namespace VallaVel
                         }
                     });
                     snack.Show();
+                    return;
                 }
-                // The picker opens even when permission was refused; the snackbar stays up
-                // alongside it.
                 GetPhoto(fromCamera);
             }
             else

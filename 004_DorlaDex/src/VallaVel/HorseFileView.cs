@@ -23,11 +23,11 @@ namespace VallaVel
             textViewDocType.Text = horseDocumentPart.HorseIdentityGender?.LocalizedKeyLabel().t() ?? horseDocumentPart.DocName;
             textViewFileName.Text = horseDocumentPart.DocName;
 
-            // A page being uploaded, refused or still to upload gets a badge; an uploaded page none.
+            // A page being uploaded (with the share sent), refused or still to upload gets a badge; an uploaded page none.
             status.Visibility = ViewStates.Visible;
             if (horseDocumentPart.IsUploading)
             {
-                status.Text = "uploading".t();
+                status.Text = $"{"uploading".t()} {(int)(horseDocumentPart.UploadProgress * 100)}%";
                 status.SetBackgroundResource(Resource.Drawable.blue_round_corner_button);
             }
             else if (horseDocumentPart.Status == DocumentPartStatus.Refused)
