@@ -398,7 +398,7 @@ namespace HorseApp.Host
                     return;
                 case Switch sw:
                     Line($"{head} [{(sw.IsToggled ? "x" : " ")}]{off}");
-                    Add(name, null, Tap(sw));
+                    Add(name ?? "Switch", null, Tap(sw));
                     return;
                 case FCheckBox cb:
                     Line($"{head} [{(cb.IsChecked ? "x" : " ")}]{off}");
@@ -420,11 +420,15 @@ namespace HorseApp.Host
                     return;
                 case DatePicker dp:
                     Line($"{head} {dp.Date.ToString(dp.Format ?? "d", CultureInfo.InvariantCulture)}{off}");
-                    Add(name, null, null, s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "DatePicker", null, null, s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
-                    Add(name, null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "TimePicker", null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    return;
+                case Image im when im.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    Line($"{head} <{(im.Source as FileImageSource)?.File}>");
+                    Add(name, (im.Source as FileImageSource)?.File, Tap(im));
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");

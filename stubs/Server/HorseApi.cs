@@ -466,7 +466,7 @@ namespace HorseApp.Server
         }
 
         /// <summary>The horse's PCR tests, newest first; an accepted test older than the validity turns EXPIRED.</summary>
-        static System.Collections.Generic.IEnumerable<JsonObject> PcrTests(HttpContext c, Store store, int uid) =>
+        internal static System.Collections.Generic.IEnumerable<JsonObject> PcrTests(HttpContext c, Store store, int uid) =>
             store.All("pcr_tests", "horse_uid", uid).OrderByDescending(d => Store.Date(d["date"])).ThenByDescending(d => Store.Date(d["upload_date"])).Select(d =>
             {
                 var json = Copy(d, "horse_uid");

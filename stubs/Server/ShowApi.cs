@@ -85,6 +85,10 @@ namespace HorseApp.Server
                         return error;
                     foreach (var key in new[] { "isolation", "isolation_reason", "isolation_reason_conso", "isolation_additionnal_comment", "temperature", "test_date", "document_status", "show_test_required", "movement_type" })
                         if (body.Json.ContainsKey(key)) scan[key] = body.Json[key]?.DeepClone();
+                    // The PCR state the horse was examined with, where the show requires a test.
+                    var required = (bool?)store.Show((int?)scan["show_uid"] ?? 0)?["test_pcr_required"] == true;
+                    scan["show_test_required"] = required;
+                    scan["document_status"] = required ? HorseApi.PcrTests(c, store, (int)scan["horse_uid"]).FirstOrDefault()?["horse_document_status"]?.DeepClone() ?? "N/A" : null;
                     return Ok();
                 }
             });

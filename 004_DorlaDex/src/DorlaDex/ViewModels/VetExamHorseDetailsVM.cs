@@ -346,6 +346,7 @@ namespace DorlaDex.ViewModels
             // Document, isolation and reason checks apply only when the show requires a PCR test
             // and the current one is not accepted; otherwise just the temperature and isolation
             // flag are sent.
+            _currentScan.Isolation = PlaceHorseInIsolation;
             if (_showVM.TestPcrRequired && PCRTestStatus != DocumentStatus.ACCEPTED)
             {
 
@@ -421,9 +422,6 @@ namespace DorlaDex.ViewModels
 
             _currentScan.Temperature = TemperatureVM.TempInCelsius;
             _currentScan.MovementType = Scan.MovementTypeEnum.ExamOnArrival;
-            // This unconditionally overwrites the Isolation value set from the isolation choice
-            // above, so the value sent is always PlaceHorseInIsolation.
-            _currentScan.Isolation = PlaceHorseInIsolation;
 
             TaskResult sendPCRTestDocumentResult = await _vetExaminationService.SendPCRTestDocument(_currentScan);
 
