@@ -390,7 +390,7 @@ namespace HorseApp.Host
                     return;
                 case Editor ed:
                     Line($"{head} {Quote(ed.Text)}" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : " placeholder=" + Quote(ed.Placeholder)) + off);
-                    Add(name, ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder;
+                    Add(name ?? "Editor", ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder;
                     return;
                 case SearchBar sb:
                     Line($"{head} {Quote(sb.Text)}" + (string.IsNullOrEmpty(sb.Placeholder) ? "" : " placeholder=" + Quote(sb.Placeholder)));
