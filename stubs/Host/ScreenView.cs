@@ -414,7 +414,7 @@ namespace HorseApp.Host
                     return;
                 case Switch sw:
                     Line($"{head} [{(sw.IsToggled ? "x" : " ")}]{off}");
-                    Add(name, null, Tap(sw));
+                    Add(name ?? "Switch", null, Tap(sw));
                     return;
                 case FCheckBox cb:
                     Line($"{head} [{(cb.IsChecked ? "x" : " ")}]{off}");
@@ -436,11 +436,11 @@ namespace HorseApp.Host
                     return;
                 case DatePicker dp:
                     Line($"{head} {dp.Date.ToString(dp.Format ?? "d", CultureInfo.InvariantCulture)}{off}");
-                    Add(name, null, null, s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "DatePicker", null, null, s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
-                    Add(name, null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "TimePicker", null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     string At(Xamarin.Forms.Maps.Position p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####})", p.Latitude, p.Longitude);
