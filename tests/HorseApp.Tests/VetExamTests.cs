@@ -45,9 +45,10 @@ namespace HorseApp.Tests
         static (AppDriver, string) ReadChipAtGrandParquet(string chip)
         {
             var app = OpenShow("Grand Parquet Fontainebleau (FRA)", 48.405, 2.699);
+            JavaLibraries.Readers.Clear();
             AppDriver.AddReader("OMNIMAX E1", "00:11:22:33:44:E1", "OMNIMAXSDK");
             Assert.Contains("[page] ManageExternalReadersPage", app.Run("tap SCAN A MICROCHIP"));
-            app.Run("tap Connect");
+            app.Run("tap Connect #2"); // the OmniMax, second of the readers listed
             Assert.Contains("Label \"Connected\"", app.Run("back"));
             app.Run("tap SCAN A MICROCHIP");
             return (app, app.Run("reader " + chip));
