@@ -632,7 +632,8 @@ namespace VallaVel
 
         public override void OnBackPressed()
         {
-            GoBack();
+            if (ShouldOnBackPressedProceed?.Invoke() ?? true)
+                GoBack();
         }
 
         private void GoBack()

@@ -244,8 +244,8 @@ namespace ObdeTix.Helpers
             => CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
         private static int GetUnitFromDouble(double number, double unitToRetrieve)
         {
-            // Flooring by text-splitting on the decimal separator keeps 1475 intact where a
-            // division like 147.5/0.1 lands on 1474.999… or 1475.000…1.
+            // Flooring by text-splitting the quotient written to 15 digits keeps 1475 intact where
+            // a division like 147.5/0.1 lands on 1474.999… or 1475.000…1.
             var doubleDivided = FloorThatWorks(number / unitToRetrieve);
             string doubleString = doubleDivided.ToString();
             int indexLastCharaterOfDoubleDivided = doubleString.Length - 1;
@@ -254,7 +254,7 @@ namespace ObdeTix.Helpers
         }
 
         private static double FloorThatWorks(double numberToFloor)
-            => double.Parse(numberToFloor.ToString(CultureInfo.CurrentUICulture).Split(GetDecimalSeparator())[0]);
+            => double.Parse(numberToFloor.ToString("G15", CultureInfo.CurrentUICulture).Split(GetDecimalSeparator())[0]);
         #endregion Measure helpers
 
         #region Photo helpers
