@@ -329,6 +329,8 @@ namespace HorseApp.Host
                     + " " + string.Join(" ", a.Items.Concat(a.Buttons.Select(b => b.text)).Select(t => $"[{t}]")));
                 for (int i = 0; i < a.Items.Count; i++) { int index = i; Add(null, a.Items[i], () => a.Choose(index)); }
                 foreach (var (which, text) in a.Buttons) Add(null, text, () => a.Click(which));
+                if (a is DatePickerDialog picker)
+                    Add("date", a.Message, null, s => { var date = DateTime.Parse(s, CultureInfo.InvariantCulture); picker.UpdateDate(date.Year, date.Month - 1, date.Day); });
                 return;
             }
             if (d is JavaLibraries.Calratix.BottomSheet sheet)
@@ -383,6 +385,11 @@ namespace HorseApp.Host
                 case Xamarin.Forms.ImageButton ib:
                     Line($"{head} <{(ib.Source as FileImageSource)?.File}>{off}");
                     Add(name, (ib.Source as FileImageSource)?.File, Tap(ib));
+                    return;
+                case Xamarin.Forms.Image im when im.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    // An icon the user taps (an image with its own tap), shown by its file.
+                    Line($"{head} <{(im.Source as FileImageSource)?.File}>");
+                    Add(name, (im.Source as FileImageSource)?.File, Tap(im));
                     return;
                 case Entry en:
                     Line($"{head} {Quote(en.IsPassword ? new string('•', en.Text?.Length ?? 0) : en.Text)}" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " placeholder=" + Quote(en.Placeholder)) + off);

@@ -162,9 +162,11 @@ namespace HorseApp.Server
                     var v = existing ?? new JsonObject { ["vaccination_uid"] = store.NextId(), ["horse_uid"] = uid, ["has_photo"] = false, ["is_history"] = false };
                     foreach (var key in new[] { "administration_date", "vaccine_course", "vaccine_brand", "vaccine_brand_other_name", "batch_number", "scan" })
                         if (body.ContainsKey(key)) v[key] = body[key]?.DeepClone();
+                    if (existing == null) v["is_history"] = (string)body["is_history"] == "true";
                     (v["scan"] as JsonObject)?.Remove("horse");
                     v["vaccine"] = Copy(vaccine, "courses", "brands", "validity_days");
-                    v["status"] = "pending";
+                    // A dose without photos is a draft; its photos submit it for validation.
+                    v["status"] = (bool?)v["has_photo"] == true ? "pending" : "draft";
                     if (existing == null) store["vaccinations"].Add(v);
                     // The course must follow the horse's previous one for this vaccine; the record is kept either way.
                     var course = vaccine["courses"].AsArray().OfType<JsonObject>().FirstOrDefault(k => (int?)k["vaccine_course_uid"] == (int?)v["vaccine_course"]?["vaccine_course_uid"]);
@@ -198,6 +200,7 @@ namespace HorseApp.Server
                         parts.Add(StoreFile(store, file, new JsonObject { ["horse_uid"] = (int)v["horse_uid"] }));
                     }
                     v["has_photo"] = parts.Count > 0;
+                    v["status"] = "pending";
                     return Ok();
                 }
             });

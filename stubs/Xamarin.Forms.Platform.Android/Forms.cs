@@ -164,11 +164,53 @@ namespace Xamarin.Forms.Platform.Android
         public override AView OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             if (Page.Parent == null && Application.Current != null) Page.Parent = Application.Current;
+            FocusRequests.Watch(Page);
+            Page.DescendantAdded -= OnDescendantAdded;
+            Page.DescendantAdded += OnDescendantAdded;
             return new PageView(Context, Page);
         }
 
+        static void OnDescendantAdded(object sender, ElementEventArgs e) => FocusRequests.Watch(e.Element);
+
         public override void OnResume() { base.OnResume(); Page.SendAppearing(); }
         public override void OnPause() { Page.SendDisappearing(); base.OnPause(); }
+    }
+
+    /// <summary>What the renderers do when the app asks an element for focus (Focus, Unfocus): the element takes or leaves it,
+    /// a date picker taking it opens Android's date dialog, whose date it gets, and a picker its list of items, whose choice
+    /// it gets; each leaves it when its dialog closes.</summary>
+    static class FocusRequests
+    {
+        public static void Watch(Element e)
+        {
+            if (e is VisualElement v)
+            {
+                v.FocusChangeRequested -= OnFocusChangeRequested;
+                v.FocusChangeRequested += OnFocusChangeRequested;
+            }
+            foreach (var c in ((IElementController)e).LogicalChildren) Watch(c);
+        }
+
+        static void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs args)
+        {
+            var v = (VisualElement)sender;
+            args.Result = true;
+            v.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.Focus);
+            if (args.Focus && v is Picker list)
+            {
+                var items = list.Items.ToArray();
+                var choices = new global::Android.App.AlertDialog.Builder(global::Android.App.Activity.Top ?? Forms.Context).SetTitle(list.Title)
+                    .SetItems(items, (s, e) => list.SetValueFromRenderer(Picker.SelectedIndexProperty, e.Which))
+                    .SetNegativeButton("Cancel", null).Create();
+                choices.DismissEvent += (s, e) => list.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                choices.Show();
+            }
+            if (!args.Focus || !(v is DatePicker picker)) return;
+            var dialog = new global::Android.App.DatePickerDialog(global::Android.App.Activity.Top ?? Forms.Context, (s, e) => picker.Date = e.Date,
+                picker.Date.Year, picker.Date.Month - 1, picker.Date.Day);
+            dialog.DismissEvent += (s, e) => picker.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            dialog.Show();
+        }
     }
 
     /// <summary>The native view a hosted Forms page sits in.</summary>

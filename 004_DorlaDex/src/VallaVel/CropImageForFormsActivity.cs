@@ -42,5 +42,12 @@ namespace VallaVel
             // The activity always finishes, whether a picture or null was returned.
             Finish();
         }
+
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            // Cancelled, refused or no picture: the caller gets null instead of waiting for ever.
+            PickImageTaskCompletionSource?.TrySetResult(null);
+        }
     }
 }

@@ -283,6 +283,8 @@ namespace Android.App
 
         public string Title { get; private set; }
         public string Message { get; private set; }
+        public void SetMessage(string message) => Message = message;
+        public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler) => buttons[whichButton] = (text, handler);
         /// <summary>The buttons shown (Android shows none for a null label), positive first.</summary>
         public IEnumerable<(int which, string text)> Buttons => buttons.Where(b => b.Value.text != null).OrderByDescending(b => b.Key).Select(b => (b.Key, b.Value.text));
         /// <summary>The list of choices (SetItems), each tapped by its index.</summary>
@@ -322,9 +324,32 @@ namespace Android.App
         }
     }
 
+    /// <summary>Android's date dialog: the date it shows is its message; the user sets another (UpdateDate), and OK hands it on.</summary>
     public class DatePickerDialog : AlertDialog
     {
         public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int month, int dayOfMonth) : base(context) { }
+        DateTime date;
+
+        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context)
+        {
+            UpdateDate(year, monthOfYear, dayOfMonth);
+            SetButton(ButtonPositive, "OK", (s, e) => callBack?.Invoke(this, new DateSetEventArgs(date)));
+            SetButton(ButtonNegative, "Cancel", null);
+        }
+
+        /// <summary>The month counts from 0, as Android's does.</summary>
+        public void UpdateDate(int year, int month, int dayOfMonth)
+        {
+            date = new DateTime(year, month + 1, dayOfMonth);
+            SetMessage(date.ToString("yyyy-MM-dd"));
+        }
+
+        public class DateSetEventArgs : EventArgs
+        {
+            public DateSetEventArgs(DateTime date) { Date = date; }
+            public DateTime Date { get; }
+        }
+
         public interface IOnDateSetListener : IJavaObject { }
     }
 }

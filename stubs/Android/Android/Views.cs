@@ -43,7 +43,7 @@ namespace Android.Views
         public TextAlignment TextAlignment { get; set; }
         public bool Enabled { get; set; } = true;
         public int Width { get; private set; } = WindowManager.Instance.DefaultDisplay.Metrics.WidthPixels;
-        public int Height { get; private set; }
+        public int Height { get; private set; } = WindowManager.Instance.DefaultDisplay.Metrics.HeightPixels;
         public int MeasuredWidth { get; private set; }
         public int MeasuredHeight { get; private set; }
         protected int SuggestedMinimumWidth => 0;

@@ -39,7 +39,7 @@ namespace DorlaDex.Pages.Vaccinations
             horseDetailsHeader.SetBinding(HorseAppSectionHeaderView.TitleProperty, "HorseDetailsTitle");
             mainStackLayout.Children.Add(horseDetailsHeader);
 
-            var horseDetailsStateLayout = CreateStateStackLayout("BindingContext.HorseDetailsViewState");
+            var horseDetailsStateLayout = CreateStateStackLayout("HorseDetailsViewState");
             StateLayout.GetStateViews(horseDetailsStateLayout).Add(new StateView
             {
                 StateKey = LayoutState.Loading,

@@ -1397,8 +1397,9 @@ namespace DorlaDex.ViewModels.Vaccinations
             AdministrationDateEntryViewIsVisible = true;
             AdministrationDateEntryTextAlignment = TextAlignment.End;
             // The latest date that can be picked is yesterday relative to now, so a date entered
-            // through the picker cannot be today or later.
-            AdministrationDateMaximumDate = DateTime.Now.AddDays(-1);
+            // through the picker cannot be today or later; a date that cannot be picked is not
+            // capped, as the picker would move it to yesterday.
+            AdministrationDateMaximumDate = _canEditAdministrationDate ? DateTime.Now.AddDays(-1) : (DateTime?)null;
 
             UpdateButtons();
 
