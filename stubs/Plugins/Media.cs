@@ -81,7 +81,9 @@ namespace Plugin.Media
                 return null;
             }
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(destination)));
-            File.Copy(picture, destination, true);
+            // A picture still open from the last one is replaced, as Android's files have no locks.
+            File.Delete(destination);
+            File.Copy(picture, destination);
             DeviceActions.Record($"{source} gave {picture}");
             return new MediaFile(Path.GetFullPath(destination));
         }
