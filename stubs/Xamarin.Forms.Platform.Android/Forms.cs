@@ -227,7 +227,8 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>What the renderers do when the app asks an element for focus (Focus, Unfocus): the element takes or leaves it,
-    /// and a date picker taking it opens Android's date dialog, whose date it gets, and leaves it when the dialog closes.</summary>
+    /// a date picker taking it opens Android's date dialog, whose date it gets, and a picker its list of items, whose choice
+    /// it gets; each leaves it when its dialog closes.</summary>
     static class FocusRequests
     {
         public static void Watch(Element e)
@@ -245,6 +246,15 @@ namespace Xamarin.Forms.Platform.Android
             var v = (VisualElement)sender;
             args.Result = true;
             v.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, args.Focus);
+            if (args.Focus && v is Picker list)
+            {
+                var items = list.Items.ToArray();
+                var choices = new global::Android.App.AlertDialog.Builder(global::Android.App.Activity.Top ?? Forms.Context).SetTitle(list.Title)
+                    .SetItems(items, (s, e) => list.SetValueFromRenderer(Picker.SelectedIndexProperty, e.Which))
+                    .SetNegativeButton("Cancel", null).Create();
+                choices.DismissEvent += (s, e) => list.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                choices.Show();
+            }
             if (!args.Focus || !(v is DatePicker picker)) return;
             var dialog = new global::Android.App.DatePickerDialog(global::Android.App.Activity.Top ?? Forms.Context, (s, e) => picker.Date = e.Date,
                 picker.Date.Year, picker.Date.Month - 1, picker.Date.Day);
