@@ -227,6 +227,19 @@ namespace HorseApp.Tests
         [Fact]
         public void HorseRecordsPinTheCheckedScansOnTheMap()
         {
+            // Quintus's seeded scans only: those other tests made are put aside while this one runs.
+            List<JsonNode> later;
+            lock (TestEnvironment.Store.Lock)
+            {
+                later = TestEnvironment.Store["scans"].Where(x => (int)x["horse_uid"] == 2001 && (int)x["scan_uid"] >= 100000).ToList();
+                foreach (var x in later) TestEnvironment.Store["scans"].Remove(x);
+            }
+            try { PinTheCheckedScans(); }
+            finally { lock (TestEnvironment.Store.Lock) foreach (var x in later) TestEnvironment.Store["scans"].Add(x); }
+        }
+
+        static void PinTheCheckedScans()
+        {
             var app = Athlete();
             app.Run("tap tab_myhorses_selector");
             app.Run("tap Quintus du Bois");

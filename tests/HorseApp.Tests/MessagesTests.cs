@@ -102,7 +102,7 @@ namespace HorseApp.Tests
                 Directory.CreateDirectory(data);
                 File.WriteAllText(Path.Combine(data, "crashlytics_unsent.json"), "[\"NullReferenceException: a scan went wrong\", \"TimeoutException: the reader stopped\"]");
                 var app = TestEnvironment.StartApp(data);
-                Assert.Contains("[dialog] The app closed unexpectedly last time. Send the crash report? [Yes] [No]", app.Screen());
+                Assert.Contains("[dialog] The app closed unexpectedly last time. Send the crash report? [Yes] [No]", app.Run("wait Send the crash report?"));
                 Assert.Contains($"[crashlytics] 2 crash reports {done}", app.Run("tap " + answer));
                 Assert.DoesNotContain("crash report", TestEnvironment.StartApp(data).Screen());
             }

@@ -21,8 +21,6 @@ namespace HorseApp.Tests
     // Each test takes its own horse of the seed, as the server is shared by the whole run.
     public class VaccinationsTests
     {
-        static readonly object pairing = new object();
-        static bool paired;
 
         /// <summary>A picture on the phone, for the camera or the gallery to give.</summary>
         static readonly string Picture = WritePicture();
@@ -39,13 +37,13 @@ namespace HorseApp.Tests
         /// <summary>The vet logged in, the horse's chip read with a paired reader, its Horse health actions open.</summary>
         static AppDriver OpenHorseHealth(string chip)
         {
-            lock (pairing)
-                if (!paired) { AppDriver.AddReader("OMNIMAX R1", "00:11:22:33:44:61", "OMNIMAXSDK"); paired = true; }
+            JavaLibraries.Readers.Clear();
+            AppDriver.AddReader("OMNIMAX R1", "00:11:22:33:44:61", "OMNIMAXSDK");
             var app = TestEnvironment.LogIn("10000002", "vet12345", "actAsVetButton");
             app.Run("location 59.3293 18.0686");
             app.Run("tap tab_horsesearch_selector");
             if (app.Run("tap scanMicrochipButton").Contains("Manage external readers"))
-                foreach (var c in new[] { "tap Connect", "back", "tap scanMicrochipButton" }) app.Run(c);
+                foreach (var c in new[] { "tap Connect #2", "back", "tap scanMicrochipButton" }) app.Run(c);
             app.Run("reader " + chip);
             app.Run("tap Horse health");
             return app;
