@@ -144,7 +144,10 @@ namespace HorseApp.Host
             switch (verb)
             {
                 case "":
+                    break;
                 case "screen":
+                    // "screen colors": the screen with the colours of its Forms text and calendar dates.
+                    if (rest.Equals("colors", StringComparison.OrdinalIgnoreCase)) { Settle(); return Output(true, true); }
                     break;
                 case "tap":
                     var m = Regex.Match(rest, @"^(.*?)\s+#(\d+)$");
@@ -296,14 +299,14 @@ namespace HorseApp.Host
             }
         }
 
-        string Output(bool consume) => OnMain(() =>
+        string Output(bool consume, bool colors = false) => OnMain(() =>
         {
             List<string> events;
             lock (ScreenLog.Entries)
                 events = ScreenLog.Entries.Skip(logMark).Where(e => !e.StartsWith("[dialog]") && !e.StartsWith("[snackbar]") && !e.StartsWith("[notification]")).ToList();
             var device = Xamarin.Essentials.DeviceActions.Log;
             events.AddRange(device.Skip(deviceMark).Select(d => "[device] " + d));
-            var text = ScreenView.Read(events).ToString();
+            var text = ScreenView.Read(events, colors).ToString();
             if (consume)
             {
                 lock (ScreenLog.Entries) logMark = ScreenLog.Entries.Count;

@@ -49,10 +49,12 @@ namespace HorseApp.Host
         int layer, blockingLayer, depth;
         Action rowTap;
         readonly Dictionary<Element, Action> rowTaps = new Dictionary<Element, Action>();
+        bool colors;
 
-        public static ScreenView Read(IEnumerable<string> events)
+        /// <summary>colors adds the colours the user sees on Forms text and calendar dates.</summary>
+        public static ScreenView Read(IEnumerable<string> events, bool colors = false)
         {
-            var s = new ScreenView();
+            var s = new ScreenView { colors = colors };
             s.ReadAll(events);
             return s;
         }
@@ -375,8 +377,14 @@ namespace HorseApp.Host
                 case Label l:
                     var text = l.FormattedText?.ToString() ?? l.Text;
                     if (string.IsNullOrEmpty(text) && name == null) return;
-                    Line($"{head} {Quote(text)}");
+                    Line($"{head} {Quote(text)}" + (colors && l.TextColor != Color.Default ? " color=" + l.TextColor.ToHex() : ""));
                     Add(name, text, Tap(l));
+                    return;
+                case XamForms.Controls.CalendarButton day:
+                    // A calendar date, with the colours of the bands drawn behind its number when asked.
+                    var bands = colors ? day.BackgroundPattern?.Pattern : null;
+                    Line($"{head} {Quote(day.Text)}{off}" + (bands != null ? " bands=" + string.Join(",", bands.Select(p => p.Color.ToHex())) : ""));
+                    Add(name, day.Text, Tap(day));
                     return;
                 case FButton b:
                     Line($"{head} {Quote(b.Text)}{off}");
@@ -400,7 +408,7 @@ namespace HorseApp.Host
                     return;
                 case Switch sw:
                     Line($"{head} [{(sw.IsToggled ? "x" : " ")}]{off}");
-                    Add(name, null, Tap(sw));
+                    Add(name ?? "Switch", null, Tap(sw));
                     return;
                 case FCheckBox cb:
                     Line($"{head} [{(cb.IsChecked ? "x" : " ")}]{off}");
@@ -413,7 +421,7 @@ namespace HorseApp.Host
                 case Picker pk:
                     Line($"{head} {Quote(pk.SelectedIndex >= 0 && pk.SelectedIndex < pk.Items.Count ? pk.Items[pk.SelectedIndex] : "")}" + (string.IsNullOrEmpty(pk.Title) ? "" : " title=" + Quote(pk.Title))
                         + " {" + string.Join(" | ", pk.Items) + "}" + off);
-                    Add(name, pk.Title, null, s => Type(pk, () =>
+                    Add(name ?? "Picker", pk.Title, null, s => Type(pk, () =>
                     {
                         int i = pk.Items.ToList().FindIndex(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase));
                         if (i < 0) i = pk.Items.ToList().FindIndex(x => x.IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0);
@@ -426,7 +434,7 @@ namespace HorseApp.Host
                     return;
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
-                    Add(name, null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "TimePicker", null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");

@@ -249,7 +249,7 @@ namespace HorseApp.Server
             {
                 lock (store.Lock)
                     return Json(new JsonArray(store.All("temperatures", "horse_uid", uid).OrderByDescending(t => Store.Date(t["date"]))
-                        .Select(t => (JsonNode)Copy(t, "horse_uid")).ToArray()));
+                        .Select(t => (JsonNode)Statement(t)).ToArray()));
             });
             api.MapPost("/horse/{uid:int}/temperature", async (HttpContext c, int uid) => await Temperature(c, store, uid, null));
             api.MapPatch("/horse/{uid:int}/temperature/{tuid:int}", async (HttpContext c, int uid, int tuid) => await Temperature(c, store, uid, tuid));
@@ -495,6 +495,14 @@ namespace HorseApp.Server
         public static bool ValidTemperature(Store store, double celsius) =>
             celsius >= ((double?)store.Root["temperature_params"]?["temp_min_celcius"] ?? 35) && celsius <= ((double?)store.Root["temperature_params"]?["temp_max_celcius"] ?? 45);
 
+        /// <summary>A day's statement as the app reads it: its date at noon, the time the app gives each day it sends and looks up.</summary>
+        static JsonObject Statement(JsonObject t)
+        {
+            var json = Copy(t, "horse_uid");
+            json["date"] = Store.Time(Store.Date(t["date"]).Value.Date.AddHours(12));
+            return json;
+        }
+
         static async System.Threading.Tasks.Task<IResult> Temperature(HttpContext c, Store store, int uid, int? tuid)
         {
             var body = (await ReadBody(c.Request)).Json;
@@ -503,9 +511,10 @@ namespace HorseApp.Server
             {
                 if (store.Horse(uid) == null) return NotFound("Horse");
                 if (date == null) return Error(400, "api_invalidDate", "Missing date");
-                var days = (int?)store.Root["config"]?["temperature"]?["nb_days_allow_submit"] ?? 3;
-                var backdating = Store.Date(store.Horse(uid)["allow_temperature_backdating_date"]);
-                if (date.Value.Date > DateTime.Today || (date.Value.Date <= DateTime.Today.AddDays(-days) && !(backdating <= date.Value.Date)))
+                // Until a horse's back-dating date, its statements may go further back.
+                var backdating = Store.Date(store.Horse(uid)["allow_temperature_backdating_date"]) >= DateTime.UtcNow;
+                var days = (int?)store.Root["config"]?["temperature"]?[backdating ? "nb_days_horse_backdating_allow_submit" : "nb_days_allow_submit"] ?? 3;
+                if (date.Value.Date > DateTime.Today || date.Value.Date <= DateTime.Today.AddDays(-days))
                     return Error(400, "api_invalidDate", "Temperatures can't be recorded for this date");
                 var me = c.Me();
                 foreach (var half in new[] { "temperature_am", "temperature_pm" })
@@ -525,7 +534,7 @@ namespace HorseApp.Server
                 record["date"] = date.Value.ToString("yyyy-MM-dd'T'00:00:00");
                 foreach (var half in new[] { "temperature_am", "temperature_pm" })
                     if (body[half] is JsonObject h) record[half] = h.DeepClone();
-                return Json(Copy(record, "horse_uid"));
+                return Json(Statement(record));
             }
         }
     }

@@ -37,6 +37,12 @@ namespace XamForms.Controls
         public BackgroundPattern BackgroundPattern { get; set; }
     }
 
+    /// <summary>A date of the month grid; a special date's background bands are drawn behind its number.</summary>
+    public class CalendarButton : Button
+    {
+        public BackgroundPattern BackgroundPattern { get; set; }
+    }
+
     public class Calendar : ContentView
     {
         static BindableProperty Property<T>(string name, T defaultValue = default, BindingMode mode = BindingMode.OneWay) =>
@@ -96,7 +102,7 @@ namespace XamForms.Controls
 
         readonly Label _title = new Label { HorizontalTextAlignment = TextAlignment.Center, VerticalTextAlignment = TextAlignment.Center };
         readonly Label[] _weekdays = new Label[7];
-        readonly Button[] _dates = new Button[42];
+        readonly CalendarButton[] _dates = new CalendarButton[42];
         DateTime _month = new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1);
 
         public Calendar()
@@ -114,7 +120,7 @@ namespace XamForms.Controls
                 grid.Children.Add(_weekdays[column] = new Label { HorizontalTextAlignment = TextAlignment.Center }, column, 1);
             for (int i = 0; i < _dates.Length; i++)
             {
-                var button = _dates[i] = new Button();
+                var button = _dates[i] = new CalendarButton();
                 button.Clicked += (s, e) => OnDateTapped((DateTime)button.CommandParameter);
                 grid.Children.Add(button, i % 7, 2 + i / 7);
             }
@@ -166,6 +172,7 @@ namespace XamForms.Controls
                 button.IsEnabled = enabled;
                 button.TextColor = !enabled ? DisabledTextColor : date.Month == _month.Month ? DatesTextColor : DatesTextColorOutsideMonth;
                 button.BackgroundColor = !enabled ? DisabledBackgroundColor : special?.BackgroundColor ?? Color.Default;
+                button.BackgroundPattern = enabled ? special?.BackgroundPattern : null;
                 button.BorderColor = selected ? SelectedBorderColor : !enabled ? DisabledBorderColor : special?.BorderColor ?? BorderColor;
                 button.BorderWidth = selected ? SelectedBorderWidth : special?.BorderWidth ?? 0;
                 button.FontSize = selected ? SelectedFontSize : !enabled ? DisabledFontSize : DatesFontSize;

@@ -201,8 +201,8 @@ namespace DorlaDex.ViewModels
             // UTC Offset with sing
             var utcOffSetTimespan = TimeZoneInfo.Local.GetUtcOffset(localDateTime);
             // Hours and minutes are not zero-padded, e.g. +5:30 gives "5:30" and +1:00 gives
-            // "1:0"; a negative offset gets its minus sign from Hours.
-            var utcOffset = $"{utcOffSetTimespan.Hours}:{utcOffSetTimespan.Minutes}";
+            // "1:0"; a negative offset gets its minus sign from Hours only, e.g. "-3:30".
+            var utcOffset = $"{utcOffSetTimespan.Hours}:{Math.Abs(utcOffSetTimespan.Minutes)}";
             // put + if positive
             var utcOffsetWithSign = utcOffSetTimespan.Hours <= 0 ? $"{utcOffset}" : $"+{utcOffset}";
             var displayName = TimeZoneInfo.Local.DisplayName;
@@ -259,7 +259,7 @@ namespace DorlaDex.ViewModels
             var localDateTime = DateTime.Now;
             // UTC Offset with sing
             var utcOffSetTimespan = TimeZoneInfo.Local.GetUtcOffset(localDateTime);
-            var utcOffset = $"{utcOffSetTimespan.Hours}:{utcOffSetTimespan.Minutes}";
+            var utcOffset = $"{utcOffSetTimespan.Hours}:{Math.Abs(utcOffSetTimespan.Minutes)}";
             // put + if positive
             var utcOffsetWithSign = utcOffSetTimespan.Hours <= 0 ? $"{utcOffset}" : $"+{utcOffset}";
             var displayName = TimeZoneInfo.Local.DisplayName;
@@ -308,15 +308,14 @@ namespace DorlaDex.ViewModels
         {
             Value = timezone;
 
-            // Only whole hours are used; minutes are always shown as :00, so a +5:30 zone shows as
-            // UTC+05:00.
+            // The hours, then the minutes of a half-hour zone, e.g. UTC+05:30.
             var timezoneUTCHours = timezone.GetUtcOffset(DateTime.Now).Hours;
             var timezoneUTCString = timezoneUTCHours > 0 ? $"+{timezoneUTCHours}" : $"{timezoneUTCHours}";
             // Pads a single digit after the sign, e.g. "+2" becomes "+02" and "-5" becomes "-05";
             // zero gives "0" (length 1) and stays "0".
             timezoneUTCString = timezoneUTCString.Length == 2 ? timezoneUTCString.Insert(1, "0") : timezoneUTCString;
 
-            Text = $"{timezone.DisplayName} (UTC{timezoneUTCString}:00)";
+            Text = $"{timezone.DisplayName} (UTC{timezoneUTCString}:{Math.Abs(timezone.GetUtcOffset(DateTime.Now).Minutes):00})";
         }
     }
 }
