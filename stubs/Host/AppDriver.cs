@@ -22,7 +22,7 @@ namespace HorseApp.Host
 {
     /// <summary>
     /// The app in this process, driven as a user drives it. <see cref="Start"/> launches it; <see cref="Run"/> takes one command
-    /// (screen, tap, type, back, background, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
+    /// (screen, tap, drag, type, back, background, wait, reader, photo, barcode, location, push) and returns the screen once the app has settled.
     /// </summary>
     public sealed class AppDriver
     {
@@ -155,6 +155,12 @@ namespace HorseApp.Host
                     int nth = m.Success ? int.Parse(m.Groups[2].Value) : 1;
                     OnMain(() => { var t = Find(query, false, nth); AsUser(t.Tap); return 0; });
                     break;
+                case "drag":
+                    var dm = Regex.Match(rest, @"^(\S+)\s+(-?[\d.]+)\s+(-?[\d.]+)\s+(-?[\d.]+)\s+(-?[\d.]+)$");
+                    if (!dm.Success) throw new HostException("drag ID X Y X2 Y2");
+                    float F(int g) => float.Parse(dm.Groups[g].Value, CultureInfo.InvariantCulture);
+                    OnMain(() => { AsUser(() => Drag(dm.Groups[1].Value, F(2), F(3), F(4), F(5))); return 0; });
+                    break;
                 case "type":
                     var (target, text) = SplitTarget(rest);
                     var which = Regex.Match(text, @"^#(\d+)\s+(.*)$");
@@ -185,20 +191,29 @@ namespace HorseApp.Host
                     Plugin.Media.CrossMedia.NextPicture = file;
                     break;
                 case "barcode":
-                    ZXing.Mobile.MobileBarcodeScanner.BarcodeInView = Unquote(rest);
+                    OnMain(() => { AsUser(() => ZXing.Mobile.MobileBarcodeScanner.Show(Unquote(rest))); return 0; });
                     break;
                 case "location":
+                    // The user turns the location off and refuses the app its permission, or is somewhere.
+                    var refused = Xamarin.Essentials.Permissions.Refused;
+                    if (rest == "off")
+                    {
+                        lock (refused) refused.Add(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
+                        Xamarin.Essentials.Geolocation.DeviceLocation = null;
+                        break;
+                    }
                     var ll = rest.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
                     if (ll.Length != 2 || !double.TryParse(ll[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var lat)
                         || !double.TryParse(ll[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var lng))
-                        throw new HostException("location LAT LNG");
+                        throw new HostException("location LAT LNG | location off");
+                    lock (refused) refused.Remove(nameof(Xamarin.Essentials.Permissions.LocationWhenInUse));
                     Xamarin.Essentials.Geolocation.DeviceLocation = new Xamarin.Essentials.Location(lat, lng);
                     break;
                 case "push":
                     Push(rest);
                     break;
                 default:
-                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, type, back, background, wait, reader, photo, barcode, location, push)");
+                    throw new HostException($"unknown command {Quote(verb)} (screen, tap, drag, type, back, background, wait, reader, photo, barcode, location, push)");
             }
             Settle();
             return Output(true);
@@ -241,14 +256,25 @@ namespace HorseApp.Host
         /// <summary>The back key: a dialog takes it first, then an open drawer, then the top activity.</summary>
         static void Back()
         {
-            Dialog dialog;
-            lock (Dialog.Showing) dialog = Dialog.Showing.LastOrDefault();
+            var dialog = Dialog.Visible().LastOrDefault();
             if (dialog != null) { dialog.Cancel(); return; }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning) { ZXing.Mobile.MobileBarcodeScanner.Show(null); return; }
             var top = Activity.Top;
             if (top == null) throw new HostException("no activity to go back from");
             var drawer = Descendants(top.Window.DecorView).OfType<DrawerLayout>().FirstOrDefault(d => d.IsOpen);
             if (drawer != null) { drawer.CloseDrawer(null); return; }
             top.OnBackPressed();
+        }
+
+        /// <summary>A finger goes down on the view (by its id name) at x, y, moves to x2, y2 and is lifted there.</summary>
+        static void Drag(string id, float x, float y, float x2, float y2)
+        {
+            var view = Activity.Top == null ? null : Descendants(Activity.Top.Window.DecorView)
+                .FirstOrDefault(v => v.Visibility == ViewStates.Visible && v.Id > 0 && Android.Content.Res.Resources.NameOf(v.Id) == "id/" + id);
+            if (view == null) throw new HostException($"nothing to drag called {Quote(id)} on the screen");
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, x, y));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, x2, y2));
+            view.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, x2, y2));
         }
 
         static IEnumerable<View> Descendants(View v)
@@ -295,6 +321,7 @@ namespace HorseApp.Host
             {
                 if (e is TargetInvocationException { InnerException: { } inner }) e = inner;
                 Console.Error.WriteLine("[crash] " + e);
+                AndroidEnvironment.RaiseUnhandled(e);
                 ScreenLog.Add("crash", e.GetType().Name + ": " + e.Message);
             }
         }
@@ -324,7 +351,7 @@ namespace HorseApp.Host
             while (DateTime.UtcNow < end)
             {
                 var now = Output(false);
-                bool busy = HttpWatch.InFlight > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
+                bool busy = HttpWatch.InFlight > 0 || Android.OS.Handler.DelayedPending > 0 || AndroidHUD.AndHUD.Shared.ShownOn != null;
                 stable = !busy && now == last ? stable + 1 : 0;
                 if (stable >= 5) return;
                 last = now;

@@ -95,8 +95,13 @@ namespace HorseApp.Host
                 Layer(true);
                 Page(popup, "[popup] ");
             }
+            if (ZXing.Mobile.MobileBarcodeScanner.Scanning)
+            {
+                Layer(true);
+                Line("[camera] scanning a barcode");
+            }
             List<Dialog> dialogs;
-            lock (Android.App.Dialog.Showing) dialogs = Android.App.Dialog.Showing.ToList();
+            dialogs = Android.App.Dialog.Visible();
             foreach (var d in dialogs) ShowDialog(d);
             var snack = Snackbar.Current;
             if (snack != null)
@@ -159,7 +164,7 @@ namespace HorseApp.Host
 
         static string Head(AView v, string id) => (id != null ? "#" + id + " " : "") + v.GetType().Name;
 
-        /// <summary>A tap on a view: its own click listener, else the nearest parent's, as Android passes an unhandled tap up; in a list row, the row.</summary>
+        /// <summary>A tap on a view: its own click listener (else its touch handler), else the nearest parent's, as Android passes an unhandled tap up; in a list row, the row.</summary>
         Action Click(AView v)
         {
             var row = rowTap;
@@ -167,11 +172,14 @@ namespace HorseApp.Host
             {
                 if (v is EditText) { v.RequestFocus(); return; }
                 for (var x = v; x != null; x = x.Parent as AView)
-                    if (x.Enabled && x.PerformClick()) return;
+                    if (x.Enabled && (x.PerformClick() || Touch(x))) return;
                 if (row != null) { row(); return; }
                 throw new HostException("nothing reacts to a tap there");
             };
         }
+
+        static bool Touch(AView v) =>
+            v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, 0, 0)) | v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, 0, 0));
 
         void Native(AView v)
         {
@@ -206,7 +214,8 @@ namespace HorseApp.Host
                     for (int i = 1; i < dl.ChildCount; i++) Native(dl.GetChildAt(i));
                     return;
                 case ViewGroup g:
-                    if (id != null) Add(id, null, Click(v));
+                    // A tap on a pull-to-refresh layout pulls its list down.
+                    if (id != null) Add(id, null, g is AndroidX.SwipeRefreshLayout.Widget.SwipeRefreshLayout pull ? pull.PerformRefresh : Click(v));
                     var children = g.Children.ToList();
                     if (g is FrameLayout && !(g is Android.Widget.ScrollView))
                     {
@@ -388,19 +397,24 @@ namespace HorseApp.Host
                     return;
                 case FButton b:
                     Line($"{head} {Quote(b.Text)}{off}");
-                    Add(name, b.Text, Tap(b));
+                    Add(name, string.IsNullOrEmpty(b.Text) ? head : b.Text, Tap(b));
                     return;
                 case Xamarin.Forms.ImageButton ib:
                     Line($"{head} <{(ib.Source as FileImageSource)?.File}>{off}");
                     Add(name, (ib.Source as FileImageSource)?.File, Tap(ib));
                     return;
+                case Xamarin.Forms.Image im when im.GestureRecognizers.OfType<TapGestureRecognizer>().Any():
+                    // An image that reacts to a tap, as a button, by its picture.
+                    Line($"{head} <{(im.Source as FileImageSource)?.File}>{off}");
+                    Add(name, (im.Source as FileImageSource)?.File, Tap(im));
+                    return;
                 case Entry en:
                     Line($"{head} {Quote(en.IsPassword ? new string('•', en.Text?.Length ?? 0) : en.Text)}" + (string.IsNullOrEmpty(en.Placeholder) ? "" : " placeholder=" + Quote(en.Placeholder)) + off);
-                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder;
+                    Add(name, en.Text, Tap(en), s => Type(en, () => en.Text = s)).Text ??= en.Placeholder ?? head;
                     return;
                 case Editor ed:
                     Line($"{head} {Quote(ed.Text)}" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : " placeholder=" + Quote(ed.Placeholder)) + off);
-                    Add(name, ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder;
+                    Add(name, ed.Text, Tap(ed), s => Type(ed, () => ed.Text = s)).Text ??= ed.Placeholder ?? head;
                     return;
                 case SearchBar sb:
                     Line($"{head} {Quote(sb.Text)}" + (string.IsNullOrEmpty(sb.Placeholder) ? "" : " placeholder=" + Quote(sb.Placeholder)));
@@ -435,6 +449,12 @@ namespace HorseApp.Host
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
                     Add(name ?? "TimePicker", null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    return;
+                case Xamarin.Forms.Maps.Map map:
+                    string At(Xamarin.Forms.Maps.Position p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####})", p.Latitude, p.Longitude);
+                    var region = map.VisibleRegion;
+                    Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1}°", At(region.Center), region.LatitudeDegrees / 2))
+                        + $" pins: {(map.Pins.Count == 0 ? "none" : string.Join(" ", map.Pins.Select(p => At(p.Position))))}");
                     return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");
@@ -480,6 +500,10 @@ namespace HorseApp.Host
                         case FCheckBox cb: cb.IsChecked = !cb.IsChecked; return;
                         case RadioButton rb: rb.IsChecked = true; return;
                         case InputView iv: iv.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); return;
+                        // A swipe across its content runs its items.
+                        case SwipeView sv:
+                            foreach (var item in (sv.LeftItems.Count > 0 ? sv.LeftItems : sv.RightItems).OfType<ISwipeItem>()) item.OnInvoked();
+                            return;
                     }
                     if (x is FView v)
                     {
@@ -519,6 +543,7 @@ namespace HorseApp.Host
             TextCell t => string.Join(" | ", new[] { t.Text, t.Detail }.Where(s => !string.IsNullOrEmpty(s))),
             SwitchCell s => $"{s.Text} [{(s.On ? "x" : " ")}]",
             EntryCell e => $"{e.Label} {Quote(e.Text)}",
+            ViewCell v when v.View is Label l => l.Text,
             _ => null,
         };
 
