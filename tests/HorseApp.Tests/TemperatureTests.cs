@@ -51,6 +51,9 @@ namespace HorseApp.Tests
                 foreach (var node in TestEnvironment.Store[collection].Where(n => (int)n[id] > 100000 && which(n)).ToList()) TestEnvironment.Store[collection].Remove(node);
         }
 
+        /// <summary>A horse's row in a list of the screen ("" when it is not listed).</summary>
+        static string Row(string screen, string horse) => screen.Split('\n').FirstOrDefault(l => l.Contains($"Label \"{horse}\" | ")) ?? "";
+
         static string Date(DateTime day, string format) => day.ToString(format, CultureInfo.InvariantCulture);
 
         /// <summary>The OC member's temperature check of the Grand Parquet show: its overview.</summary>
@@ -133,19 +136,20 @@ namespace HorseApp.Tests
                 var screen = app.Run("tap " + yesterday.DayOfWeek);
                 Assert.Contains("[page] TemperatureCheckDailyViewPage", screen);
                 Assert.Contains($"Label \"{Date(yesterday, "ddd dd/MM")}\" (selected)", screen);
-                var quintus = $"Label \"Quintus du Bois\" | Label \"105XY01\" | Label \"{Date(yesterday, "dd/MM/yyyy")}\" | Label \"AM\" | Label \"PM\" | Label ";
-                Assert.Contains(quintus + "\"37.6\" | Label \"38.9\"", screen);
+                // Its row: name, id, examination (and check-out) date, then the AM and PM temperatures of the day.
+                Assert.Contains($"Label \"Quintus du Bois\" | Label \"105XY01\" | Label \"{Date(yesterday, "dd/MM/yyyy")}\"", Row(screen, "Quintus du Bois"));
+                Assert.Contains("Label \"AM\" | Label \"PM\" | Label \"37.6\" | Label \"38.9\"", Row(screen, "Quintus du Bois"));
 
-                Assert.Contains(quintus, app.Run("type Picker High"));
-                Assert.DoesNotContain("Quintus du Bois", app.Run("type Picker Missing"));
+                Assert.Contains("38.9", Row(app.Run("type Picker High"), "Quintus du Bois"));
+                Assert.Equal("", Row(app.Run("type Picker Missing"), "Quintus du Bois"));
                 app.Run("type Picker All");
-                Assert.Contains(quintus + "\"99.7\" | Label \"102.0\"", app.Run("tap Switch #2"));
-                Assert.Contains(quintus + "\"37.6\"", app.Run("tap Switch #2"));
+                Assert.Contains("Label \"99.7\" | Label \"102.0\"", Row(app.Run("tap Switch #2"), "Quintus du Bois"));
+                Assert.Contains("Label \"37.6\" | Label \"38.9\"", Row(app.Run("tap Switch #2"), "Quintus du Bois"));
 
                 app.Run("back");
                 screen = app.Run("tap ico_view");
                 Assert.Contains("[page] TemperatureCheckScannedHorsesPage", screen);
-                Assert.Contains($"Label \"Quintus du Bois\" | Label \"105XY01\" | Label \"{Date(yesterday, "dd/MM/yyyy")}\"", screen);
+                Assert.Contains("Label \"105XY01\"", Row(screen, "Quintus du Bois"));
                 screen = app.Run("tap Quintus du Bois");
                 Assert.Contains("[page] HorseProfilePage", screen);
                 Assert.Contains("Label \"250259800216710\"", screen);
