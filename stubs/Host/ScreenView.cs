@@ -414,7 +414,7 @@ namespace HorseApp.Host
                     return;
                 case Switch sw:
                     Line($"{head} [{(sw.IsToggled ? "x" : " ")}]{off}");
-                    Add(name, null, Tap(sw));
+                    Add(name, head, Tap(sw));
                     return;
                 case FCheckBox cb:
                     Line($"{head} [{(cb.IsChecked ? "x" : " ")}]{off}");
@@ -448,6 +448,14 @@ namespace HorseApp.Host
                     Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1}°", At(region.Center), region.LatitudeDegrees / 2))
                         + $" pins: {(map.Pins.Count == 0 ? "none" : string.Join(" ", map.Pins.Select(p => At(p.Position))))}");
                     return;
+                case BoxView dot when dot.CornerRadius != default(CornerRadius):
+                    // A round BoxView is a dot (a progress indicator's): the last one drawn over it shows, filled (●) when dark, else
+                    // empty (○); dots side by side read as one line.
+                    if (dot.Parent is Layout<FView> over && over.Children.Skip(over.Children.IndexOf(dot) + 1).Any(c => c is BoxView b && b.CornerRadius != default(CornerRadius))) return;
+                    var glyph = dot.Color.Luminosity < 0.5 ? "●" : "○";
+                    if (lines.Count > 0 && lines[^1].TrimStart().StartsWith("Dots ")) lines[^1] += glyph;
+                    else Line("Dots " + glyph);
+                    return;
                 case ActivityIndicator ai:
                     if (ai.IsRunning) Line(head + " (running)");
                     return;
@@ -466,6 +474,7 @@ namespace HorseApp.Host
         static void Type(VisualElement e, Action set)
         {
             if (!e.IsEnabled) throw new HostException(e.GetType().Name + " is disabled");
+            if (e is InputView input && input.IsReadOnly) throw new HostException(e.GetType().Name + " is read-only");
             e.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             set();
             e.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
@@ -482,6 +491,7 @@ namespace HorseApp.Host
                 {
                     // As Forms' renderers do, a disabled element leaves the tap to its parents.
                     if (x is VisualElement ve && !ve.IsEnabled) { disabled ??= x.GetType().Name + " is disabled"; continue; }
+                    if (x is VisualElement through && through.InputTransparent) continue;
                     switch (x)
                     {
                         case FButton _:

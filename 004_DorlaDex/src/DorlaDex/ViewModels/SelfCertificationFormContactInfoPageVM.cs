@@ -416,19 +416,19 @@ namespace DorlaDex.ViewModels
                 if (confirmation.Date != null)
                 {
                     var timeZone = TimeZoneInfo.Local;
-                    // Only whole hours of the offset are kept, so a +5:30 zone is shown as
-                    // "+05:00". The offset is taken for the current moment, not for the
-                    // confirmation date.
-                    var hours = timeZone.GetUtcOffset(DateTime.Now).Hours;
+                    // The confirmation is signed in UTC: it is shown in local time, with the
+                    // offset of that moment. Only whole hours of the offset are kept, so a +5:30
+                    // zone is shown as "+05:00".
+                    var localDate = confirmation.Date.Value.ToLocalTime();
+                    var hours = timeZone.GetUtcOffset(localDate).Hours;
                     var hoursString = hours > 0 ? $"+{hours}" : $"{hours}";
                     // Pads a single digit after the sign: "+2" becomes "+02" and "-3" becomes
                     // "-03". A zero offset yields "0", which stays unpadded, and two-digit offsets
                     // such as "+10" already have three characters.
                     hoursString = hoursString.Length == 2 ? hoursString.Insert(1,"0") : hoursString;
-                    // Example: a confirmation at 14:05 on 3 March 2024 with a +2 hour local offset
-                    // shows "03/03/2024", a line break, then "14:05 (UTC+02:00)". The date is
-                    // printed as stored, with no conversion to local time.
-                    SubmittedAtDate = $"{confirmation.Date.Value:dd/MM/yyyy\nHH:mm} (UTC{hoursString}:00)";
+                    // Example: a confirmation at 12:05 UTC on 3 March 2024 with a +2 hour local
+                    // offset shows "03/03/2024", a line break, then "14:05 (UTC+02:00)".
+                    SubmittedAtDate = $"{localDate:dd/MM/yyyy\nHH:mm} (UTC{hoursString}:00)";
                 }
             }
 

@@ -213,9 +213,10 @@ namespace DorlaDex.ViewModels
             if (deleteSelfCertificationResult.Success)
             {
                 // Both the backing list and the displayed collection are updated so later lookups
-                // by show UID no longer find the deleted form.
+                // by show UID no longer find the deleted form; a new collection is assigned so the
+                // count and the empty-list label follow.
                 _selfCertifications.Remove(selfCertification);
-                ShowsVMs.Remove(showVM);
+                ShowsVMs = new ObservableCollection<ShowViewModel>(ShowsVMs.Where(shown => shown != showVM));
             }
             else
             {

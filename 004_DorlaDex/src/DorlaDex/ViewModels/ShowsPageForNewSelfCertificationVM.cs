@@ -20,6 +20,8 @@ namespace DorlaDex.ViewModels
         public ShowsPageForNewSelfCertificationVM(Horse horse)
         {
             _horse = horse;
+            // BasePage sets the nav bar marker from this flag after the override below has run.
+            NavBarMyHorseIndicatorIsVisible = horse.IsAssociated;
 
             ShowSelectionLabel = "self_certification_select_show".t();
 
