@@ -96,8 +96,7 @@ namespace DorlaDex.ViewModels
             {
                 SetProperty(ref _personResponsibleNameEntryText, value);
                 // Typing or picking the current user's name, in any letter case and ignoring
-                // surrounding spaces, turns the switch on; any other name turns it off. Since the
-                // switch setter reacts only to a change, this does not loop back into the entry.
+                // surrounding spaces, turns the switch on; any other name turns it off.
                 IAmThePersonResponsibleSwitchToggled =
                     _currentUserName.Equals(_personResponsibleNameEntryText?.Trim(), StringComparison.OrdinalIgnoreCase);
             }
@@ -562,10 +561,14 @@ namespace DorlaDex.ViewModels
         {
             if (IAmThePersonResponsibleSwitchToggled)
             {
-                // Setting the name here makes the name setter re-evaluate the switch. It stays on
-                // because the name now equals the user's name, and the unchanged value stops any
-                // recursion.
-                PersonResponsibleNameEntryText = _currentUserName;
+                // The name is set only when it is not already the user's: set again in another
+                // letter case while its own setter runs, the entry's bindings would send the two
+                // spellings back and forth for ever.
+                if (!_currentUserName.Equals(PersonResponsibleNameEntryText?.Trim(), StringComparison.OrdinalIgnoreCase))
+                {
+                    PersonResponsibleNameEntryText = _currentUserName;
+                }
+
                 // The contact number is cleared whenever the switch changes, including when a
                 // previously picked contact happens to carry the user's name.
                 PersonResponsibleContactNumberEntryText = string.Empty;
@@ -587,7 +590,11 @@ namespace DorlaDex.ViewModels
         {
             if (IAmTheGroomSwitchToggled)
             {
-                GroomNameEntryText = _currentUserName;
+                if (!_currentUserName.Equals(GroomNameEntryText?.Trim(), StringComparison.OrdinalIgnoreCase))
+                {
+                    GroomNameEntryText = _currentUserName;
+                }
+
                 GroomContactNumberEntryText = string.Empty;
             }
             else
