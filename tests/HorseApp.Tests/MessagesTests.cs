@@ -101,6 +101,9 @@ namespace HorseApp.Tests
                 var data = TestEnvironment.NewDataDir();
                 Directory.CreateDirectory(data);
                 File.WriteAllText(Path.Combine(data, "crashlytics_unsent.json"), "[\"NullReferenceException: a scan went wrong\", \"TimeoutException: the reader stopped\"]");
+                // Logged out, the app starts on the login screen, which checks for them.
+                _ = TestEnvironment.App;
+                DalviZo.User.Instance.Logout();
                 var app = TestEnvironment.StartApp(data);
                 Assert.Contains("[dialog] The app closed unexpectedly last time. Send the crash report? [Yes] [No]", app.Run("wait Send the crash report?"));
                 Assert.Contains($"[crashlytics] 2 crash reports {done}", app.Run("tap " + answer));

@@ -59,6 +59,11 @@ namespace HorseApp.Tests
             await API.Instance.PostMyHorsesAssociation(payload, () => { }, e => error = e);
             Assert.Equal(HttpStatusCode.Conflict, error.StatusCode);
             Assert.Equal("api_alreadyAssociated", error.MessageKey);
+
+            // The vet has no horse of his own for the tests after this one.
+            lock (TestEnvironment.Store.Lock)
+                foreach (var a in TestEnvironment.Store["associations"].Where(a => (int)a["horse_uid"] == 2003 && (int)a["person_rendario_id"] == 10000002).ToList())
+                    TestEnvironment.Store["associations"].Remove(a);
         }
     }
 }

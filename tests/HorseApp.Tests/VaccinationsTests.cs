@@ -89,7 +89,7 @@ namespace HorseApp.Tests
             app.SettleLimit = TimeSpan.FromSeconds(10);
             Assert.DoesNotContain("No vaccination", loading);
 
-            var loaded = app.Run("screen");
+            var loaded = app.Run("wait No vaccination");
             Assert.Contains("Label \"Shetland Sam\"", loaded);
             Assert.Contains("Label \"No vaccination\"", loaded);
         }
