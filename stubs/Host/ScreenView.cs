@@ -100,9 +100,7 @@ namespace HorseApp.Host
                 Layer(true);
                 Line("[camera] scanning a barcode");
             }
-            List<Dialog> dialogs;
-            dialogs = Android.App.Dialog.Visible();
-            foreach (var d in dialogs) ShowDialog(d);
+            foreach (var d in Android.App.Dialog.Visible()) ShowDialog(d);
             var snack = Snackbar.Current;
             if (snack != null)
             {

@@ -196,13 +196,17 @@ namespace Xamarin.Forms.Platform.Android
 
         public override AView OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            if (Page.Parent == null && Application.Current != null) Page.Parent = Application.Current;
             FocusRequests.Watch(Page);
+            Render(Page);
             Page.DescendantAdded -= OnDescendantAdded;
             Page.DescendantAdded += OnDescendantAdded;
-            Render(Page);
-            Page.DescendantAdded += (s, e) => Render(e.Element);
             return new PageView(Context, Page);
+        }
+
+        void OnDescendantAdded(object sender, ElementEventArgs e)
+        {
+            FocusRequests.Watch(e.Element);
+            Render(e.Element);
         }
 
         /// <summary>The renderers the app exports take the elements they render, as Forms' platform gives each shown element its renderer.</summary>
@@ -219,8 +223,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         readonly System.Collections.Generic.HashSet<Element> rendered = new System.Collections.Generic.HashSet<Element>();
-
-        static void OnDescendantAdded(object sender, ElementEventArgs e) => FocusRequests.Watch(e.Element);
 
         public override void OnResume() { base.OnResume(); Page.SendAppearing(); }
         public override void OnPause() { Page.SendDisappearing(); base.OnPause(); }

@@ -44,17 +44,6 @@ namespace HorseApp.Tests
             finally { lock (store.Lock) Document(uid)["parts"] = parts; }
         }
 
-        static string Picture()
-        {
-            var file = Path.Combine(TestEnvironment.NewDataDir() + ".png");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            using var bitmap = new SKBitmap(320, 240);
-            bitmap.Erase(SKColors.Beige);
-            using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-            File.WriteAllBytes(file, png.ToArray());
-            return file;
-        }
-
         /// <summary>The picture the photo viewer shows, by its size.</summary>
         static (int, int) ShownPicture()
         {
@@ -123,7 +112,7 @@ namespace HorseApp.Tests
         [Fact]
         public void AFirstPageIsCroppedUploadedWithItsProgressAndShownWithTheNewCount()
         {
-            var picture = Picture();
+            var picture = TestEnvironment.PictureFile();
             WithDocument(RecordingCertificate, d => { }, () =>
             {
                 var app = OpenDocuments();
@@ -167,7 +156,7 @@ namespace HorseApp.Tests
         [Fact]
         public void ARefusedCameraOpensNoPickerAndAFailedUploadLeavesThePageToAdd()
         {
-            var picture = Picture();
+            var picture = TestEnvironment.PictureFile();
             Xamarin.Essentials.Permissions.Refused.Add("Camera");
             WithDocument(RecordingCertificate, d => { }, () =>
             {

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -7,7 +6,6 @@ using System.Threading.Tasks;
 using DorlaDex;
 using HorseApp.Host;
 using ObdeTix.Helpers;
-using SkiaSharp;
 using Xunit;
 
 namespace HorseApp.Tests
@@ -54,14 +52,7 @@ namespace HorseApp.Tests
         [Fact]
         public Task MeasuredInPonyIsSubmittedWithItsStickerAndCertificate() => KeepingSeed(() =>
         {
-            var picture = TestEnvironment.NewDataDir() + "-sticker.png";
-            Directory.CreateDirectory(Path.GetDirectoryName(picture));
-            using (var bitmap = new SKBitmap(320, 240))
-            {
-                bitmap.Erase(SKColors.SteelBlue);
-                using var png = bitmap.Encode(SKEncodedImageFormat.Png, 100);
-                File.WriteAllBytes(picture, png.ToArray());
-            }
+            var picture = TestEnvironment.PictureFile();
             var app = OpenPonyMeasurement();
             app.Run("tap Pony measurement");
             // 147.0 → 142.3 with the units and tenths buttons.

@@ -19,6 +19,18 @@ namespace HorseApp.Tests
 
         public static Store Store => HorseAppServer.StoreOf(Server);
 
+        /// <summary>A picture on the phone, for the camera or the gallery to give: a 320×240 PNG in a file of its own.</summary>
+        public static string PictureFile()
+        {
+            var file = NewDataDir() + ".png";
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using var bitmap = new SkiaSharp.SKBitmap(320, 240);
+            bitmap.Erase(SkiaSharp.SKColors.Beige);
+            using var png = bitmap.Encode(SkiaSharp.SKEncodedImageFormat.Png, 100);
+            File.WriteAllBytes(file, png.ToArray());
+            return file;
+        }
+
         public static string NewDataDir() => Path.Combine(Path.GetTempPath(), "horseapp-tests", Guid.NewGuid().ToString("N"));
 
         static readonly Lazy<AppDriver> app = new Lazy<AppDriver>(() => StartApp());

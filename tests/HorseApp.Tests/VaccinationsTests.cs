@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -21,18 +20,8 @@ namespace HorseApp.Tests
     // Each test takes its own horse of the seed, as the server is shared by the whole run.
     public class VaccinationsTests
     {
-
         /// <summary>A picture on the phone, for the camera or the gallery to give.</summary>
-        static readonly string Picture = WritePicture();
-
-        static string WritePicture()
-        {
-            var file = Path.Combine(Path.GetTempPath(), "horseapp-tests", "vaccination-card.png");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            System.IO.File.WriteAllBytes(file, Convert.FromBase64String(
-                "iVBORw0KGgoAAAANSUhEUgAAABgAAAAQCAAAAAApT+BJAAAAHElEQVR42mOoAIITQIBOM1BRApsgiKamxDDxBwCMhfABAkVWDAAAAABJRU5ErkJggg=="));
-            return file;
-        }
+        static readonly string Picture = TestEnvironment.PictureFile();
 
         /// <summary>The vet logged in, the horse's chip read with a paired reader, its Horse health actions open.</summary>
         static AppDriver OpenHorseHealth(string chip)

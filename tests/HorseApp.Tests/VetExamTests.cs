@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
 using HorseApp.Host;
@@ -19,15 +18,6 @@ namespace HorseApp.Tests
         {
             DalviZo.Config.LastLocationRequestDate = null;
             DalviZo.Config.LastScanLocation = null;
-        }
-
-        /// <summary>A picture file as the camera or the gallery gives it.</summary>
-        static string Picture()
-        {
-            var file = Path.Combine(Path.GetTempPath(), "horseapp-tests", "pcr-test.png");
-            Directory.CreateDirectory(Path.GetDirectoryName(file));
-            File.WriteAllBytes(file, Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAABgAAAAQCAAAAAApT+BJAAAAHElEQVR42mOoAIITQIBOM1BRApsgiKamxDDxBwCMhfABAkVWDAAAAABJRU5ErkJggg=="));
-            return file;
         }
 
         /// <summary>The vet, logged in where the show is, opens it for the examination on arrival.</summary>
@@ -73,7 +63,7 @@ namespace HorseApp.Tests
         /// <summary>The picture taken with the camera, or picked in the gallery, and used as it is framed.</summary>
         static void AddPicture(AppDriver app, string how)
         {
-            app.Run("photo " + Picture());
+            app.Run("photo " + TestEnvironment.PictureFile());
             app.Run("tap " + how);
             app.Run("wait button_crop");
             app.Run("tap button_crop");
