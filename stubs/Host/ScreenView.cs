@@ -433,7 +433,7 @@ namespace HorseApp.Host
                 case Picker pk:
                     Line($"{head} {Quote(pk.SelectedIndex >= 0 && pk.SelectedIndex < pk.Items.Count ? pk.Items[pk.SelectedIndex] : "")}" + (string.IsNullOrEmpty(pk.Title) ? "" : " title=" + Quote(pk.Title))
                         + " {" + string.Join(" | ", pk.Items) + "}" + off);
-                    Add(name ?? "Picker", pk.Title, null, s => Type(pk, () =>
+                    Add(name ?? "Picker", pk.Title, Tap(pk), s => Type(pk, () =>
                     {
                         int i = pk.Items.ToList().FindIndex(x => string.Equals(x, s, StringComparison.OrdinalIgnoreCase));
                         if (i < 0) i = pk.Items.ToList().FindIndex(x => x.IndexOf(s, StringComparison.OrdinalIgnoreCase) >= 0);
@@ -442,16 +442,16 @@ namespace HorseApp.Host
                     return;
                 case DatePicker dp:
                     Line($"{head} {dp.Date.ToString(dp.Format ?? "d", CultureInfo.InvariantCulture)}{off}");
-                    Add(name ?? "DatePicker", null, null, s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "DatePicker", null, Tap(dp), s => Type(dp, () => dp.Date = DateTime.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case TimePicker tp:
                     Line($"{head} {tp.Time}{off}");
-                    Add(name ?? "TimePicker", null, null, s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
+                    Add(name ?? "TimePicker", null, Tap(tp), s => Type(tp, () => tp.Time = TimeSpan.Parse(s, CultureInfo.InvariantCulture)));
                     return;
                 case Xamarin.Forms.Maps.Map map:
                     string At(Xamarin.Forms.Maps.Position p) => string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####})", p.Latitude, p.Longitude);
                     var region = map.VisibleRegion;
-                    Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1}°", At(region.Center), region.LatitudeDegrees / 2))
+                    Line($"{head}" + (region == null ? "" : string.Format(CultureInfo.InvariantCulture, " region {0} ±{1:0.####}°", At(region.Center), region.LatitudeDegrees / 2))
                         + $" pins: {(map.Pins.Count == 0 ? "none" : string.Join(" ", map.Pins.Select(p => At(p.Position))))}");
                     return;
                 case BoxView dot when dot.CornerRadius != default(CornerRadius):
@@ -508,6 +508,12 @@ namespace HorseApp.Host
                         case FCheckBox cb: cb.IsChecked = !cb.IsChecked; return;
                         case RadioButton rb: rb.IsChecked = true; return;
                         case InputView iv: iv.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true); return;
+                        // A picker opens its dialog, as its renderer does on a tap.
+                        case Picker _:
+                        case DatePicker _:
+                        case TimePicker _:
+                            ((VisualElement)x).Focus();
+                            return;
                         // A swipe across its content runs its items.
                         case SwipeView sv:
                             foreach (var item in (sv.LeftItems.Count > 0 ? sv.LeftItems : sv.RightItems).OfType<ISwipeItem>()) item.OnInvoked();
@@ -535,7 +541,8 @@ namespace HorseApp.Host
                 for (int g = 0; g < items.Count; g++)
                 {
                     var group = items.GetGroup(g);
-                    Line("[group] " + CellText(group.HeaderContent));
+                    // A header cell's label, or the labels of the layout it sits in.
+                    Line("[group] " + (CellText(group.HeaderContent) ?? string.Join(" | ", (group.HeaderContent as ViewCell)?.View?.Descendants().OfType<Label>().Select(l => l.Text) ?? Enumerable.Empty<string>())));
                     depth++;
                     for (int i = 0; i < group.Count; i++) { int gi = g, ii = i; var cell = group[i]; Row(cell, $"{name ?? "row"}[{g},{i}]", () => lv.NotifyRowTapped(gi, ii, cell), lv.SelectedItem != null && Equals(lv.SelectedItem, cell.BindingContext)); }
                     depth--;

@@ -57,7 +57,12 @@ namespace HorseApp.Server
                     scan["person_feiid"] = me["rendario_id"].ToString();
                     scan["person_firstname"] = (string)me["first_name"];
                     scan["person_lastname"] = (string)me["family_name"];
-                    scan["gps_location_name"] = $"{body["gps_location_city"]}, {body["gps_location_country"]}";
+                    // The place: the city and country the phone named, else those of the show; an empty part is left out.
+                    var show = int.TryParse(body["show_uid"]?.ToString(), out var suid) ? store.Show(suid) : null;
+                    var country = store["countries"].FirstOrDefault(n => (string)n["codeNoc"] == (string)show?["country_noc"])?["name"];
+                    string Part(string key, string atShow) => string.IsNullOrWhiteSpace(body[key]?.ToString()) ? atShow : body[key].ToString();
+                    scan["gps_location_name"] = string.Join(", ", new[] { Part("gps_location_city", (string)show?["venue_complement"]), Part("gps_location_country", (string)country) }
+                        .Where(part => !string.IsNullOrWhiteSpace(part)));
                     store["scans"].Add(scan);
                     return Json(Horse(c, store, horse));
                 }
@@ -85,7 +90,7 @@ namespace HorseApp.Server
                     var parts = (document["parts"] ??= new JsonArray()).AsArray();
                     foreach (var old in parts.OfType<JsonObject>().Where(p => (string)p["gender_code"] == gender).ToList()) parts.Remove(old);
                     parts.Add(StoreFile(store, body.Files[0], new JsonObject { ["gender_code"] = gender, ["status"] = "pending" }));
-                    document["upload_date"] = Store.Time(DateTime.Now);
+                    document["upload_date"] = Store.Time(DateTime.UtcNow);
                     return Ok();
                 }
             });
@@ -192,7 +197,7 @@ namespace HorseApp.Server
                         ["horse_document_uid"] = store.NextId(), ["date"] = v["administration_date"]?.DeepClone(),
                         ["horse_document_status"] = "N/A", ["parts"] = new JsonArray()
                     }).AsObject();
-                    document["upload_date"] = Store.Time(DateTime.Now);
+                    document["upload_date"] = Store.Time(DateTime.UtcNow);
                     var parts = document["parts"].AsArray();
                     foreach (var file in body.Files)
                     {
@@ -283,7 +288,7 @@ namespace HorseApp.Server
                     var limit = (double)session[(bool?)body.Json["is_shoed"] == true ? "max_height_shoed" : "max_height_not_shoed"];
                     var measurement = Copy(body.Json);
                     measurement["horse_uid"] = uid;
-                    measurement["date"] = Store.Time(DateTime.Now);
+                    measurement["date"] = Store.Time(DateTime.UtcNow);
                     measurement["person_rendario_id"] = (int)c.Me()["rendario_id"];
                     if (body.Files.FirstOrDefault(f => f.Name == "certificate_file") is Upload certificate)
                         measurement["certificate"] = StoreFile(store, certificate, new JsonObject());
@@ -318,7 +323,7 @@ namespace HorseApp.Server
                     {
                         ["association_uid"] = store.NextId(), ["horse_uid"] = huid, ["person_rendario_id"] = (int)me["rendario_id"],
                         ["relationship"] = body["relationship"]?.ToString() ?? "other", ["relationship_other"] = body["relationship_other"]?.ToString(),
-                        ["comment"] = body["comment"]?.ToString(), ["association_date"] = Store.Time(DateTime.Now)
+                        ["comment"] = body["comment"]?.ToString(), ["association_date"] = Store.Time(DateTime.UtcNow)
                     });
                     return Ok();
                 }
@@ -358,7 +363,7 @@ namespace HorseApp.Server
                     if (a == null || (int)a["horse_uid"] != huid) return NotFound("Association");
                     ((a["reports"] ??= new JsonArray()).AsArray()).Add(new JsonObject
                     {
-                        ["by"] = (int)c.Me()["rendario_id"], ["message"] = body["message"]?.ToString(), ["date"] = Store.Time(DateTime.Now)
+                        ["by"] = (int)c.Me()["rendario_id"], ["message"] = body["message"]?.ToString(), ["date"] = Store.Time(DateTime.UtcNow)
                     });
                     return Ok();
                 }
@@ -488,7 +493,7 @@ namespace HorseApp.Server
             store["pcr_tests"].Add(new JsonObject
             {
                 ["horse_document_uid"] = store.NextId(), ["horse_uid"] = horseUid, ["date"] = Store.Time(date.Value),
-                ["upload_date"] = Store.Time(DateTime.Now), ["horse_document_status"] = "N/A",
+                ["upload_date"] = Store.Time(DateTime.UtcNow), ["horse_document_status"] = "N/A",
                 ["parts"] = new JsonArray(body.Files.Select(f => (JsonNode)StoreFile(store, f, new JsonObject { ["horse_uid"] = horseUid })).ToArray())
             });
             return null;

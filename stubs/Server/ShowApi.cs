@@ -226,7 +226,7 @@ namespace HorseApp.Server
                     var me = c.Me();
                     store["self_certifications"].Add(new JsonObject
                     {
-                        ["self_certification_uid"] = store.NextId(), ["horse_uid"] = huid, ["show_uid"] = suid, ["date"] = Store.Time(DateTime.Now),
+                        ["self_certification_uid"] = store.NextId(), ["horse_uid"] = huid, ["show_uid"] = suid, ["date"] = Store.Time(DateTime.UtcNow),
                         ["contacts"] = body["contacts"]?.DeepClone() ?? new JsonArray(),
                         ["confirmations"] = body["certification_confirmations"]?.DeepClone() ?? new JsonArray(),
                         ["person_confirmations"] = new JsonObject
@@ -273,7 +273,7 @@ namespace HorseApp.Server
                     if (!c.Me().Can("canDownloadShowDocument")) return Error(403, "api_forbidden", "Not allowed");
                     if (string.IsNullOrWhiteSpace(email) || !email.Contains('@')) return Error(400, "api_invalidEmail", "Invalid e-mail address");
                     var (type, data) = Report(store, suid, c.Request.Headers.Accept.ToString());
-                    store["mails"].Add(new JsonObject { ["to"] = email.Trim(), ["subject"] = $"Show report {suid}", ["attachment_type"] = type, ["attachment_size"] = data.Length, ["date"] = Store.Time(DateTime.Now) });
+                    store["mails"].Add(new JsonObject { ["to"] = email.Trim(), ["subject"] = $"Show report {suid}", ["attachment_type"] = type, ["attachment_size"] = data.Length, ["date"] = Store.Time(DateTime.UtcNow) });
                     Console.WriteLine($"[mail] show report {suid} ({type}, {data.Length} bytes) sent to {email.Trim()}");
                     return Ok();
                 }

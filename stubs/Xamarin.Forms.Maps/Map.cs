@@ -52,12 +52,21 @@ namespace Xamarin.Forms.Maps
 
         public ObservableCollection<Pin> Pins { get; } = new ObservableCollection<Pin>();
 
-        /// <summary>The region last moved to; a native map follows it.</summary>
+        /// <summary>The region the native map's camera shows once it has moved; before, the region last moved to.</summary>
         public MapSpan VisibleRegion { get; private set; }
+
+        /// <summary>The region last moved to; a native map follows it.</summary>
+        internal MapSpan LastMoveToRegion { get; private set; }
 
         public void MoveToRegion(MapSpan mapSpan)
         {
-            VisibleRegion = mapSpan;
+            VisibleRegion = LastMoveToRegion = mapSpan;
+            OnPropertyChanged(nameof(LastMoveToRegion));
+        }
+
+        internal void SetVisibleRegion(MapSpan region)
+        {
+            VisibleRegion = region;
             OnPropertyChanged(nameof(VisibleRegion));
         }
     }

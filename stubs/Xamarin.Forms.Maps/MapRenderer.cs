@@ -1,4 +1,5 @@
-// Stand-in for Xamarin.Forms.Maps.Android's MapRenderer: a native Google map whose camera follows the Forms map's region.
+// Stand-in for Xamarin.Forms.Maps.Android's MapRenderer: a native Google map whose camera follows the Forms map's region, and whose
+// camera, wherever it moved to, gives the Forms map its visible region.
 using System.ComponentModel;
 using Android.Content;
 using Android.Gms.Maps;
@@ -26,15 +27,23 @@ namespace Xamarin.Forms.Maps.Android
             {
                 SetNativeControl(new global::Android.Views.View(Context));
                 NativeMap = new GoogleMap();
+                NativeMap.CameraIdle += OnCameraIdle;
             }
             e.NewElement.PropertyChanged += OnElementPropertyChanged;
-            MoveCamera(e.NewElement.VisibleRegion);
+            MoveCamera(e.NewElement.LastMoveToRegion);
         }
 
         void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(Map.VisibleRegion))
-                MoveCamera(Element.VisibleRegion);
+            if (e.PropertyName == nameof(Map.LastMoveToRegion))
+                MoveCamera(Element.LastMoveToRegion);
+        }
+
+        void OnCameraIdle(object sender, System.EventArgs e)
+        {
+            var bounds = NativeMap.VisibleBounds;
+            Element?.SetVisibleRegion(new MapSpan(new Position((bounds.Southwest.Latitude + bounds.Northeast.Latitude) / 2, (bounds.Southwest.Longitude + bounds.Northeast.Longitude) / 2),
+                bounds.Northeast.Latitude - bounds.Southwest.Latitude, bounds.Northeast.Longitude - bounds.Southwest.Longitude));
         }
 
         void MoveCamera(MapSpan span)

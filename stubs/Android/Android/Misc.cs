@@ -148,7 +148,13 @@ namespace Android.Gms.Maps
     public class GoogleMap : Java.Lang.Object
     {
         public Model.LatLngBounds VisibleBounds { get; private set; }
-        public void AnimateCamera(CameraUpdate update) => VisibleBounds = update.Bounds;
+        /// <summary>The camera has stopped where it was moved to.</summary>
+        public event EventHandler CameraIdle;
+        public void AnimateCamera(CameraUpdate update)
+        {
+            VisibleBounds = update.Bounds;
+            CameraIdle?.Invoke(this, EventArgs.Empty);
+        }
     }
 
     public sealed class CameraUpdate : Java.Lang.Object
