@@ -1,8 +1,9 @@
 // Runs the calls PribeNia.Essentials offers its callers, through the library's own code on the stand-ins of stubs/: Bridge against the
-// server stand-in (fetch all and one with its cache, create, update, upload, a request queued offline), the API login page and the social
+// server stand-in (fetch all and one with its cache, create, update, upload, a request queued offline and sent after a restart), the API login page and the social
 // sign-in buttons, the camera preview and the crop page. Start the server stand-in first (README, "PribeNia.Essentials example").
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
@@ -55,6 +56,7 @@ namespace PribeNia.Example
 
         public static int Main(string[] args)
         {
+            if (args.Length == 4 && args[0] == "--queue-offline") return QueueOffline(args[1], args[2], args[3]);
             string server = "http://127.0.0.1:5080", data = Path.Combine(Path.GetTempPath(), "pribenia-example"), image = null, login = "10000002", password = "vet12345";
             for (int i = 0; i + 1 < args.Length; i += 2)
                 switch (args[i])
@@ -149,7 +151,7 @@ namespace PribeNia.Example
         }
 
         /// <summary>Bridge on the server stand-in: fetch all and one, its cache on disk read back by a new Bridge offline, create, update,
-        /// upload, and a create queued while offline, sent when the connection returns.</summary>
+        /// upload, and a create queued by a run of this program that stops while offline, sent by a new Bridge once online.</summary>
         static async Task FetchAndSend(string server, string data, string token)
         {
             Say("== Bridge ==");
@@ -181,15 +183,32 @@ namespace PribeNia.Example
             var uploaded = await bridge.UploadFile("/horse/2005/pcr_test/documents", scan, "file", "image/jpeg", new List<(string, string)> { ("testDate", today.ToString("yyyy-MM-dd")) });
             Say($"upload a PCR test page: success {uploaded.Success}, HTTP {(int?)uploaded.ActualResult?.HttpResponse?.StatusCode}");
 
-            CrossConnectivity.Current.IsConnected = false;
-            var queued = await bridge.Create(new TemperatureDay { Date = today.AddDays(-1), Am = new HalfDay { Value = 37.2 } });
-            var queueFile = Path.Combine(cache, "Bridge_PendingCreateRequests_example.bin");
-            Say($"offline, create yesterday's AM 37.2: device offline {queued.DeviceOffline}, queue file {(File.Exists(queueFile) ? new FileInfo(queueFile).Length + " bytes" : "none")}");
-            CrossConnectivity.Current.IsConnected = true;
+            // This program once more, offline: it queues a day and stops before the connection returns.
+            var self = new ProcessStartInfo(System.Environment.ProcessPath) { RedirectStandardOutput = true };
+            if (Path.GetFileNameWithoutExtension(System.Environment.ProcessPath) == "dotnet") self.ArgumentList.Add(typeof(Program).Assembly.Location);
+            foreach (var a in new[] { "--queue-offline", server, cache, token }) self.ArgumentList.Add(a);
+            using (var run = Process.Start(self))
+            {
+                Say(run.StandardOutput.ReadToEnd().TrimEnd());
+                run.WaitForExit();
+            }
+            var restarted = new Bridge(server, cache, "example", token);
             await Task.Delay(1000);
-            bridge.InvalidateCacheForAllResourcesOfType(typeof(TemperatureDay));
-            var diary = await bridge.FetchAll<TemperatureDay>();
-            Say($"online again, the diary: {string.Join("; ", diary.Resources?.Select(d => d.ToString()) ?? new string[0])}");
+            restarted.InvalidateCacheForAllResourcesOfType(typeof(TemperatureDay));
+            var diary = await restarted.FetchAll<TemperatureDay>();
+            Say($"started again online, a new Bridge on the same folder: the diary: {string.Join("; ", diary.Resources?.Select(d => d.ToString()) ?? new string[0])}");
+        }
+
+        /// <summary>A run that is offline: yesterday's AM 37.2 is queued in the cache folder, and the run ends.</summary>
+        static int QueueOffline(string server, string cache, string token)
+        {
+            output = Console.Out;
+            Console.SetOut(Console.Error);
+            CrossConnectivity.Current.IsConnected = false;
+            var queued = new Bridge(server, cache, "example", token).Create(new TemperatureDay { Date = DateTime.Today.AddDays(-1), Am = new HalfDay { Value = 37.2 } }).GetAwaiter().GetResult();
+            var queueFile = Path.Combine(cache, "Bridge_PendingCreateRequests_example.bin");
+            Say($"run again offline, create yesterday's AM 37.2: device offline {queued.DeviceOffline}, queue file {(File.Exists(queueFile) ? new FileInfo(queueFile).Length + " bytes" : "none")}; the run ends");
+            return 0;
         }
 
         /// <summary>The camera preview on the camera stand-in: the preview starts, then a picture is taken.</summary>

@@ -105,14 +105,17 @@ namespace HorseApp.Tests
             var app = Register();
             Assert.Contains("[page] VetPreAccountCreationPage", app.Run("tap I am a veterinarian"));
             Assert.Contains("Label \"Veterinarian information\"", app.Run("tap I don't have a RENDARIO ID"));
-            app.Run("type InlinePicker Female");
+            Assert.Contains("[dialog] Required [Male] [Female] [Cancel]", app.Run("tap InlinePicker"));
+            app.Run("tap Female");
             app.Run("type InlineEntry #1 Greta");
             app.Run("type InlineEntry #2 Holm");
             app.Run("type InlineEntry #3 " + email);
             PickBirthDate(app, "1986-11-02");
-            foreach (var (row, choice) in new[] { (4, "Sweden"), (5, "English"), (6, "Ireland"), (9, "Sweden") })
+            // Each list under the title of its own field.
+            foreach (var (row, choice, title) in new[] { (4, "Sweden", "Nationality(ies)"), (5, "English", "Spoken language(s)"), (6, "Ireland", "Country of residence"),
+                (9, "Sweden", "Country of the school") })
             {
-                app.Run($"tap InlineEntry #{row}");
+                Assert.Contains($"[toolbar] \"{title}\"", app.Run($"tap InlineEntry #{row}"));
                 app.Run("tap " + choice);
             }
             app.Run("type InlineEntry #7 +46 70 555 0134");

@@ -252,9 +252,10 @@ namespace HorseApp.Tests
             Assert.Contains("pins: (48.4052, 2.6987) (53.3252, -6.2292)", app.Run("tap Dublin, Ireland"));
             // Unchecked again, the first scan's pin stays.
             Assert.Contains("pins: (48.4052, 2.6987)\n", app.Run("tap Dublin, Ireland"));
+            // One pin a scan, the one checked before included; the camera fits them all.
             var all = app.Run("tap Check all");
             Assert.Contains("Button \"Uncheck all\"", all);
-            Assert.Contains("(53.325, -6.229)", all);
+            Assert.Contains("CustomMap region (50.8652, -1.7653) ±2.46° pins: (48.4052, 2.6987) (53.3252, -6.2292) (53.325, -6.229)\n", all);
             Assert.Contains("pins: none", app.Run("tap Uncheck all"));
         }
 

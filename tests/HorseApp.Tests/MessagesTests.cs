@@ -94,6 +94,33 @@ namespace HorseApp.Tests
         }
 
         [Fact]
+        public async System.Threading.Tasks.Task AStoredUpdateToAnOlderVersionIsDroppedOnceTheAppIsNewer()
+        {
+            // The update stored while the app was on 1.8 asked for 1.9; the app is now 1.10 and the server out of reach.
+            _ = TestEnvironment.App;
+            var stored = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "LastAppUpdateResponseFromApi.txt");
+            File.WriteAllText(stored, "{\"app_version\": \"1.9\", \"build_version\": \"1\", \"update_available\": \"required\", \"message\": {\"en\": \"Update to 1.9.\"}}");
+            var version = Android.Content.PM.PackageManager.VersionName;
+            Android.Content.PM.PackageManager.VersionName = "1.10";
+            try
+            {
+                Xamarin.Essentials.Platform.Init((Android.App.Application)Android.App.Application.Context);
+                int port;
+                using (var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0)) { closed.Start(); port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port; }
+                PribeNia.Essentials.AppUpdate.AppUpdateController.Init($"http://127.0.0.1:{port}/mobile/app_update");
+                var update = await PribeNia.Essentials.AppUpdate.AppUpdateController.RetrieveAppUpdateInfo();
+                Assert.False(update.UpdateAvailable);
+                Assert.False(File.Exists(stored));
+            }
+            finally
+            {
+                Android.Content.PM.PackageManager.VersionName = version;
+                Xamarin.Essentials.Platform.Init((Android.App.Application)Android.App.Application.Context);
+                VallaVel.ObdeTix_Application.Instance.ConfigService.InitializeAppUpdateBundle();
+            }
+        }
+
+        [Fact]
         public void UnsentCrashReportsAreSentOrDeletedAsTheUserAnswers()
         {
             foreach (var (answer, done) in new[] { ("Yes", "sent"), ("No", "deleted") })

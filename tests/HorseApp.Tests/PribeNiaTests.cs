@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
@@ -52,6 +54,41 @@ namespace HorseApp.Tests
             finally { CrossConnectivity.Current.IsConnected = true; }
         }
 
+        /// <summary>The program started again on the same folder, its queues read back and not yet sent.</summary>
+        class Restarted : Bridge
+        {
+            public Restarted(string folder) : base(TestEnvironment.ServerUrl, folder, "queue", syncPendingRequestsImmediatly: false) { }
+            public List<CreateOrUpdateRequest> Queued => PendingCreateRequests;
+        }
+
+        [Fact]
+        public async Task ACreateQueuedOfflineIsSavedWithItsTypeForTheNextStart()
+        {
+            var folder = TestEnvironment.NewDataDir();
+            CrossConnectivity.Current.IsConnected = false;
+            try
+            {
+                var queued = await new Bridge(TestEnvironment.ServerUrl, folder, "queue").Create(new Show { Id = "q1", Code = "QUEUED-01" });
+                Assert.True(queued.DeviceOffline);
+                var request = Assert.Single(new Restarted(folder).Queued);
+                Assert.Equal(typeof(Show), request.ResourceType);
+                Assert.Equal("QUEUED-01", ((Show)request.Resource).Code);
+            }
+            finally { CrossConnectivity.Current.IsConnected = true; }
+        }
+
+        [Fact]
+        public void ARecordCachedAloneLeavesItsTypeInvalidatedUntilAllAreFetched()
+        {
+            var cache = new Cache();
+            cache.SetAllResourcesOfType(new List<Show> { new Show { Id = "1" }, new Show { Id = "2" } });
+            cache.InvalidateCacheForAllResourcesOfType(typeof(Show));
+            cache.AddSingleResource(new Show { Id = "1", Code = "NEW" });
+            Assert.True(cache.CacheInvalidatedForResources<Show>());
+            cache.SetAllResourcesOfType(new List<Show> { new Show { Id = "1" } });
+            Assert.False(cache.CacheInvalidatedForResources<Show>());
+        }
+
         [Fact]
         public async Task CropPageTurnsTheImageAndCropsTheCentredSquare()
         {
@@ -75,6 +112,17 @@ namespace HorseApp.Tests
                 var page = (PhotoCroppingPage)navigation.NavigationStack.Last();
                 Assert.Equal("Edit photo", page.Title);
                 page.FindByName<Slider>("MySlider").Value = 90;
+                // Turned, the picture is shown at its own size, the square framed over what it will crop: red above, blue below.
+                var cropper = page.FindByName<Grid>("CanvasViewHost").Children.OfType<PhotoCropperCanvasView>().Single();
+                var info = new SKImageInfo(300, 400);
+                using (var surface = SKSurface.Create(info))
+                {
+                    typeof(PhotoCropperCanvasView).GetMethod("OnPaintSurface", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(cropper, new object[] { new SkiaSharp.Views.Forms.SKPaintSurfaceEventArgs(surface, info) });
+                    using var shown = SKBitmap.FromImage(surface.Snapshot());
+                    Assert.True(shown.GetPixel(200, 70).Red > 200 && shown.GetPixel(200, 70).Blue < 60);
+                    Assert.True(shown.GetPixel(200, 240).Blue > 200 && shown.GetPixel(200, 240).Red < 60);
+                }
                 ((IButtonController)page.FindByName<Button>("CropButton")).SendClicked();
             });
 

@@ -240,6 +240,10 @@ namespace HorseApp.Tests
             for (int i = 0; i < 3; i++) logs = app.Run("tap RENDARIO HorseApp 1.0");
             Assert.Contains("[page] BTDeviceLogsPage", logs);
             Assert.Matches($"(?s)Label \"V8M Mini\" \\| Label \"Chip id found : {Chip}\".*Label \"V8MSDK Scan\" \\| Label \"{Chip}\".*Label \"V8MSDK\" \\| Label \"Connected\"", logs);
+            // Opened, the page takes three taps again.
+            app.Run("back");
+            app.Run("tap nav");
+            Assert.DoesNotContain("BTDeviceLogsPage", app.Run("tap RENDARIO HorseApp 1.0"));
         }
     }
 }

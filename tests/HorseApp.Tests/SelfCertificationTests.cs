@@ -95,14 +95,14 @@ namespace HorseApp.Tests
             Assert.Matches("Label \"RDS Showgrounds Dublin \\(IRL\\)\"[^\\n]*<eye>\\n", list);
 
             var zone = Environment.GetEnvironmentVariable("TZ");
-            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Kolkata");
             TimeZoneInfo.ClearCachedData();
             try
             {
                 var form = app.Run("tap Soers Aachen (GER)");
                 Assert.Contains("[page] SelfCertificationFormContactInfoPage", form);
                 Assert.Contains("Entry \"Dr Ines Roth\" placeholder=\"Enter a name\" (disabled)", form);
-                Assert.Contains("Label \"03/03/2025\\n21:05 (UTC+09:00)\"", form);
+                Assert.Contains("Label \"03/03/2025\\n17:35 (UTC+05:30)\"", form);
                 Assert.Contains("Label \"Submitted by Alice Martin (10000001)\"", form);
                 Assert.DoesNotContain("Dots", form);
             }
@@ -180,6 +180,8 @@ namespace HorseApp.Tests
         [Fact]
         public void ThePersonsEnteredBeforeAreOfferedForTheirRoleAndFilteredAndTheIAmSwitchFollowsTheName()
         {
+            // An earlier form's person with no role is offered for every role.
+            lock (Store.Lock) AddForm(2001, 3001)["contacts"].AsArray().Add(new JsonObject { ["name"] = "Lena Vogt", ["contact_number"] = "+49 170 0000004" });
             var app = AthleteOnQuintusForms();
             app.Run("tap Self-certification form");
             app.Run("tap Create a new self-certification");
@@ -202,6 +204,9 @@ namespace HorseApp.Tests
             Assert.Contains("#ContactNumberEntry Entry \"+33 6 00 00 00 01\"", picked);
             Assert.Contains("[0] Label \"Jean Petit\"", app.Run("tap Enter a name"));
             app.Run("tap Cancel");
+            // Picked for the groom, the person with no role fills the groom's fields.
+            app.Run("tap Enter a name");
+            Assert.Matches("(?s)Entry \"Alice Martin\".*Entry \"Lena Vogt\" placeholder=\"Enter a name\"\n *#ContactNumberEntry Entry \"\\+49 170 0000004\"", app.Run("tap Lena Vogt"));
 
             // The user is the person responsible: his own name, a number to give; switched off, the name goes.
             var me = app.Run("tap Switch");

@@ -146,11 +146,33 @@ namespace HorseApp.Tests
             Assert.Contains("[dialog] No documents", app.Run("tap Submit"));
             app.Run("tap OK");
             AddPicture(app, "Choose from library");
+            // Three pages, the second taken off and another added: the names follow the numbers.
+            foreach (var how in new[] { "Take a photo", "Choose from library" })
+            {
+                app.Run("tap ico_plus");
+                AddPicture(app, how);
+            }
+            app.Run("tap ico_minus #2");
+            app.Run("tap ico_plus");
+            AddPicture(app, "Take a photo");
             app.Run($"type DatePicker {Yesterday}");
             var uploaded = app.Run("tap Submit");
             Assert.Contains("[dialog] The PCR test has been submitted.", uploaded);
             Assert.Matches("(?s)AutoPCRTestHorseDetailsPage.*Document_1.jpeg.*MISSING.*pcr.png.*VALIDATED", uploaded);
             Assert.Equal(2, PcrTestCount(2002));
+            lock (TestEnvironment.Store.Lock)
+                Assert.Equal(new[] { "Document_1.jpeg", "Document_2.jpeg", "Document_3.jpeg" }, TestEnvironment.Store["pcr_tests"].OfType<JsonObject>()
+                    .Last(t => (int)t["horse_uid"] == 2002)["parts"].AsArray().Select(p => (string)p["doc_name"]));
+        }
+
+        // A scanned horse without a temperature shows no number, in °C as in °F.
+        [Fact]
+        public void AScannedHorseWithoutATemperatureShowsNoNumberInEitherUnit()
+        {
+            var none = new DorlaDex.ViewModels.ScannedHorseViewModel(new DalviZo.Scan { Horse = new DalviZo.Horse() });
+            Assert.Equal((" °C", " °F"), (none.TemperatureCelsius, none.TemperatureFahrenheit));
+            var taken = new DorlaDex.ViewModels.ScannedHorseViewModel(new DalviZo.Scan { Horse = new DalviZo.Horse(), Temperature = 37.6 });
+            Assert.Equal(("37.6 °C", "99.7 °F"), (taken.TemperatureCelsius, taken.TemperatureFahrenheit));
         }
 
         // Before an exam is sent at a PCR-required show: a test's pictures need its date, a horse left out of isolation needs a

@@ -74,9 +74,8 @@ namespace PribeNia.Essentials.AppUpdate
                 if (checkAppUpdateResponse == null && fileExists)
                 {
                     var lastResponse = JsonConvert.DeserializeObject<CheckAppUpdateResponse>(File.ReadAllText(lastResponseFilePath));
-                    // String comparison, not numeric: "1.10" sorts before "1.9", so versions with
-                    // differing digit counts compare wrongly.
-                    var updateAvailable = AppInfo.VersionString.ToSimpleVersionNumber().CompareTo(lastResponse.AppVersion) > 0;
+                    // Compared as versions: 1.10 comes after 1.9.
+                    var updateAvailable = Version.Parse(AppInfo.VersionString.ToSimpleVersionNumber()).CompareTo(Version.Parse(lastResponse.AppVersion)) > 0;
                     // Compares the unsimplified VersionString, unlike the line above, so this is
                     // true only when the raw string equals the stored version exactly.
                     var newBuildAvailable = AppInfo.VersionString.CompareTo(lastResponse.AppVersion) == 0 && !(AppInfo.BuildString.CompareTo(lastResponse.BuildVersion) < 0);

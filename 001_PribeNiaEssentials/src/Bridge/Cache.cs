@@ -38,8 +38,8 @@ namespace PribeNia.Essentials.Bridge
         }
 
         /// <summary>
-        /// Replaces an existing record with the same Id, or appends it, then clears any type-wide
-        /// invalidation for that type.
+        /// Replaces an existing record with the same Id, or appends it. A type-wide invalidation
+        /// stays, as the other records of that type were not refreshed.
         /// </summary>
         public void AddSingleResource<ResourceType>(ResourceType resource) where ResourceType : IdentifiableResource
         {
@@ -72,12 +72,6 @@ namespace PribeNia.Essentials.Bridge
             {
                 Resources[key].Add(resource);
             }
-
-			Console.WriteLine($"[Cache] Removing invalidation for resources {typeof(ResourceType)}");
-
-            // Caching one fresh record lifts the invalidation for the whole type, even though the
-            // other records of that type were not refreshed.
-            CacheInvalidatedForResourcesOfType?.Remove(key);
 
             if (ResourcesOfTypeLastUpdatedAt == null)
             {
@@ -155,8 +149,7 @@ namespace PribeNia.Essentials.Bridge
         }
 
         /// <summary>
-        /// The flag stays set until AddSingleResource or SetAllResourcesOfType runs for the same
-        /// type name.
+        /// The flag stays set until SetAllResourcesOfType runs for the same type name.
         /// </summary>
         public void InvalidateCacheForAllResourcesOfType(Type resourceType)
         {

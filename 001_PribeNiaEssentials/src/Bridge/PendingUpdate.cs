@@ -7,7 +7,11 @@ namespace PribeNia.Essentials.Bridge
     [Serializable]
     public class PendingUpdate
     {
-        public Type ResourceType;
+        /// <summary>
+        /// Kept by its assembly-qualified name, as BinaryFormatter refuses a System.Type.
+        /// </summary>
+        public Type ResourceType { get => resourceTypeName == null ? null : Type.GetType(resourceTypeName); set => resourceTypeName = value?.AssemblyQualifiedName; }
+        string resourceTypeName;
         public IdentifiableResource Resource;
     }
 }

@@ -7,7 +7,12 @@ namespace PribeNia.Essentials.Bridge
     [Serializable]
     public class CreateOrUpdateRequest : SendRequest
     {
-        public Type ResourceType;
+        /// <summary>
+        /// Kept by its assembly-qualified name, as BinaryFormatter refuses a System.Type, so the
+        /// queues can be saved.
+        /// </summary>
+        public Type ResourceType { get => resourceTypeName == null ? null : Type.GetType(resourceTypeName); set => resourceTypeName = value?.AssemblyQualifiedName; }
+        string resourceTypeName;
         public IdentifiableResource Resource;
 
         /// <summary>

@@ -129,15 +129,14 @@ namespace PribeNia.Essentials.Photo
 
             canvas.Clear();
 
-            // Scale is taken from Bitmap, not RotatedBitmap, so a rotated image is squeezed into
-            // the unrotated size. Example: an 800x600 canvas and a 1600x1600 bitmap give scale
-            // 0.375, x 100, y 0.
-            float scale = Math.Min((float)info.Width / Bitmap.Width,
-                                   (float)info.Height / Bitmap.Height);
-            float x = (info.Width - scale * Bitmap.Width) / 2;
-            float y = (info.Height - scale * Bitmap.Height) / 2;
-            SKRect targetRect = new SKRect(x, y, x + scale * Bitmap.Width,
-                                                 y + scale * Bitmap.Height);
+            // Scale and offsets come from the bitmap shown, rotated or not. Example: an 800x600
+            // canvas and a 1600x1600 bitmap give scale 0.375, x 100, y 0.
+            float scale = Math.Min((float)info.Width / RotatedBitmap.Width,
+                                   (float)info.Height / RotatedBitmap.Height);
+            float x = (info.Width - scale * RotatedBitmap.Width) / 2;
+            float y = (info.Height - scale * RotatedBitmap.Height) / 2;
+            SKRect targetRect = new SKRect(x, y, x + scale * RotatedBitmap.Width,
+                                                 y + scale * RotatedBitmap.Height);
             
             canvas.DrawBitmap(RotatedBitmap, targetRect);
 

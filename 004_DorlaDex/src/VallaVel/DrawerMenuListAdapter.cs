@@ -175,10 +175,10 @@ namespace VallaVel
                 // tap opens the logs page.
                 footerTextTapCount++;
 
-                // Every further tap inside the same window opens the page again, since the count
-                // is never reset after invoking.
+                // Once the page is opened, the count starts again with the next tap.
                 if (footerTextTapCount >= 2) {
                     showBTDeviceLogsPage?.Invoke();
+                    previousClickTime = 0;
                 }
             }
         }

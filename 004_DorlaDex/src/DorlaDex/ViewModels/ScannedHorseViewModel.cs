@@ -21,11 +21,10 @@ namespace DorlaDex.ViewModels {
 		public Color DocumentStatusColor => DocumentStatus.GetColor();
 		public Color IsolatedColor => CustomColors.HorseAppRed;
 		/// <summary>
-		/// A missing temperature gives an empty number here, while the Fahrenheit text falls back
-		/// to "0.0 °F".
+		/// A missing temperature gives an empty number, in °C as in °F.
 		/// </summary>
 		public string TemperatureCelsius => $"{Temperature:0.0} °C";
-		public string TemperatureFahrenheit => Temperature.HasValue ? $"{Temperature.Value.ToFahrenheit():0.0} °F" : "0.0 °F";
+		public string TemperatureFahrenheit => Temperature.HasValue ? $"{Temperature.Value.ToFahrenheit():0.0} °F" : " °F";
 
 		public ScannedHorseViewModel(Scan scan) {
 			Horse = scan.Horse;

@@ -317,8 +317,7 @@ namespace DorlaDex.ViewModels
         
         /// <summary>
         /// Opens the picker seeded with the current entries for the given role. Whatever contact is
-        /// chosen is written back to the fields that match that contact's own type, not the type
-        /// that opened the popup.
+        /// chosen is written back to the fields of the role that opened the popup.
         /// </summary>
         private async Task OpenAutocompletePopup(SelfCertificationContactType selfCertificationContactType)
         {
@@ -354,7 +353,7 @@ namespace DorlaDex.ViewModels
                     contacts,
                     selectedContact =>
                     {
-                        switch (selectedContact.TypeEnum)
+                        switch (selfCertificationContactType)
                         {
                             case SelfCertificationContactType.Responsible:
                                 PersonResponsibleNameEntryText = selectedContact.Name;
@@ -416,8 +415,8 @@ namespace DorlaDex.ViewModels
                 {
                     var timeZone = TimeZoneInfo.Local;
                     // The confirmation is signed in UTC: it is shown in local time, with the
-                    // offset of that moment. Only whole hours of the offset are kept, so a +5:30
-                    // zone is shown as "+05:00".
+                    // offset of that moment, its minutes included: a +5:30 zone is shown as
+                    // "+05:30".
                     var localDate = confirmation.Date.Value.ToLocalTime();
                     var hours = timeZone.GetUtcOffset(localDate).Hours;
                     var hoursString = hours > 0 ? $"+{hours}" : $"{hours}";
@@ -427,7 +426,7 @@ namespace DorlaDex.ViewModels
                     hoursString = hoursString.Length == 2 ? hoursString.Insert(1,"0") : hoursString;
                     // Example: a confirmation at 12:05 UTC on 3 March 2024 with a +2 hour local
                     // offset shows "03/03/2024", a line break, then "14:05 (UTC+02:00)".
-                    SubmittedAtDate = $"{localDate:dd/MM/yyyy\nHH:mm} (UTC{hoursString}:00)";
+                    SubmittedAtDate = $"{localDate:dd/MM/yyyy\nHH:mm} (UTC{hoursString}:{Math.Abs(timeZone.GetUtcOffset(localDate).Minutes):00})";
                 }
             }
 

@@ -14,7 +14,16 @@ namespace DorlaDex.ViewModels
     {
         public byte[] ImageData { get; set; }
         public string PictureUrl { get; set; }
-        public string Filename { get; set; }
+
+        private string _filename;
+        /// <summary>
+        /// Notified, as it is renumbered with the id.
+        /// </summary>
+        public string Filename
+        {
+            get { return _filename; }
+            set { SetProperty(ref _filename, value); }
+        }
 
         private int _id = 0;
         public int Id 

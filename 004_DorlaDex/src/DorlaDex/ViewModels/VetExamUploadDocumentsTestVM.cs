@@ -126,8 +126,7 @@ namespace DorlaDex.ViewModels
                 // Ids are count + 1, which stays unique only because removal renumbers later items
                 // down by one.
                 int newId = Documents.Count() + 1;
-                // The file name is built from the id at add time and is not updated when ids are
-                // renumbered.
+                // The file name follows the id, and is renumbered with it.
                 Documents.Add(new VetExamUploadDocumentVM { Id = newId, ImageData = imageData, Filename = $"Document_{newId}.jpeg" });
                 this.HasDocuments = true;
             });
@@ -177,7 +176,7 @@ namespace DorlaDex.ViewModels
                         else
                         {
                             // Example: removing id 2 from ids 1,2,3 renumbers 3 to 2.
-                            Documents.Where(a => a.Id > id).ToList().ForEach(a => a.Id = a.Id - 1);
+                            Documents.Where(a => a.Id > id).ToList().ForEach(a => { a.Id = a.Id - 1; a.Filename = $"Document_{a.Id}.jpeg"; });
                         }
                     });
                 }

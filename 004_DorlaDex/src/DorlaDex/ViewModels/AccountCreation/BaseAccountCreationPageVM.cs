@@ -346,8 +346,6 @@ namespace DorlaDex.ViewModels.AccountCreation {
         
         void ShowTheVetCountryOfResidenceListView(object obj)
         {
-            // The title passed below reuses the country-of-residence key, so this list shows the
-            // same heading as the residence picker.
             _vetAccountCreationHelper.SelectCountry((Action<Country>)(country =>
             {
                 MainThread.BeginInvokeOnMainThread(() =>
@@ -357,7 +355,7 @@ namespace DorlaDex.ViewModels.AccountCreation {
                     _vetAccountCreationHelper.CurrentPerson.SetVetSchoolCountry(country);
                     this.CountryOfSchoolEntryVM.EntryText = country.Name;
                 });
-            }), "country_of_residence".t());
+            }), "vet_school_univ_country".t());
         }
 
         void ShowTheLanguagePicker(object obj)

@@ -243,8 +243,8 @@ namespace DorlaDex.ViewModels.HorseMovements
                     Scans.ForEach(scanVM => scanVM.IsChecked = true);
                     // A copy, so later toggles on _checkedScans leave Scans unchanged.
                     _checkedScans = new List<ScanVM>(Scans);
-                    // Pins are only added here, not cleared first, so a pin already on the map for
-                    // a checked scan gets added a second time.
+                    // The pins of the scans already checked are cleared first: one pin a scan.
+                    RemoveAllLocations();
                     _checkedScans.ForEach(scan => AddScanLocation(scan, false));
                     ShowAllLocations();
                     break;
