@@ -134,7 +134,11 @@ namespace HorseApp.Tests
                 // The server holds its answer: the page is on its way, all of it sent.
                 string sending;
                 app.SettleLimit = TimeSpan.FromSeconds(1);
-                lock (TestEnvironment.Store.Lock) sending = app.Run("tap Use this picture");
+                lock (TestEnvironment.Store.Lock)
+                {
+                    app.Run("tap Use this picture");
+                    sending = app.Run("wait Uploading... 100%");
+                }
                 app.SettleLimit = TimeSpan.FromSeconds(10);
                 Assert.Contains("[3] #textView_horse_document_DocType TextView \"Identification\" | #textView_horse_document_filename TextView \"\" | #textView_horse_document_status TextView \"Uploading... 100%\"", sending);
 
