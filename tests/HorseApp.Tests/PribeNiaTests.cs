@@ -93,14 +93,14 @@ namespace HorseApp.Tests
         public async Task CropPageTurnsTheImageAndCropsTheCentredSquare()
         {
             _ = TestEnvironment.App;
-            // 400x300, red on the left half, blue on the right.
+            // 480x320, red on the left half, blue on the right.
             byte[] image;
-            using (var bitmap = new SKBitmap(400, 300))
+            using (var bitmap = new SKBitmap(480, 320))
             {
                 using (var canvas = new SKCanvas(bitmap))
                 {
                     canvas.Clear(SKColors.Blue);
-                    canvas.DrawRect(0, 0, 200, 300, new SKPaint { Color = SKColors.Red });
+                    canvas.DrawRect(0, 0, 240, 320, new SKPaint { Color = SKColors.Red });
                 }
                 image = bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
             }
@@ -114,24 +114,27 @@ namespace HorseApp.Tests
                 page.FindByName<Slider>("MySlider").Value = 90;
                 // Turned, the picture is shown at its own size, the square framed over what it will crop: red above, blue below.
                 var cropper = page.FindByName<Grid>("CanvasViewHost").Children.OfType<PhotoCropperCanvasView>().Single();
-                var info = new SKImageInfo(300, 400);
+                var info = new SKImageInfo(320, 480);
                 using (var surface = SKSurface.Create(info))
                 {
                     typeof(PhotoCropperCanvasView).GetMethod("OnPaintSurface", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(cropper, new object[] { new SkiaSharp.Views.Forms.SKPaintSurfaceEventArgs(surface, info) });
                     using var shown = SKBitmap.FromImage(surface.Snapshot());
-                    Assert.True(shown.GetPixel(200, 70).Red > 200 && shown.GetPixel(200, 70).Blue < 60);
-                    Assert.True(shown.GetPixel(200, 240).Blue > 200 && shown.GetPixel(200, 240).Red < 60);
+                    Assert.True(shown.GetPixel(250, 150).Red > 200 && shown.GetPixel(250, 150).Blue < 60);
+                    Assert.True(shown.GetPixel(250, 330).Blue > 200 && shown.GetPixel(250, 330).Red < 60);
                 }
                 ((IButtonController)page.FindByName<Button>("CropButton")).SendClicked();
             });
 
-            // Turned a quarter clockwise the red half is on top (300x400); the 200 px square centred on the
-            // original 400x300 frame takes rows 50-250 of it: red above row 150, blue below.
+            // Turned a quarter clockwise the red half is on top (320x480); the 200 px square centred on it takes
+            // columns 60-260 and rows 140-340: picture to its last column, red above its row 100, blue below.
             using var result = SKBitmap.Decode(await cropped.Task.WaitAsync(TimeSpan.FromSeconds(20)));
             Assert.Equal((200, 200), (result.Width, result.Height));
-            Assert.True(result.GetPixel(100, 20).Red > 200 && result.GetPixel(100, 20).Blue < 60);
-            Assert.True(result.GetPixel(100, 190).Blue > 200 && result.GetPixel(100, 190).Red < 60);
+            foreach (var x in new[] { 0, 199 })
+            {
+                Assert.True(result.GetPixel(x, 95).Red > 200 && result.GetPixel(x, 95).Blue < 60);
+                Assert.True(result.GetPixel(x, 105).Blue > 200 && result.GetPixel(x, 105).Red < 60);
+            }
         }
     }
 }

@@ -43,10 +43,22 @@ namespace PribeNia.Essentials.Photo
         public SKBitmap Bitmap;
         /// <summary>
         /// Starts as the same object as Bitmap; the rotation slider replaces it with a new, larger
-        /// bitmap that cropping and drawing then use.
+        /// bitmap that cropping and drawing then use. Each bitmap set builds the crop rectangle
+        /// again against it, as at the start.
         /// </summary>
-        public SKBitmap RotatedBitmap;
+        public SKBitmap RotatedBitmap
+        {
+            get { return rotatedBitmap; }
+            set
+            {
+                rotatedBitmap = value;
+                croppingRect = new CroppingRectangle(new SKRect(0, 0, value.Width, value.Height), aspectRatio, initialWidth);
+            }
+        }
+        SKBitmap rotatedBitmap;
         CroppingRectangle croppingRect;
+        float? aspectRatio;
+        int? initialWidth;
 
         /// <summary>
         /// Refreshed on every paint, so touches before the first paint map through a default
@@ -79,13 +91,10 @@ namespace PribeNia.Essentials.Photo
         public PhotoCropperCanvasView(SKBitmap bitmap, float? aspectRatio = null, CropStyle cropStyle = CropStyle.Square, int? initialWidth = null)
         {
             Bitmap = bitmap;
+            this.aspectRatio = aspectRatio;
+            this.initialWidth = initialWidth;
             RotatedBitmap = Bitmap;
             this.cropStyle = cropStyle;
-
-            SKRect bitmapRect = new SKRect(0, 0, bitmap.Width, bitmap.Height);
-            // The crop rectangle is built against the unrotated bitmap size and is not rebuilt on
-            // rotation.
-            croppingRect = new CroppingRectangle(bitmapRect, aspectRatio, initialWidth);
 
             touchEffect.TouchAction += OnTouchEffectTouchAction;
         }
