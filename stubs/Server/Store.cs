@@ -10,7 +10,8 @@ namespace HorseApp.Server
 {
     /// <summary>
     /// All state of the server: data.json parsed once, then read and written under Lock. In the seed file
-    /// "@d+N" stands for the date N days from today and "@t+N" for the time N days (fractions allowed) from now, in UTC as every
+    /// "@d+N" stands for the date N days from today (a fraction is the time of that day) and "@t+N" for the time N days (fractions
+    /// allowed) from now, in UTC as every
     /// time the server keeps and sends.
     /// </summary>
     public sealed class Store
@@ -47,7 +48,7 @@ namespace HorseApp.Server
             JsonObject o => new JsonObject(o.Select(p => KeyValuePair.Create(p.Key, Resolve(p.Value)))),
             JsonArray a => new JsonArray(a.Select(Resolve).ToArray()),
             JsonValue v when v.TryGetValue(out string s) && s.Length > 2 && s[0] == '@' && (s[1] == 'd' || s[1] == 't') =>
-                s[1] == 'd' ? DateTime.Today.AddDays(double.Parse(s.Substring(2), CultureInfo.InvariantCulture)).ToString("yyyy-MM-dd'T'00:00:00")
+                s[1] == 'd' ? Time(DateTime.Today.AddDays(double.Parse(s.Substring(2), CultureInfo.InvariantCulture)))
                     : Time(DateTime.UtcNow.AddDays(double.Parse(s.Substring(2), CultureInfo.InvariantCulture))),
             _ => node?.DeepClone()
         };
