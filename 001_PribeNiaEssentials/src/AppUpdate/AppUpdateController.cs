@@ -152,7 +152,7 @@ namespace PribeNia.Essentials.AppUpdate
                 {
                     this.LocalizedMessage = response.Message[appLanguage];
                 }
-                else
+                else if (response.DefaultLanguageMessageKey != null)
                 {
                     response.Message.TryGetValue(response.DefaultLanguageMessageKey, out string value);
                     this.LocalizedMessage = value;
