@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.CommunityToolkit.ObjectModel;
 
@@ -30,16 +31,22 @@ namespace PribeNia.Essentials.Bases
             set { SetProperty(ref _title, value); }
         }
 
+        readonly List<Action> _raiseCanExecuteChanged = new List<Action>();
+
         protected AsyncCommand NewAsyncCommand(Func<Task> execute)
         {
             // The switch is read at each check, not captured once; a running command refuses a
             // second start.
-            return new AsyncCommand(execute, canExecute: () => CanExecuteAsyncCommand, allowsMultipleExecutions: false);
+            var command = new AsyncCommand(execute, canExecute: () => CanExecuteAsyncCommand, allowsMultipleExecutions: false);
+            _raiseCanExecuteChanged.Add(command.RaiseCanExecuteChanged);
+            return command;
         }
 
         protected AsyncCommand<T> NewAsyncCommand<T>(Func<T, Task> execute)
         {
-            return new AsyncCommand<T>(execute, canExecute: () => CanExecuteAsyncCommand, allowsMultipleExecutions: false);
+            var command = new AsyncCommand<T>(execute, canExecute: () => CanExecuteAsyncCommand, allowsMultipleExecutions: false);
+            _raiseCanExecuteChanged.Add(command.RaiseCanExecuteChanged);
+            return command;
         }
 
         /// <summary>
@@ -49,7 +56,14 @@ namespace PribeNia.Essentials.Bases
         public bool CanExecuteAsyncCommand
         {
             get { return _canExecuteAsyncCommand; }
-            set { SetProperty(ref _canExecuteAsyncCommand, value); }
+            set
+            {
+                SetProperty(ref _canExecuteAsyncCommand, value, onChanged: () =>
+                {
+                    foreach (var raise in _raiseCanExecuteChanged)
+                        raise();
+                });
+            }
         }
     }
 }
