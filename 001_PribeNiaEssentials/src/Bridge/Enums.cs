@@ -2,8 +2,7 @@ using System;
 namespace PribeNia.Essentials.Bridge
 {
     /// <summary>
-    /// Hides Exception.Message with new instead of overriding it, so the custom text shows only
-    /// when the static type is InvalidCriteria.
+    /// Overrides Exception.Message, so the custom text shows wherever the exception is read.
     /// </summary>
     public class InvalidCriteria : System.Exception
     {
@@ -16,7 +15,7 @@ namespace PribeNia.Essentials.Bridge
             this.CustomMessage = customMessage;
         }
 
-        public string Message
+        public override string Message
         {
             get
             {
