@@ -111,6 +111,11 @@ namespace PribeNia.Essentials.CameraPreview
 
         protected override void OnLayout(bool changed, int l, int t, int r, int b)
         {
+            if (previewSize == null)
+            {
+                return;
+            }
+
             var cameraOrientation = GetCameraOrientation((int)CameraType);
             float ratio;
 
