@@ -42,7 +42,7 @@ namespace PribeNia.Essentials.GlobalMessage
             
             // Search for Messages
             var messages = (await API.GetGlobalMessagesEntity())
-				.OrderByDescending(globalMessage => globalMessage.Id);
+				?.OrderByDescending(globalMessage => globalMessage.Id);
 
 			var currentlyValidMessages = messages?.Where(gm =>
 				gm.ValidFrom != null && gm.ValidFrom <= DateTime.UtcNow &&
