@@ -59,15 +59,15 @@ namespace PribeNia.Essentials.GlobalMessage.Popups
 			_closePopupAction = closePopupAction;
 
 			var messageTranslation = globalMessageEntity.CurrentTranslation;
-			MessageLabelText = messageTranslation.Message;
+			MessageLabelText = messageTranslation?.Message;
 
 			// if the message is informative, we have a button to OK, and optionnal button to ignore this message
 			if (globalMessageEntity.MessageType == GlobalMessageEntity.MessageTypeEnum.Informative)
 			{
 				ButtonsStackLayoutIsVisible = true;
 
-				OkButtonText = messageTranslation.Ok;
-				IgnoreButtonText = messageTranslation.Ignore;
+				OkButtonText = messageTranslation?.Ok;
+				IgnoreButtonText = messageTranslation?.Ignore;
 
 				var ignoreType = globalMessageEntity.IgnoreType;
 				if (ignoreType == GlobalMessageEntity.IgnoreTypeEnum.Checkbox)
