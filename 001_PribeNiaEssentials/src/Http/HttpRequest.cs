@@ -5,7 +5,6 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
-using System.Net.Security;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
 using System.Threading.Tasks;
@@ -50,6 +49,9 @@ namespace PribeNia.Essentials.Http {
                 var requestTask = MakeRequestAsync();
                 var delayTask = Task.Delay(Timeout);
                 if (await Task.WhenAny(requestTask, delayTask) == requestTask) {
+                    if (requestTask.IsFaulted && requestTask.Exception?.InnerException is HttpRequestException) {
+                        continue;
+                    }
                     return requestTask.Result;
                 }
             }
@@ -175,7 +177,7 @@ namespace PribeNia.Essentials.Http {
             using (var httpClientHandler = new HttpClientHandler()) {
                 if (DisableSSLVerification) {
                     httpClientHandler.ServerCertificateCustomValidationCallback =
-                        (message, cert, chain, errors) => errors == SslPolicyErrors.None;
+                        (message, cert, chain, errors) => true;
                 }
 
                 using (var httpClient = new HttpClient(httpClientHandler)) {
