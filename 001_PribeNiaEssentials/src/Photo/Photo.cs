@@ -25,9 +25,10 @@ namespace PribeNia.Essentials.Photo
                 {
                     // Camera and storage-write permissions are both checked and requested first;
                     // the capture runs only when both are granted.
-                    await PhotoPermissions.GetCameraAsync(async () => {
-                        // The lambda is async but passed as an Action, so GetCameraAsync does not
-                        // await it and exceptions thrown inside it do not reach this try block.
+                    Task captureTask = null;
+                    await PhotoPermissions.GetCameraAsync(() => captureTask = ((Func<Task>)(async () => {
+                        // GetCameraAsync takes an Action, so the capture task is kept and awaited
+                        // below, letting exceptions thrown inside it reach this try block.
                         MediaFile result = await CrossMedia.Current.TakePhotoAsync(
                                         new StoreCameraMediaOptions()
                                         {
@@ -42,8 +43,9 @@ namespace PribeNia.Essentials.Photo
                         // the callback as is.
                         onImageCapturedAction?.Invoke(result);
 
-                    }, onPermissionDeniedAction
+                    }))(), onPermissionDeniedAction
                     );
+                    if (captureTask != null) await captureTask;
                 }
                 catch(Exception ex)
                 {
@@ -64,9 +66,10 @@ namespace PribeNia.Essentials.Photo
                 {
                     // Gallery access needs the photos and storage-write permissions; a denial
                     // without a handler returns quietly instead of throwing.
-                    await PhotoPermissions.GetLibraryAsync(async () => {
-                        // As with the camera, the async lambda is not awaited by the caller, so
-                        // this method can finish before the picker returns.
+                    Task pickTask = null;
+                    await PhotoPermissions.GetLibraryAsync(() => pickTask = ((Func<Task>)(async () => {
+                        // As with the camera, the pick task is kept and awaited below, so this
+                        // method does not finish before the picker returns.
                         MediaFile result = await CrossMedia.Current.PickPhotoAsync(
                             new PickMediaOptions()
                             {
@@ -80,8 +83,9 @@ namespace PribeNia.Essentials.Photo
                             // null.
                             onImagePickedAction?.Invoke(result);
 
-                    }, onPermissionDeniedAction
+                    }))(), onPermissionDeniedAction
                     );
+                    if (pickTask != null) await pickTask;
                 }
                 catch(Exception ex)
                 {
