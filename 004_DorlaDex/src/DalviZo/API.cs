@@ -1554,7 +1554,8 @@ namespace DalviZo
 
 		/// <summary>
 		/// Groups sanctions by offense block, with no block number grouped under -1, in ascending
-		/// block order. Each group is keyed by "start-end" from its first sanction's block dates; a
+		/// block order. Each group is keyed by "start-end" from its first sanction's block dates, and
+		/// groups sharing a key are joined in block order; a
 		/// missing date leaves that side empty, for example "-" when both are missing.
 		/// </summary>
 		public async Task<TaskResult<Dictionary<string, List<Sanction>>>> GetSanctions(int horseUid)
@@ -1574,10 +1575,11 @@ namespace DalviZo
 					.Select(newGroup => newGroup?.ToList());
 
 				returnedTaskResult.Success = true;
-				returnedTaskResult.Result = sanctionsByBlock?.ToDictionary(sanctions =>
+				returnedTaskResult.Result = sanctionsByBlock?.GroupBy(sanctions =>
 					sanctions.FirstOrDefault().OffenseBlockDateStart?.Formatted(DateTimeFormatStyleEnum.DefaultDateOnly)
 					+ "-"
-					+ sanctions.FirstOrDefault().OffenseBlockDateEnd?.Formatted(DateTimeFormatStyleEnum.DefaultDateOnly));
+					+ sanctions.FirstOrDefault().OffenseBlockDateEnd?.Formatted(DateTimeFormatStyleEnum.DefaultDateOnly))
+					.ToDictionary(sameKey => sameKey.Key, sameKey => sameKey.SelectMany(sanctions => sanctions).ToList());
 			}
 
 			return returnedTaskResult;
