@@ -33,7 +33,7 @@ namespace DalviZo
         public static string PrivacyPolicyUrl = "https://www.federation.example/privacy-policy";
         
         public static string DateFormat = "yyyy-MM-dd";
-        public static string ReverseDateFormatWithHour = "dd-MM-yyyy - hh:mm:ss";
+        public static string ReverseDateFormatWithHour = "dd-MM-yyyy - HH:mm:ss";
         public static string ReverseDateFormatDateOnly = "dd-MM-yyyy";
         public static string AutomaticDateFormat = "d";
 
