@@ -31,8 +31,8 @@ namespace DalviZo
             switch (style)
             {
                 case DateTimeFormatStyleEnum.DefaultDateOnly: return "dd/MM/yyyy";
-                // hh is a 12-hour clock with no AM/PM marker, so 14:56 and 02:56 print the same.
-                case DateTimeFormatStyleEnum.DefaultDateAndTime: return "dd/MM/yyyy - hh:mm:ss"; //e.g: 17/09/2019 - 02:56:15
+                // HH is a 24-hour clock, so 14:56 and 02:56 print differently.
+                case DateTimeFormatStyleEnum.DefaultDateAndTime: return "dd/MM/yyyy - HH:mm:ss"; //e.g: 17/09/2019 - 02:56:15
                 case DateTimeFormatStyleEnum.DateAndTimeUTC: return "dd/MM/yyyy - HH:mm:ss UTC"; //e.g: 17/09/2019 - 02:56:15
                 // A null format makes ToString use the culture's general pattern.
                 default: return null;
