@@ -111,6 +111,7 @@ namespace DalviZo.Services
         private class CachedVaccineCourses : CachedData
         {
             public List<VaccineCourse> VaccineCourses;
+            public string VaccineUid;
         }
 
         /// <summary>
@@ -121,14 +122,15 @@ namespace DalviZo.Services
         private class CachedVaccineBrands : CachedData
         {
             public List<VaccineBrand> VaccineBrands;
+            public string VaccineUid;
         }
 
         private static readonly string VaccineCoursesSecureStorageKey = "CachedVaccineCourses";
         private static readonly string VaccineBrandsSecureStorageKey = "CachedVaccineBrands";
 
         /// <summary>
-        /// Courses are cached under one key for all vaccines, so a cached list is returned whatever
-        /// vaccine is asked for.
+        /// Courses are cached under one key holding the last fetched vaccine's list, which is
+        /// returned only for that same vaccine.
         /// </summary>
         public async Task<TaskResult<(List<VaccineCourse>, API.APIError)>> GetVaccineCoursesAsync(Vaccine vaccine)
         {
@@ -143,7 +145,7 @@ namespace DalviZo.Services
 
                 // check if the cached data is still valid
                 if (cachedVaccineCourses != null && cachedVaccineCourses.VaccineCourses.Any() && cachedVaccineCourses.AppVersionWhenCached == VersionTracking.CurrentVersion && 
-                    DateTime.UtcNow - cachedVaccineCourses.CachedAt < Settings.VaccineCoursesCacheDuration)
+                    DateTime.UtcNow - cachedVaccineCourses.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineCourses.VaccineUid == Convert.ToString(vaccine?.Uid))
                 {
                     vaccineCourses = cachedVaccineCourses.VaccineCourses;
                 }
@@ -170,6 +172,7 @@ namespace DalviZo.Services
                 await SecureStorage.SetAsync(VaccineCoursesSecureStorageKey, JsonConvert.SerializeObject(new CachedVaccineCourses
                 {
                     VaccineCourses = getCoursesForVaccineResult.Result.Item1,
+                    VaccineUid = Convert.ToString(vaccine?.Uid),
                     CachedAt = DateTime.UtcNow,
                     AppVersionWhenCached = VersionTracking.CurrentVersion
                 }));
@@ -187,8 +190,8 @@ namespace DalviZo.Services
         }
 
         /// <summary>
-        /// Same cache flow as courses, also keyed once for all vaccines; the brands share the
-        /// courses cache duration.
+        /// Same cache flow as courses, one key holding the last fetched vaccine's brands; the brands
+        /// share the courses cache duration.
         /// </summary>
         public async Task<TaskResult<(List<VaccineBrand>, API.APIError)>> GetVaccineBrandsAsync(Vaccine vaccine)
         {
@@ -201,7 +204,7 @@ namespace DalviZo.Services
 
                 // check if the cached data is still valid
                 if (cachedVaccineBrands != null && cachedVaccineBrands.VaccineBrands.Any() && cachedVaccineBrands.AppVersionWhenCached == VersionTracking.CurrentVersion && 
-                    DateTime.UtcNow - cachedVaccineBrands.CachedAt < Settings.VaccineCoursesCacheDuration)
+                    DateTime.UtcNow - cachedVaccineBrands.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineBrands.VaccineUid == Convert.ToString(vaccine?.Uid))
                 {
                     vaccineBrands = cachedVaccineBrands.VaccineBrands;
                 }
@@ -225,6 +228,7 @@ namespace DalviZo.Services
                 await SecureStorage.SetAsync(VaccineBrandsSecureStorageKey, JsonConvert.SerializeObject(new CachedVaccineBrands
                 {
                     VaccineBrands = getBrandsForVaccineResult.Result.Item1,
+                    VaccineUid = Convert.ToString(vaccine?.Uid),
                     CachedAt = DateTime.UtcNow,
                     AppVersionWhenCached = VersionTracking.CurrentVersion
                 }));
