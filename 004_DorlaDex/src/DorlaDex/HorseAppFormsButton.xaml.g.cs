@@ -5,7 +5,7 @@ namespace DorlaDex {
     [global::Xamarin.Forms.Xaml.XamlCompilationAttribute(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class HorseAppFormsButton : global::DorlaDex.Views.Base.BaseContentView {
 
-        public static readonly BindableProperty BluetoothStatusVMProperty = BindableProperty.Create(nameof(BluetoothStatusVM), typeof(DorlaDex.ViewModels.BluetoothStatusVM), typeof(HorseAppFormsButton), (BindingBase)null, BindingMode.TwoWay, (BindableProperty.ValidateValueDelegate)null, (BindableProperty.BindingPropertyChangedDelegate)null, (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
+        public static readonly BindableProperty BluetoothStatusVMProperty = BindableProperty.Create(nameof(BluetoothStatusVM), typeof(DorlaDex.ViewModels.BluetoothStatusVM), typeof(HorseAppFormsButton), (BindingBase)null, BindingMode.TwoWay, (BindableProperty.ValidateValueDelegate)null, (BindableProperty.BindingPropertyChangedDelegate)((bindable, oldValue, newValue) => ((HorseAppFormsButton)bindable).OnPropertyChanged("ShowBluetoothStatus")), (BindableProperty.BindingPropertyChangingDelegate)null, (BindableProperty.CoerceValueDelegate)null, (BindableProperty.CreateDefaultValueDelegate)null);
         
         public DorlaDex.ViewModels.BluetoothStatusVM BluetoothStatusVM {
             get {
