@@ -63,7 +63,7 @@ namespace DorlaDex.Pages
         /// </summary>
         private void OnMicrochipIDFound(object sender, string chipId)
         {
-            if (_nativeNavigationService.IsCurrentView(nameof(ShowActionsPage)))
+            if (_nativeNavigationService.IsCurrentView(nameof(RecentHorsesPage)))
                 _scanHorseService.ScanHorse((result) => { return true; }, chipId, null, null, null);
         }
     }
