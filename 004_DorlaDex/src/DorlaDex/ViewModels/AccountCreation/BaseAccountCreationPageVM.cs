@@ -276,8 +276,8 @@ namespace DorlaDex.ViewModels.AccountCreation {
             // The footer is built from a single translated template so each language can order its
             // words freely, then cut back into five spans so the two link phrases can be styled
             // and tapped on their own. The cuts rely on each link phrase appearing in the
-            // formatted sentence; if a translation omits a placeholder, IndexOf returns -1 and the
-            // Substring calls below throw, failing the constructor.
+            // formatted sentence; if a translation omits a placeholder or puts privacy first, the
+            // whole sentence becomes the first span and the two link phrases follow it.
             int indexOfTerms = fullFooterSentence.IndexOf(termsAndConditions);
             int endingIndexOfTerms = indexOfTerms + termsAndConditions.Length;
 
@@ -286,14 +286,15 @@ namespace DorlaDex.ViewModels.AccountCreation {
             int indexOfPrivacy = fullFooterSentence.IndexOf(privacyPolicy);
             int endingIndexOfPrivacy = indexOfPrivacy + privacyPolicy.Length;
 
-            string part1 = fullFooterSentence.Substring(0, indexOfTerms);
+            bool cutsFit = indexOfTerms >= 0 && indexOfPrivacy >= endingIndexOfTerms;
+            string part1 = cutsFit ? fullFooterSentence.Substring(0, indexOfTerms) : fullFooterSentence + " ";
             // The middle span's length assumes the privacy phrase comes after the terms phrase. A
-            // template that puts privacy first gives a negative length and throws. Example: terms
+            // template that puts privacy first takes the whole-sentence layout above. Example: terms
             // at 10..30 and privacy at 40 give a middle span of 40 - 30 = 10 characters.
-            string part2 = fullFooterSentence.Substring(endingIndexOfTerms, indexOfPrivacy - endingIndexOfTerms);
+            string part2 = cutsFit ? fullFooterSentence.Substring(endingIndexOfTerms, indexOfPrivacy - endingIndexOfTerms) : " ";
             // The remainder after the privacy phrase may be empty when the sentence ends with it,
             // which is valid and yields an empty end span.
-            string part3 = fullFooterSentence.Substring(endingIndexOfPrivacy, fullFooterSentence.Length - endingIndexOfPrivacy);
+            string part3 = cutsFit ? fullFooterSentence.Substring(endingIndexOfPrivacy, fullFooterSentence.Length - endingIndexOfPrivacy) : string.Empty;
 
             TermsAndPrivacyFirstPartLabelSpanText = part1;
 
