@@ -94,8 +94,14 @@ namespace DorlaDex.ViewModels
             // Unlike RefreshPageCommand, this path leaves IsRefreshing untouched and uses the
             // native loader instead.
             ShowLoaderOnMainThread();
-            await RefreshPageAsync();
-            HideLoaderOnMainThread();
+            try
+            {
+                await RefreshPageAsync();
+            }
+            finally
+            {
+                HideLoaderOnMainThread();
+            }
         }
 
         /// <summary>
