@@ -107,6 +107,9 @@ namespace DorlaDex.ViewModels.HorseMovements
                     Scans = _horse.Scans?
                         .Select(scan => new ScanVM(scan, isChecked: false))
                         .ToList() ?? new List<ScanVM>();
+                    _checkedScans.Clear();
+                    await Device.InvokeOnMainThreadAsync(() => RemoveAllLocations());
+                    UpdateCheckAllButtonAndMode();
 
                     if (EnablePlaceholderView)
                         ChangeListViewState(_horse.Scans?.Any() == true ? LayoutState.None : LayoutState.Empty);
