@@ -352,8 +352,8 @@ namespace DorlaDex.ViewModels
             // Updating PersonAssociated informations from API
             if (_horse.IsAssociated)
             {
-                // PersonsAssociated has no change notice, so bindings only see the new list if it
-                // is read again later.
+                // PersonsAssociated raises a change notice, so bindings see the new list once it
+                // is set.
                 await DalviZo.API.Instance.GetMyHorsesAssociations(_horse.HorseUid, (List<PersonAssociated> associations) =>
                 {
                     // display person list
@@ -423,7 +423,12 @@ namespace DorlaDex.ViewModels
 
         public string PcrTestLabelText => "ehv1_pcr_test".t();
 
-        public List<MyHorsesAssociationVM> PersonsAssociated { get; private set; }
+        private List<MyHorsesAssociationVM> _personsAssociated;
+        public List<MyHorsesAssociationVM> PersonsAssociated
+        {
+            get { return _personsAssociated; }
+            private set { SetProperty(ref _personsAssociated, value); }
+        }
 
         #endregion
 
