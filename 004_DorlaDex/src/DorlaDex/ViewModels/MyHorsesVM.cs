@@ -182,7 +182,7 @@ namespace DorlaDex.ViewModels
                     _searchResults = horses;
                     // Horses the user already has are removed from the results, which relies on
                     // Horse equality. This changes the list the helper passed in.
-                    _myHorses.ForEach(horse => _searchResults.Remove(horse));
+                    _myHorses?.ForEach(horse => _searchResults.Remove(horse));
 
                     // Each result gets a plus button that opens the linking page for that horse.
                     List<HorseVM> fetchedAPIList = _searchResults?.Select(horse => new HorseVM(horse)
