@@ -191,7 +191,12 @@ namespace DorlaDex.ViewModels {
 			}
 
 			var request = new GeolocationRequest(GeolocationAccuracy.Best, Config.LocationTimeout);
-			var phoneLocation = await Geolocation.GetLocationAsync(request);
+			Xamarin.Essentials.Location phoneLocation = null;
+			try {
+				phoneLocation = await Geolocation.GetLocationAsync(request);
+			} catch (Exception) {
+				// Location services off or failing: no position, which the user is told below.
+			}
 
 			if (phoneLocation == null) {
 				_nativeFeaturesService.ShowAlertView(null, "gps_position_not_found".t());
@@ -203,7 +208,8 @@ namespace DorlaDex.ViewModels {
 			if (showVM.Show.VenueGeoloc?.Latitude == null
 				|| showVM.Show.VenueGeoloc?.Longitude == null) {
 				onUserLocationValidAction?.Invoke();
-				// This path returns without hiding the loader.
+				// This path hides the loader before returning.
+				_nativeFeaturesService.HideLoaderOnMainThread();
 				return;
 			}
 
