@@ -92,11 +92,11 @@ namespace DorlaDex.ViewModels.Vaccinations
 			(apiError) => {
 				Device.BeginInvokeOnMainThread(() =>
 				{
+					HorseDetailsVM.LoadingState = LayoutState.None;
 					Application.Current.MainPage.DisplayAlert(string.Empty, apiError.LocalizedMessage, "ok".t());
 				});
 			});
-			// The outer view leaves the loading state whether the load succeeded or failed;
-			// HorseDetailsVM.LoadingState is not reset here.
+			// The outer view leaves the loading state whether the load succeeded or failed.
 			HorseDetailsViewState = LayoutState.None;
 		}
 	}
