@@ -782,7 +782,12 @@ namespace DorlaDex.ViewModels.Vaccinations
             // are not shown for the new one.
             DocumentsPhotosCurrentState = null;
 
-            await RefreshDataAndConstructFormsViewModels();
+            TaskResult refreshTaskResult = await RefreshDataAndConstructFormsViewModels();
+
+            if (!refreshTaskResult.Success)
+            {
+                Device.BeginInvokeOnMainThread(() => Application.Current.MainPage.DisplayAlert(string.Empty, refreshTaskResult.Message, "ok".t()));
+            }
 
             DocumentsPhotosState = LayoutState.Custom;
 
@@ -1176,7 +1181,7 @@ namespace DorlaDex.ViewModels.Vaccinations
             }
 
             // For new vaccinations of horses without any vaccination, default to the first course type
-            if (!_isHistory && !(_horse?.VaccinationAggregates?.Any() ?? false))
+            if (CurrentFormMode == VaccinationFormMode.Create && !_isHistory && !(_horse?.VaccinationAggregates?.Any() ?? false))
             {
                 // For a new vaccination on a horse with no vaccination aggregates, the course
                 // defaults to the first course in the list. If the list is empty the course
