@@ -127,9 +127,9 @@ namespace DorlaDex.Views
         {
             if (bindable is SelfCertificationFormItemView selfCertificationFormItemView)
             {
-                // A null newValue is not a string, so clearing HorseLabelText to null leaves the
-                // visibility flags as they were.
-                if (newValue is string stringNewValue)
+                // A null newValue is treated as blank, so clearing HorseLabelText to null brings
+                // the entries back.
+                if ((newValue ?? string.Empty) is string stringNewValue)
                 {
                     if (string.IsNullOrWhiteSpace(stringNewValue))
                     {
