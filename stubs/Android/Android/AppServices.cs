@@ -1,4 +1,4 @@
-// Stand-in for Android.App's system services the app calls: the download manager (a real HTTP download into the app's files, then the DOWNLOAD_COMPLETE broadcast) and notifications (written to the screen log; tapping one sends its pending intent).
+// Stand-in for Android.App's system services the app calls: the download manager (a real HTTP download into the app's files, then the DOWNLOAD_COMPLETE broadcast, sent also when the download fails; a query gives each download's status) and notifications (written to the screen log; tapping one sends its pending intent).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,13 +15,15 @@ namespace Android.App
     public enum DownloadVisibility { Visible = 0, VisibleNotifyCompleted = 1, Hidden = 2 }
     [Flags] public enum PendingIntentFlags { UpdateCurrent = 134217728, Immutable = 67108864 }
     public enum NotificationImportance { Default = 3, High = 4 }
+    public enum DownloadStatus { Pending = 1, Running = 2, Paused = 4, Successful = 8, Failed = 16 }
 
     public class DownloadManager : Java.Lang.Object
     {
-        public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE", ExtraDownloadId = "extra_download_id";
+        public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE", ExtraDownloadId = "extra_download_id", ColumnStatus = "status";
         static readonly HttpClient http = new HttpClient();
         static long nextId;
         static readonly Dictionary<long, CancellationTokenSource> running = new Dictionary<long, CancellationTokenSource>();
+        static readonly Dictionary<long, DownloadStatus> statuses = new Dictionary<long, DownloadStatus>();
         readonly Context context;
 
         public DownloadManager(Context context) { this.context = context; }
@@ -30,22 +32,29 @@ namespace Android.App
         {
             long id = Interlocked.Increment(ref nextId);
             var cts = new CancellationTokenSource();
-            lock (running) running[id] = cts;
+            lock (running) { running[id] = cts; statuses[id] = DownloadStatus.Running; }
             Task.Run(async () =>
             {
+                var status = DownloadStatus.Failed;
                 try
                 {
                     var message = new HttpRequestMessage(HttpMethod.Get, request.Uri.ToString());
                     foreach (var h in request.Headers)
                         if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value)) { }
                     using var response = await http.SendAsync(message, cts.Token);
-                    Directory.CreateDirectory(Path.GetDirectoryName(request.Destination));
-                    await File.WriteAllBytesAsync(request.Destination, await response.Content.ReadAsByteArrayAsync(cts.Token), cts.Token);
-                    lock (running) running.Remove(id);
-                    if (request.Visibility == DownloadVisibility.VisibleNotifyCompleted) ScreenLog.Add("notification", "Download complete: " + Path.GetFileName(request.Destination));
-                    context.SendBroadcast(new Intent(ActionDownloadComplete).PutExtra(ExtraDownloadId, id));
+                    if (response.IsSuccessStatusCode)
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(request.Destination));
+                        await File.WriteAllBytesAsync(request.Destination, await response.Content.ReadAsByteArrayAsync(cts.Token), cts.Token);
+                        status = DownloadStatus.Successful;
+                    }
                 }
-                catch (OperationCanceledException) { }
+                catch (HttpRequestException) { }
+                catch (OperationCanceledException) { return; }
+                lock (running) { running.Remove(id); statuses[id] = status; }
+                if (request.Visibility == DownloadVisibility.VisibleNotifyCompleted)
+                    ScreenLog.Add("notification", (status == DownloadStatus.Successful ? "Download complete: " : "Download unsuccessful: ") + Path.GetFileName(request.Destination));
+                context.SendBroadcast(new Intent(ActionDownloadComplete).PutExtra(ExtraDownloadId, id));
             });
             return id;
         }
@@ -57,6 +66,28 @@ namespace Android.App
                 foreach (var id in ids)
                     if (running.Remove(id, out var cts)) { cts.Cancel(); n++; }
             return n;
+        }
+
+        /// <summary>A cursor with one row, holding the status column, for each asked download that is known.</summary>
+        public Android.Database.ICursor InvokeQuery(Query query)
+        {
+            lock (running) return new StatusCursor(query.Ids.Where(statuses.ContainsKey).Select(id => (int)statuses[id]).ToList());
+        }
+
+        public class Query : Java.Lang.Object
+        {
+            internal long[] Ids = new long[0];
+            public Query SetFilterById(params long[] ids) { Ids = ids; return this; }
+        }
+
+        class StatusCursor : Java.Lang.Object, Android.Database.ICursor
+        {
+            readonly List<int> rows;
+            int position = -1;
+            public StatusCursor(List<int> rows) { this.rows = rows; }
+            public bool MoveToFirst() { position = 0; return rows.Count > 0; }
+            public int GetColumnIndex(string columnName) => columnName == ColumnStatus ? 0 : -1;
+            public int GetInt(int columnIndex) => rows[position];
         }
 
         public class Request : Java.Lang.Object
@@ -162,5 +193,15 @@ namespace Android.OS
     public static class Environment
     {
         public const string DirectoryDownloads = "Download";
+    }
+}
+
+namespace Android.Database
+{
+    public interface ICursor : Android.Runtime.IJavaObject
+    {
+        bool MoveToFirst();
+        int GetColumnIndex(string columnName);
+        int GetInt(int columnIndex);
     }
 }

@@ -38,6 +38,18 @@ namespace Droid.Implementations
 				// passed to SetDestinationInExternalFilesDir below.
 				File directoryDownload = Android.App.Application.Context.GetExternalFilesDir(Environment.DirectoryDownloads);
 				string path = new File(directoryDownload, fileName).AbsolutePath;
+				DownloadManager completedManager = (DownloadManager)Android.App.Application.Context.GetSystemService(Context.DownloadService);
+				bool succeeded = false;
+				using (var cursor = completedManager.InvokeQuery(new DownloadManager.Query().SetFilterById(_currentDownloadId)))
+				{
+					succeeded = cursor != null && cursor.MoveToFirst()
+						&& cursor.GetInt(cursor.GetColumnIndex(DownloadManager.ColumnStatus)) == (int)DownloadStatus.Successful;
+				}
+				if (!succeeded)
+				{
+					_tsc.SetResult(new DownloadFileTaskResult { State = DownloadFileState.Failed });
+					return;
+				}
 				_tsc.SetResult(new DownloadFileTaskResult { State = DownloadFileState.Completed, FilePath = path });
 			};
 
