@@ -60,6 +60,12 @@ namespace ObdeTix.Helpers
             var imagesToSend = document?.NewDocuments?.Select(doc => new ImageDataToSend(doc.Data, doc.Name, doc.Name)).ToList();
             VaccinationDocumentsBody body = new VaccinationDocumentsBody(horse.HorseUid, vaccination, imagesToSend);
 
+            if (vaccination.IsHistory == true && imagesToSend?.Any() != true)
+            {
+                Console.WriteLine($"RENDARIO HorseApp PostVaccination: Error, document is null");
+                return new TaskResult<(Vaccination vaccination, APIError error)> { Success = false, Result = new(null, APIError.ErrorOccured()) };
+            }
+
             if (vaccination.Uid == null)
             {
                 var result = await API.Instance.CreateVaccination(body);
@@ -79,12 +85,6 @@ namespace ObdeTix.Helpers
             }
             else
             {
-                if (vaccination.IsHistory == true)
-                {
-                    Console.WriteLine($"RENDARIO HorseApp PostVaccination: Error, document is null");
-                    return new TaskResult<(Vaccination vaccination, APIError error)> { Success = false, Result = new(null, APIError.ErrorOccured()) };
-                }
-
                 return new TaskResult<(Vaccination vaccination, APIError error)> { Success = true, Result = new(body.Vaccination, null) };
             }
         }
