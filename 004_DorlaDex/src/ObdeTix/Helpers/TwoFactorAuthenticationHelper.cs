@@ -109,8 +109,8 @@ namespace ObdeTix.Helpers
 
         public async static Task<bool> VerifyFingerprint()
         {
-            // There is no title; the reason text comes from the localized "faceid_reason" key.
-            AuthenticationRequestConfiguration requestConfiguration = new AuthenticationRequestConfiguration(null, "faceid_reason".t());
+            // Title and reason text both come from the localized "faceid_reason" key.
+            AuthenticationRequestConfiguration requestConfiguration = new AuthenticationRequestConfiguration("faceid_reason".t(), "faceid_reason".t());
             var result = await CrossFingerprint.Current.AuthenticateAsync(requestConfiguration);
             // A cancelled or failed scan both return false.
             return result.Authenticated;
