@@ -99,9 +99,14 @@ namespace PribeNia.Android
         {
             var result = new Positions { Section = 0, RelativePosition = 0 };
             var current = 0;
-            // The walk counts every section, whatever the setting for empty sections.
+            // The walk skips empty sections unless headers for empty sections are turned on, as
+            // ItemCount does.
             for (var i = 0; i <= SectionCount; i++)
             {
+                if (i < SectionCount && !mShowHeadersForEmptySections && GetItemCount(i) == 0)
+                {
+                    continue;
+                }
                 result.Section = i;
                 if (current == position)
                 {
@@ -133,6 +138,16 @@ namespace PribeNia.Android
             return result;
         }
 
+        private int GetAbsolutePosition(Positions positions)
+        {
+            var result = positions.RelativePosition;
+            for (var i = 0; i < positions.Section; i++)
+            {
+                result += GetItemCount(i);
+            }
+            return result;
+        }
+
         public override int ItemCount
         {
             get
@@ -150,7 +165,7 @@ namespace PribeNia.Android
                     {
                         // The key is the position of the section's first row, which is its header
                         // row.
-                        mHeaderLocationMap.Add(result, i);
+                        mHeaderLocationMap[result] = i;
                         result += itemCount;
                         if (HasHeader(i))
                         {
@@ -183,14 +198,14 @@ namespace PribeNia.Android
             {
                 return GetFooterViewType(positions.Section);
             }
-            if (HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) == positions.RelativePosition)
+            if (HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) + (HasFooter(positions.Section) ? 1 : 0) == positions.RelativePosition)
             {
                 return GetTableFooterViewType(positions.Section);
             }
-            // Subtracts one row per section up to and including this one, which accounts for the
-            // header rows. For example, position 4 in section 1 gives 4 - 2 = 2, which is the
-            // first item of section 1 after section 0's two items.
-            return GetItemViewType(positions.Section, positions.RelativePosition, position - (positions.Section + 1));
+            // Adds the item counts of all earlier sections to the relative position. For example,
+            // position 4 in section 1 gives 2 + 0 = 2, which is the first item of section 1 after
+            // section 0's two items.
+            return GetItemViewType(positions.Section, positions.RelativePosition, GetAbsolutePosition(positions));
         }
 
         public virtual int GetHeaderViewType(int section)
@@ -235,12 +250,12 @@ namespace PribeNia.Android
             }
             var positions = GetPositionsForPosition(position);
             if (HasFooter(positions.Section) && GetItemCount(positions.Section) == positions.RelativePosition ||
-                HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) == positions.RelativePosition)
+                HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) + (HasFooter(positions.Section) ? 1 : 0) == positions.RelativePosition)
             {
                 return;
             }
             callback.Invoke(positions.Section, positions.RelativePosition,
-                    position - (positions.Section + 1), position);
+                    GetAbsolutePosition(positions), position);
         }
 
         public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
@@ -274,7 +289,7 @@ namespace PribeNia.Android
                     layoutParams.FullSpan = false;
                 }
                 var positions = GetPositionsForPosition(position);
-                var absolutePosition = position - (positions.Section + 1);
+                var absolutePosition = GetAbsolutePosition(positions);
                 if (HasFooter(positions.Section) && GetItemCount(positions.Section) == positions.RelativePosition)
                 {
                     OnBindFooterViewHolder(holder, positions.Section);
@@ -284,7 +299,7 @@ namespace PribeNia.Android
                     }
                     return;
                 }
-                if (HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) == positions.RelativePosition)
+                if (HasTableFooter() && SectionCount - 1 == positions.Section && GetItemCount(positions.Section) + (HasFooter(positions.Section) ? 1 : 0) == positions.RelativePosition)
                 {
                     OnBindTableFooterViewHolder(holder);
                     if (layoutParams != null)
@@ -323,7 +338,7 @@ namespace PribeNia.Android
                     return GridLayoutManager.SpanCount;
                 }
                 var positions = this.SectionedRecyclerViewAdapter.GetPositionsForPosition(position);
-                var absolutePosition = position - (positions.Section + 1);
+                var absolutePosition = this.SectionedRecyclerViewAdapter.GetAbsolutePosition(positions);
                 return this.SectionedRecyclerViewAdapter.GetRowSpan(GridLayoutManager.SpanCount, positions.Section,
                     positions.RelativePosition, absolutePosition);
             }
