@@ -175,7 +175,9 @@ namespace VallaVel.DependencyServices
 					page = Xamarin.Forms.Application.Current?.MainPage;
 
 				// If no page is available, the null-conditional leaves a null task here.
-				await page?.Navigation?.PushModalAsync(popupPage, false);
+				var pushTask = page?.Navigation?.PushModalAsync(popupPage, false);
+				if (pushTask != null)
+					await pushTask;
 			});
 		}
 
