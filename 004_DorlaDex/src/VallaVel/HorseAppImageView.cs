@@ -272,6 +272,10 @@ namespace VallaVel
         {
             int width = (int)p2.X - (int)p1.X;
             int height = (int)p4.Y - (int)p1.Y;
+            if (width <= 0 || height <= 0)
+            {
+                return image;
+            }
             var src = new Mat(image.Width, image.Height, CvType.Cv8uc4);
             Utils.BitmapToMat(image, src);
             var dst = new Mat(width, height, CvType.Cv8uc4);
