@@ -40,7 +40,10 @@ namespace VallaVel
                 {
                     horseDocument = value;
                     NotifyDataSetChanged();
-                    setHeaderData();
+                    if (headerCountDocumentsFinished != null)
+                    {
+                        setHeaderData();
+                    }
                 });
             }
         }
@@ -70,8 +73,8 @@ namespace VallaVel
 
         public void setHeaderData()
         {
-            // headerCountDocumentsFinished is set only when row 2 is built. If the setter runs
-            // before row 2 has been drawn, this throws.
+            // headerCountDocumentsFinished is set only when row 2 is built, so this must not run
+            // before row 2 has been drawn.
             headerCountDocumentsFinished.Text = $"{this.horseDocument.NumberPartsRequiredUploaded:D} / {this.horseDocument.NumberPartsRequired:D}";
             headerCountDocumentsFinished.TextAlignment = TextAlignment.Center;
 
