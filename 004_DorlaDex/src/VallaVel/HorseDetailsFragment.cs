@@ -80,11 +80,12 @@ namespace VallaVel
             // The default child is swapped in without a back-stack entry, so pressing back leaves
             // this fragment rather than showing an empty container. Because this runs on every
             // view creation, the child is replaced each time the view is rebuilt.
-            ReplaceChildFragment(_defaultChildFragment, false);
+            if (_defaultChildFragment != null)
+                ReplaceChildFragment(_defaultChildFragment, false);
 
             View view = inflater.Inflate(Resource.Layout.FragmentHorseDetails, container, false);
 
-            ((HorseDetailsAndDocumentListActivity)Activity).SetToolbarTitle(_horse.Name);
+            ((HorseDetailsAndDocumentListActivity)Activity).SetToolbarTitle(_horse?.Name);
             view.SetBackgroundColor(Color.White);
 
 
@@ -97,7 +98,8 @@ namespace VallaVel
         public override void OnResume()
         {
             base.OnResume();
-            MyGAITracker.Instance.TrackScreenName("Horse Documents List", null, _horse.RendarioId, origin);
+            if (_horse != null)
+                MyGAITracker.Instance.TrackScreenName("Horse Documents List", null, _horse.RendarioId, origin);
         }
 
         #region Interaction utils        
@@ -215,6 +217,8 @@ namespace VallaVel
             base.OnViewCreated(view, savedInstanceState);
             // The loading indicator is dismissed in both outcomes. If the fragment detaches before
             // the card loads, neither callback runs and the indicator is never dismissed.
+            if (_horse == null)
+                return;
             ShowModalLoadingIndicator();
             RefreshHorseDetails(delegate (Horse horse)
             {
