@@ -87,17 +87,17 @@ namespace VallaVel {
             }
 
             /// <summary>
-            /// Any HTTP error or load error replaces the page with a blank one, so no server error
-            /// page is shown.
+            /// An HTTP error or load error on the main frame replaces the page with a blank one, so
+            /// no server error page is shown.
             /// </summary>
             public override void OnReceivedHttpError(WebView view, IWebResourceRequest request, WebResourceResponse errorResponse) {
                 base.OnReceivedHttpError(view, request, errorResponse);
-                view.LoadUrl("about:blank");
+                if (request.IsForMainFrame) view.LoadUrl("about:blank");
             }
 
             public override void OnReceivedError(WebView view, IWebResourceRequest request, WebResourceError error) {
                 base.OnReceivedError(view, request, error);
-                view.LoadUrl("about:blank");
+                if (request.IsForMainFrame) view.LoadUrl("about:blank");
             }
         }
 

@@ -61,7 +61,7 @@ namespace Android.Webkit
         public interface ICustomViewCallback : IJavaObject { void OnCustomViewHidden(); }
     }
 
-    public interface IWebResourceRequest : IJavaObject { }
+    public interface IWebResourceRequest : IJavaObject { bool IsForMainFrame { get; } }
     public class WebResourceResponse : Java.Lang.Object { }
     public class WebResourceError : Java.Lang.Object { }
 }
