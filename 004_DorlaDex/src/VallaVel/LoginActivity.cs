@@ -47,13 +47,13 @@ namespace VallaVel {
             CheckCrashlyticsReports();
 
             var loginBtn = FindViewById<AppCompatButton>(Resource.Id.loginButton);
-            // The login runs on a worker thread, so SubmitForm and its callbacks touch views from
-            // outside the UI thread.
+            // The login is started from a worker thread, and SubmitForm is posted back to the UI
+            // thread because it touches views.
             loginBtn.Click += async delegate {
                 await System.Threading.Tasks.Task.Run(() =>
                 {
                     System.Console.WriteLine("Login action");
-                    SubmitForm();
+                    RunOnUiThread(SubmitForm);
                 });
             };
 
