@@ -272,7 +272,7 @@ namespace VallaVel
 				Task.Run(() => BluetoothHelper.SaveBTScan(new BluetoothDeviceLog("Check discovered device", lastDiscoveredDevice.Name + " : " + lastDiscoveredDevice.Address, null, DateTime.UtcNow, false, true)));
 				// DeviceNameOnAndroid is compared against the upper-cased name, so only an
 				// upper-case value can match.
-				var device = discoveredDevices.FirstOrDefault(bt => bt.Name.ToUpper().Contains(_bluetoothDevice.DeviceNameOnAndroid));
+				var device = discoveredDevices.FirstOrDefault(bt => bt.Name?.ToUpper().Contains(_bluetoothDevice.DeviceNameOnAndroid) == true);
 				if (device != null)
 				{
 					_scan.ConnectToTheDevice(device);
