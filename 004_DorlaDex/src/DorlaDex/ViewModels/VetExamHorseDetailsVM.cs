@@ -255,6 +255,7 @@ namespace DorlaDex.ViewModels
                     },
                     (apiError) =>
                     {
+                        HorseDetailsVM.LoadingState = LayoutState.None;
                         Xamarin.Forms.Application.Current.MainPage.DisplayAlert(null, apiError.LocalizedMessage, "ok".t());
 
                     });
