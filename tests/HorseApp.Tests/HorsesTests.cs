@@ -277,6 +277,30 @@ namespace HorseApp.Tests
             app.Run("back");
             OpenBySearch(app, "105XY05", "Nordic Star");
             Assert.Contains("Label \"No sanctions\"", app.Run("tap Button"));
+
+            // Two offence periods without dates: one group, "-", holds both.
+            JsonObject[] undated;
+            lock (TestEnvironment.Store.Lock)
+            {
+                undated = TestEnvironment.Store["sanctions"].OfType<JsonObject>().Where(x => (int)x["horse_uid"] == 2004).Select(x => (JsonObject)x.DeepClone()).ToArray();
+                foreach (var sanction in undated)
+                {
+                    (sanction["horse_uid"], sanction["offense_block_date_start"], sanction["offense_block_date_end"]) = (2005, null, null);
+                    TestEnvironment.Store["sanctions"].Add(sanction);
+                }
+            }
+            try
+            {
+                app.Run("back");
+                var both = app.Run("tap Button");
+                Assert.Contains("[group] Offense period -\n        [0,0] Label \"Badminton Park (GBR)", both);
+                Assert.Contains("[0,1] Label \"RDS Showgrounds (IRL)", both);
+            }
+            finally
+            {
+                lock (TestEnvironment.Store.Lock)
+                    foreach (var sanction in undated) TestEnvironment.Store["sanctions"].Remove(sanction);
+            }
         }
 
         [Fact]

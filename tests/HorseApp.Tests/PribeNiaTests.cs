@@ -52,6 +52,11 @@ namespace HorseApp.Tests
                 Assert.Equal("CSI3-FRA-01", one.Resource.Code);
             }
             finally { CrossConnectivity.Current.IsConnected = true; }
+
+            // Online, but with the server out of reach: a failed answer.
+            int port;
+            using (var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0)) { closed.Start(); port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port; }
+            Assert.False((await new Bridge($"http://127.0.0.1:{port}", TestEnvironment.NewDataDir(), "shows", token).Get("/shows")).Success);
         }
 
         /// <summary>The program started again on the same folder, its queues read back and not yet sent.</summary>

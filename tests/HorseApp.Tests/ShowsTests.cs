@@ -82,6 +82,13 @@ namespace HorseApp.Tests
             var app = OcOnShowPicker(Paris);
             Assert.Contains("Your position does not match Grand Parquet", app.Run("tap Grand Parquet Fontainebleau (FRA)"));
             Assert.Contains("[page] ShowsPage", app.Run("tap Cancel"));
+            // With the location allowed but not found, the user is told so.
+            Xamarin.Essentials.Geolocation.DeviceLocation = null;
+            var notFound = app.Run("tap Grand Parquet Fontainebleau (FRA)");
+            Assert.Contains("[dialog] Your position could not be found.", notFound);
+            Assert.DoesNotContain("[loading]", notFound);
+            app.Run("tap OK");
+            app.Run(Paris);
             // A show without venue coordinates lets the user through wherever they are.
             var details = app.Run("tap Paddock Hall Namur (BEL)");
             Assert.Contains("[page] VetExamDetailsPage", details);
@@ -182,6 +189,12 @@ namespace HorseApp.Tests
                     .ContinueWith(t => fileThereWhenCompleted.SetResult(t.Result.State == DownloadFileState.Completed && File.Exists(t.Result.FilePath)), TaskContinuationOptions.ExecuteSynchronously);
             });
             Assert.True(await fileThereWhenCompleted.Task.WaitAsync(TimeSpan.FromSeconds(20)));
+
+            // The report of a show the server does not know fails.
+            var refused = new TaskCompletionSource<DownloadFileState>();
+            new Handler().Post(() => DependencyService.Get<ISaveFileService>().DownloadShowReportFile(3999, "report-" + Guid.NewGuid().ToString("N") + ".pdf", "application/pdf", "application/pdf")
+                .ContinueWith(t => refused.SetResult(t.Result.State), TaskContinuationOptions.ExecuteSynchronously));
+            Assert.Equal(DownloadFileState.Failed, await refused.Task.WaitAsync(TimeSpan.FromSeconds(20)));
         }
     }
 }
