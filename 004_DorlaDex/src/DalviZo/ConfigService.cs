@@ -44,11 +44,11 @@ namespace DalviZo
             GlobalMessage.ApiGetMessagesRoute = "/messages/global_message.json";
 
             GlobalMessage.InformativeOkAction = (message) => {
-                System.Console.WriteLine("Ok button pressed for the message " + message.CurrentTranslation.Message);
+                System.Console.WriteLine("Ok button pressed for the message " + message.CurrentTranslation?.Message);
             };
 
             GlobalMessage.InformativeIgnoreAction = (message) => {
-                System.Console.WriteLine("Ignore button pressed for the message " + message.CurrentTranslation.Message);
+                System.Console.WriteLine("Ignore button pressed for the message " + message.CurrentTranslation?.Message);
             };
 
             try
