@@ -960,7 +960,6 @@ namespace ObdeTix.Helpers
             // or StopReadingBluetoothSocket being set.
             while (filteredData.Length <= 11)
             {
-                // Issue 57
                 // socketInputStream already closed but socket and its input stream still null
                 // CancellationToken not working
                 // Sleep hack does not work
@@ -1021,7 +1020,7 @@ namespace ObdeTix.Helpers
                     }
                     catch (Exception rx)
                     {
-                        // Issue 71 Malformed regex query
+                        // Malformed regex query
                         System.Console.WriteLine("Regex exception: " + rx.Message);
                         btDeviceLog.RawDataScanned = allDataReceived;
                         _ = Task.Run(() => SaveBTScan(btDeviceLog));
