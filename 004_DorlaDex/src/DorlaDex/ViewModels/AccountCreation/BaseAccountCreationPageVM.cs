@@ -309,7 +309,7 @@ namespace DorlaDex.ViewModels.AccountCreation {
         {
             // The selected country is only stored in this view model and is not pushed to
             // CurrentPerson the way the other selectors do.
-            _vetAccountCreationHelper.SelectCountry((Action<Country>)(country =>
+            _vetAccountCreationHelper.SelectCountry(country =>
             {
                 _competingForCountry = country;
                 // Entry text is updated on the main thread because the selection callback may run
@@ -318,36 +318,36 @@ namespace DorlaDex.ViewModels.AccountCreation {
                 {
                     this.CompetingForEntryVM.EntryText = country.Name;
                 });
-            }), "competing_for".t());
+            }, "competing_for".t());
         }
 
         void ShowTheNationalityListView(object obj)
         {
-            _vetAccountCreationHelper.SelectCountry((Action<Country>)(country =>
+            _vetAccountCreationHelper.SelectCountry(country =>
             {
                 // Nationality is read back through GetNationalityName after it is set, so the
                 // entry shows whatever the person model builds from its nationality state rather
                 // than just this country's name.
                 this._vetAccountCreationHelper.CurrentPerson.SetNationality(country);
                 this.NationalityEntryVM.EntryText = this._vetAccountCreationHelper.CurrentPerson.GetNationalityName();
-            }), "nationality_ies".t());
+            }, "nationality_ies".t());
         }
 
         void ShowTheCountryOfResidenceListView(object obj)
         {
-            _vetAccountCreationHelper.SelectCountry((Action<Country>)(country =>
+            _vetAccountCreationHelper.SelectCountry(country =>
             {
                 _vetAccountCreationHelper.CurrentPerson.SetCountryOfResidence(country);
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
                     this.CountryOfResidenceEntryVM.EntryText = country.Name;
                 });
-            }), "country_of_residence".t());
+            }, "country_of_residence".t());
         }
         
         void ShowTheVetCountryOfResidenceListView(object obj)
         {
-            _vetAccountCreationHelper.SelectCountry((Action<Country>)(country =>
+            _vetAccountCreationHelper.SelectCountry(country =>
             {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
@@ -356,18 +356,18 @@ namespace DorlaDex.ViewModels.AccountCreation {
                     _vetAccountCreationHelper.CurrentPerson.SetVetSchoolCountry(country);
                     this.CountryOfSchoolEntryVM.EntryText = country.Name;
                 });
-            }), "vet_school_univ_country".t());
+            }, "vet_school_univ_country".t());
         }
 
         void ShowTheLanguagePicker(object obj)
         {
-            _vetAccountCreationHelper.SelectLanguage((Action<Language>)(language => {
+            _vetAccountCreationHelper.SelectLanguage(language => {
                 MainThread.BeginInvokeOnMainThread(() =>
                 {
                     _vetAccountCreationHelper.CurrentPerson.SetSpokenLanguage(language);
                     this.LanguageEntryVM.EntryText = language.Name;
                 });
-            }), "spoken_language_s".t());
+            }, "spoken_language_s".t());
         }
 
         async Task ShowTheTermsAndConditions()
