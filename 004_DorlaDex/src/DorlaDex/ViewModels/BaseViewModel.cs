@@ -35,7 +35,7 @@ namespace DorlaDex.ViewModels
         protected readonly SelfCertificationService _selfCertificationService = new SelfCertificationService();
         protected readonly TemperatureCheckService _temperatureCheckService = new TemperatureCheckService();
         protected readonly AccountService _accountService = new AccountService(new AccountRepository());
-        protected readonly HorseService bmo = new HorseService(new HorseRepository());
+        protected readonly HorseService _horseService = new HorseService(new HorseRepository());
         protected bool _showLoaderWhenBusy;
         bool _isRefreshing;
         bool _canExecuteAsyncCommand = true;

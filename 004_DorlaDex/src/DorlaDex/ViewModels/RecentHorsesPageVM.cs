@@ -47,7 +47,7 @@ namespace DorlaDex.ViewModels
 				// Entries are ordered by key, highest first, so the horse with the greatest key is
 				// listed at the top.
 				Horse[] horses =
-					(await bmo.GetRecentHorses())
+					(await _horseService.GetRecentHorses())
 					.OrderByDescending(h => h.Key)
 					.Select(h => h.Value)
 					.ToArray();

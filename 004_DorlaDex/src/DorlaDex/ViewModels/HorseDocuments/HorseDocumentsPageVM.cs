@@ -98,7 +98,7 @@ namespace DorlaDex.ViewModels.HorseDocuments
 			await HorseDetailsVM.UpdateFromApi(Horse.HorseUid);
 
 			// The last flag is false only on the first load and true on every later one.
-			var horseDocumentsResult = await bmo.GetHorseDocumentsAsync(Horse, true, true, !_isFirstLoad);
+			var horseDocumentsResult = await _horseService.GetHorseDocumentsAsync(Horse, true, true, !_isFirstLoad);
 
 			// On failure the list shows empty, _isFirstLoad stays true, and the alert is queued on
 			// the main thread.

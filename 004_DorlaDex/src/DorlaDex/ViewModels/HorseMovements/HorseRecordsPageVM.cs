@@ -98,7 +98,7 @@ namespace DorlaDex.ViewModels.HorseMovements
 
             if (_horse != null)
             {
-                var horseWithScans = await bmo.GetHorseDetailsAsync(_horse.HorseUid);
+                var horseWithScans = await _horseService.GetHorseDetailsAsync(_horse.HorseUid);
                 if (horseWithScans.Success)
                 {
                     _horse.Scans = horseWithScans.Result?.Scans;

@@ -67,7 +67,7 @@ namespace DorlaDex.ViewModels.HorseSearch
 
         public void HorseSelected(Horse horse)
         {
-            bmo.HorseConsultation(horse);
+            _horseService.HorseConsultation(horse);
             horse.LocationMethod = LocationMethodEnum.Search;
             // When the profile page reports back, the profile page is popped, whatever the
             // restartHorseSelection value.
