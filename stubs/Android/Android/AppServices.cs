@@ -15,7 +15,7 @@ namespace Android.App
     public enum DownloadVisibility { Visible = 0, VisibleNotifyCompleted = 1, Hidden = 2 }
     [Flags] public enum PendingIntentFlags { UpdateCurrent = 134217728, Immutable = 67108864 }
     public enum NotificationImportance { Default = 3, High = 4 }
-    public enum DownloadStatus { Pending = 1, Running = 2, Paused = 4, Successful = 8, Failed = 16 }
+    public enum DownloadStatus { Successful = 8, Failed = 16 }
 
     public class DownloadManager : Java.Lang.Object
     {
@@ -32,7 +32,7 @@ namespace Android.App
         {
             long id = Interlocked.Increment(ref nextId);
             var cts = new CancellationTokenSource();
-            lock (running) { running[id] = cts; statuses[id] = DownloadStatus.Running; }
+            lock (running) running[id] = cts;
             Task.Run(async () =>
             {
                 var status = DownloadStatus.Failed;
@@ -68,7 +68,7 @@ namespace Android.App
             return n;
         }
 
-        /// <summary>A cursor with one row, holding the status column, for each asked download that is known.</summary>
+        /// <summary>A cursor with one row, holding the status column, for each asked download that has ended.</summary>
         public Android.Database.ICursor InvokeQuery(Query query)
         {
             lock (running) return new StatusCursor(query.Ids.Where(statuses.ContainsKey).Select(id => (int)statuses[id]).ToList());
