@@ -41,8 +41,9 @@ namespace PribeNia.Essentials.Http {
 
         /// <summary>
         /// Each attempt races the request against Timeout. The first request to finish before its
-        /// delay wins. A request that loses the race is not awaited again. If every attempt times
-        /// out, the result has LoadSuccess false and no status or body.
+        /// delay wins. A request that loses the race is not awaited again, and one that cannot reach
+        /// the server is tried again. If every attempt times out or fails to reach it, the result
+        /// has LoadSuccess false and no status or body.
         /// </summary>
         public async Task<HttpResponse> ExecuteAsync() {
             for (var index = 0; index < MaxNumberOfAttemptsWhenTimeout; index++) {

@@ -111,7 +111,7 @@ namespace DalviZo.Services
         private class CachedVaccineCourses : CachedData
         {
             public List<VaccineCourse> VaccineCourses;
-            public string VaccineUid;
+            public int? VaccineUid;
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace DalviZo.Services
         private class CachedVaccineBrands : CachedData
         {
             public List<VaccineBrand> VaccineBrands;
-            public string VaccineUid;
+            public int? VaccineUid;
         }
 
         private static readonly string VaccineCoursesSecureStorageKey = "CachedVaccineCourses";
@@ -145,7 +145,7 @@ namespace DalviZo.Services
 
                 // check if the cached data is still valid
                 if (cachedVaccineCourses != null && cachedVaccineCourses.VaccineCourses.Any() && cachedVaccineCourses.AppVersionWhenCached == VersionTracking.CurrentVersion && 
-                    DateTime.UtcNow - cachedVaccineCourses.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineCourses.VaccineUid == Convert.ToString(vaccine?.Uid))
+                    DateTime.UtcNow - cachedVaccineCourses.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineCourses.VaccineUid == vaccine?.Uid)
                 {
                     vaccineCourses = cachedVaccineCourses.VaccineCourses;
                 }
@@ -172,7 +172,7 @@ namespace DalviZo.Services
                 await SecureStorage.SetAsync(VaccineCoursesSecureStorageKey, JsonConvert.SerializeObject(new CachedVaccineCourses
                 {
                     VaccineCourses = getCoursesForVaccineResult.Result.Item1,
-                    VaccineUid = Convert.ToString(vaccine?.Uid),
+                    VaccineUid = vaccine?.Uid,
                     CachedAt = DateTime.UtcNow,
                     AppVersionWhenCached = VersionTracking.CurrentVersion
                 }));
@@ -204,7 +204,7 @@ namespace DalviZo.Services
 
                 // check if the cached data is still valid
                 if (cachedVaccineBrands != null && cachedVaccineBrands.VaccineBrands.Any() && cachedVaccineBrands.AppVersionWhenCached == VersionTracking.CurrentVersion && 
-                    DateTime.UtcNow - cachedVaccineBrands.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineBrands.VaccineUid == Convert.ToString(vaccine?.Uid))
+                    DateTime.UtcNow - cachedVaccineBrands.CachedAt < Settings.VaccineCoursesCacheDuration && cachedVaccineBrands.VaccineUid == vaccine?.Uid)
                 {
                     vaccineBrands = cachedVaccineBrands.VaccineBrands;
                 }
@@ -228,7 +228,7 @@ namespace DalviZo.Services
                 await SecureStorage.SetAsync(VaccineBrandsSecureStorageKey, JsonConvert.SerializeObject(new CachedVaccineBrands
                 {
                     VaccineBrands = getBrandsForVaccineResult.Result.Item1,
-                    VaccineUid = Convert.ToString(vaccine?.Uid),
+                    VaccineUid = vaccine?.Uid,
                     CachedAt = DateTime.UtcNow,
                     AppVersionWhenCached = VersionTracking.CurrentVersion
                 }));
