@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Reflection;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using PribeNia.Essentials.Bridge;
@@ -29,9 +30,7 @@ namespace HorseApp.Tests
         [Fact]
         public async Task BridgeFetchesFromTheServerAndANewBridgeReadsItsCacheOffline()
         {
-            using var http = new HttpClient();
-            var login = await http.PostAsync(TestEnvironment.ServerUrl + "/login", new StringContent("{\"rendarioId\": 10000002, \"password\": \"vet12345\"}", Encoding.UTF8, "application/json"));
-            var token = login.Headers.GetValues("Authorization").Single().Replace("Bearer ", "");
+            var token = await Token();
             var cache = TestEnvironment.NewDataDir();
 
             var online = await new Bridge(TestEnvironment.ServerUrl, cache, "shows", token).FetchAll<Show>();
@@ -57,6 +56,107 @@ namespace HorseApp.Tests
             int port;
             using (var closed = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0)) { closed.Start(); port = ((System.Net.IPEndPoint)closed.LocalEndpoint).Port; }
             Assert.False((await new Bridge($"http://127.0.0.1:{port}", TestEnvironment.NewDataDir(), "shows", token).Get("/shows")).Success);
+        }
+
+        /// <summary>A show's town, and its position under the show's "venue_geoloc" key (none for Paddock Hall).</summary>
+        [Serializable, FetchAll(Route = "/shows"), FetchOne(Route = "/shows/{0}", ObjectKey = "venue_geoloc")]
+        public class Venue : IdentifiableResource
+        {
+            [JsonProperty("show_uid")] public override string Id { get; set; }
+            [JsonProperty("venue_complement")] public string Town { get; set; }
+            [JsonProperty("latitude")] public string Latitude { get; set; }
+        }
+
+        /// <summary>A list read from a key that Paddock Hall's show does not hold.</summary>
+        [Serializable, FetchAll(Route = "/shows/3005", ListKey = "results.shows")]
+        public class Listed : IdentifiableResource { }
+
+        /// <summary>The phone's push token: sent, then changed; the server has no call to fetch one.</summary>
+        [Serializable, FetchOne(Unsupported = true), Create(Route = "/mobile/token"), Update(Route = "/mobile/token", Method = "POST")]
+        public class DeviceToken : IdentifiableResource
+        {
+            [JsonProperty("code")] public override string Id { get; set; }
+            [JsonProperty("token")] public string Token { get; set; }
+        }
+
+        /// <summary>A change the server refuses every time.</summary>
+        [Serializable, Update(Route = "/mobile/token/0", Method = "POST")]
+        public class RefusedToken : DeviceToken { }
+
+        /// <summary>Counts the requests and the uploads it was asked about; a route lookup fails once; uploads are refused.</summary>
+        class Watcher : IBridgeDelegate
+        {
+            public int Requests, UploadsAsked;
+            bool routeFailed;
+            public Task IsAboutToUseBearerTokenAsync(string token) { Interlocked.Increment(ref Requests); return Task.CompletedTask; }
+            public Task<string> RouteForFetchAll(Type resourceType, string suggestedRoute)
+            {
+                if (routeFailed) return Task.FromResult<string>(null);
+                routeFailed = true;
+                return Task.FromException<string>(new IOException("route lookup failed"));
+            }
+            public void CreationDidSucceedForResource(IdentifiableResource resource, Result requestResult) { }
+            public void CreationDidFailForResource(IdentifiableResource resource, Result requestResult) { }
+            public void FileUploadDidSucceed(FileUploadRequest fileUploadRequest) { }
+            public void FileUploadDidFail(FileUploadRequest fileUploadRequest) { }
+            public Task<bool?> FileUploadRequestAboutToStart(FileUploadRequest fileUploadRequest) { UploadsAsked++; return Task.FromResult<bool?>(false); }
+            public Task<bool?> FileUploadRequestDidSucceed(FileUploadRequest fileUploadRequest, Result result) => Task.FromResult<bool?>(null);
+        }
+
+        static async Task<string> Token()
+        {
+            using var http = new HttpClient();
+            var login = await http.PostAsync(TestEnvironment.ServerUrl + "/login", new StringContent("{\"rendarioId\": 10000002, \"password\": \"vet12345\"}", Encoding.UTF8, "application/json"));
+            return login.Headers.GetValues("Authorization").Single().Replace("Bearer ", "");
+        }
+
+        // Fetching: a record under its single key; a list key the answer lacks is an empty list; a filter on a property
+        // that some records leave empty; a fetch that failed is tried again on the next call.
+        [Fact]
+        public async Task BridgeReadsKeyedAnswersFiltersEmptyPropertiesAndRetriesAFailedFetch()
+        {
+            var token = await Token();
+            var one = await new Bridge(TestEnvironment.ServerUrl, TestEnvironment.NewDataDir(), "venue", token).FetchOne<Venue>("3002");
+            Assert.Equal("50.7943", one.Resource.Latitude);
+
+            var listed = await new Bridge(TestEnvironment.ServerUrl, TestEnvironment.NewDataDir(), "listed", token).FetchAll<Listed>();
+            Assert.True(listed.Success);
+            Assert.Empty(listed.Resources);
+
+            var located = await new Bridge(TestEnvironment.ServerUrl, TestEnvironment.NewDataDir(), "venues", token).FetchAllBy<Venue>(("Latitude", "50.7943"));
+            Assert.True(located.Success);
+            Assert.Empty(located.Resources);
+
+            var bridge = new Bridge(TestEnvironment.ServerUrl, TestEnvironment.NewDataDir(), "retry", token) { Delegate = new Watcher() };
+            await Assert.ThrowsAsync<IOException>(() => bridge.FetchAll<Show>());
+            Assert.Contains("CSN2-BEL-01", (await bridge.FetchAll<Show>()).Resources.Select(s => s.Code));
+        }
+
+        // Sending: an update of a type with no fetch-one call completes; a change made while its create is being sent
+        // is not lost; a refused change and a refused upload are not sent again until the next sync.
+        [Fact]
+        public async Task BridgeSendsEachChangeOnceAndKeepsWhatFailedForTheNextSync()
+        {
+            var watcher = new Watcher();
+            var bridge = new Bridge(TestEnvironment.ServerUrl, TestEnvironment.NewDataDir(), "tokens", await Token()) { Delegate = watcher };
+            Assert.True((await bridge.Update(new DeviceToken { Id = "910001", Token = "phone-1" }).WaitAsync(TimeSpan.FromSeconds(20))).Success);
+
+            var created = bridge.Create(new DeviceToken { Id = "910002", Token = "phone-2" });
+            var changed = bridge.Update(new DeviceToken { Id = "910002", Token = "phone-2b" });
+            await Task.WhenAll(created, changed).WaitAsync(TimeSpan.FromSeconds(20));
+            lock (TestEnvironment.Store.Lock) Assert.Contains(TestEnvironment.Store["device_tokens"], t => (string)t["token"] == "phone-2b");
+
+            Assert.False((await bridge.Update(new RefusedToken { Id = "910003", Token = "phone-3" })).Success);
+            var requests = watcher.Requests;
+            await Task.Delay(1000);
+            Assert.Equal(requests, watcher.Requests);
+
+            var scan = Path.Combine(TestEnvironment.NewDataDir(), "scan.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(scan));
+            File.WriteAllBytes(scan, new byte[] { 1, 2, 3 });
+            Assert.False((await bridge.UploadFile("/horse/2005/pcr_test/documents", scan, "file", "image/jpeg")).Success);
+            Assert.Equal(1, watcher.UploadsAsked);
+            Assert.Single(bridge.GetPendingFileUploadRequests());
         }
 
         /// <summary>The program started again on the same folder, its queues read back and not yet sent.</summary>
@@ -129,6 +229,10 @@ namespace HorseApp.Tests
                     Assert.True(shown.GetPixel(250, 330).Blue > 200 && shown.GetPixel(250, 330).Red < 60);
                 }
                 ((IButtonController)page.FindByName<Button>("CropButton")).SendClicked();
+                // Taken off the page, the view takes its touch effect with it.
+                var host = page.FindByName<Grid>("CanvasViewHost");
+                host.Children.Remove(cropper);
+                Assert.Empty(host.Effects);
             });
 
             // Turned a quarter clockwise the red half is on top (320x480); the 200 px square centred on it takes

@@ -145,6 +145,14 @@ namespace HorseApp.Tests
             Assert.Contains(Yellow, page);
             Assert.DoesNotContain("Button \"Connected\"", page);
             Assert.False(BluetoothHelper.BluetoothConnected);
+
+            // A socket reader paired after a device with no name connects; let go, its socket is closed and takes no read.
+            JavaLibraries.Readers.Clear();
+            AppDriver.AddReader(null, "00:11:22:33:44:16", "PLAIN");
+            AppDriver.AddReader("SERIAL STICK", "00:11:22:33:44:12", "PLAIN");
+            Assert.Contains("Button \"Connected\"", app.Run("tap Connect #3"));
+            app.Run("tap ico_disconnect");
+            Assert.False(JavaLibraries.Readers.Read(Chip));
         }
 
         // Connecting needs the location; a connection that does not come (a device named as the OmniMax reader that does not speak

@@ -192,7 +192,7 @@ namespace PribeNia.Essentials.Auth
                     bodySend = Body?.Replace("login_to_replace", UserLogin);
                     bodySend = bodySend?.Replace("password_to_replace", UserPassword);
                     // If Login throws, control goes straight to the outer catch, which clears
-                    // storage but calls neither onFinishSubmitAction nor onResultAction.
+                    // storage and reports a failed login.
                     Result APIResult = await ApiService?.Login(apiLoginRoute, bodySend, apiLoginBearer);
                     var APIData = new NetworkAuthDataModel()
                     {
@@ -214,8 +214,7 @@ namespace PribeNia.Essentials.Auth
                         }
 
                         // A body that is not valid JSON throws here and lands in the outer catch,
-                        // so a successful HTTP result can still end with cleared storage and no
-                        // callback.
+                        // so a successful HTTP result can still end as a failed login.
                         ApiResponseModel? auth = JsonConvert.DeserializeObject<ApiResponseModel>(APIResult?.HttpResponse?.StringBody);
                         if (string.IsNullOrWhiteSpace(userIDHeader) && auth != null)
                         {
@@ -268,6 +267,9 @@ namespace PribeNia.Essentials.Auth
                     SecureStorage.Remove("AuthType");
                     SecureStorage.Remove("UserId");
                     SecureStorage.Remove("RefreshToken");
+
+                    onFinishSubmitAction?.Invoke();
+                    onResultAction?.Invoke(false, new NetworkAuthDataModel() { Type = NetworkAuthDataModel.ConnectionType.API });
                 }
             });
 

@@ -271,12 +271,14 @@ namespace PribeNia.Essentials.Bridge {
                 }
                 // Concurrent FetchAll calls for the same type share one remote task, keyed by the
                 // type's full name. Every waiter awaits the same task, so they all get the same
-                // result object. Each waiter then removes the key, and removing a key that is
-                // already gone does nothing. Once the key is gone, the next call starts a fresh
-                // request.
-                var result = await (this.PendingFetchAllTasks[pendingTaskKey] as Task<MultipleResourceResult<ResourceType>>);
-                this.PendingFetchAllTasks.Remove(pendingTaskKey);
-                return result;
+                // result object, or the same exception. Each waiter then removes the key, and
+                // removing a key that is already gone does nothing. Once the key is gone, the next
+                // call starts a fresh request.
+                try{
+                    return await (this.PendingFetchAllTasks[pendingTaskKey] as Task<MultipleResourceResult<ResourceType>>);
+                }finally{
+                    this.PendingFetchAllTasks.Remove(pendingTaskKey);
+                }
             }
             return new MultipleResourceResult<ResourceType>{Success = false};
         }
@@ -352,8 +354,9 @@ namespace PribeNia.Essentials.Bridge {
                 string criteriaKey = criteria.Item1;
                 object criteriaValue = criteria.Item2;
                 var resourcePropertyValue = resource.GetType().GetProperty(criteriaKey).GetValue(resource);
-                // Equality uses the property value's Equals. A null property value throws here.
-                if(!resourcePropertyValue.Equals(criteriaValue)){
+                // Equality uses the property value's Equals. A null property value matches no
+                // criteria value, as those are never null.
+                if(!Equals(resourcePropertyValue, criteriaValue)){
                     return false;
                 }
             }
@@ -497,9 +500,9 @@ namespace PribeNia.Essentials.Bridge {
                 // json["data"]["items"].
                 string[] fetchAllListKeys = this.FetchAllListKeyForResourceType(typeof(ResourceType)).Split('.');
                 foreach(var fetchAllListKey in fetchAllListKeys){
-                    json = json[fetchAllListKey];
+                    json = json?[fetchAllListKey];
                 }
-                resources = JTokenToObject<List<ResourceType>>(json);
+                resources = json == null ? null : JTokenToObject<List<ResourceType>>(json);
             }
             // A missing or null list counts as an empty result, so the cached list for this type
             // is emptied.
@@ -554,13 +557,14 @@ namespace PribeNia.Essentials.Bridge {
             if(json == null){ return result; }
 
             string objectKey = this.FetchOneObjectKeyForResourceType(resourceType);
-            // Only dotted keys are walked. A single key such as "car" is not applied, so the body
-            // is parsed as it is.
-            if(objectKey.IsNotNullNorWhiteSpace() && objectKey.Contains(".")){
+            // In an object body the key is walked like the list key: "car" reads json["car"], and
+            // "data.car" reads json["data"]["car"]. A body without it is a failed fetch.
+            if(objectKey.IsNotNullNorWhiteSpace() && json.Type == JTokenType.Object){
                 var keys = objectKey.Split('.');
                 foreach(var key in keys){
-                    json = json[key];
+                    json = json?[key];
                 }
+                if(json == null){ return result; }
             }
             // If an array comes back, its first element is taken as the resource.
             if(json.Type == JTokenType.Array){
@@ -641,7 +645,9 @@ namespace PribeNia.Essentials.Bridge {
             // The cached copy is invalidated and the resource is fetched again, so the cache holds
             // what the server now stores rather than what was sent.
             this.InvalidateCacheForResource(resource);
-            var remoteResourceResult = await this.FetchOneFromRemote(resource.GetType(), resource.Id);
+            // A type marked FetchOne Unsupported has no fetch-one call, so its update is not
+            // fetched again.
+            var remoteResourceResult = this.IsFetchOneSupportedForResourceType(resource.GetType()) ? await this.FetchOneFromRemote(resource.GetType(), resource.Id) : new SingleResourceResult<IdentifiableResource>{Success = true};
             // Success requires both a 200 from the update call and a successful re-fetch. If
             // either fails, the request stays pending.
             return new Result{ Success = updateHttpResponse.StatusCode == HttpStatusCode.OK && remoteResourceResult.Success, HttpResponse = updateHttpResponse};
@@ -766,10 +772,10 @@ namespace PribeNia.Essentials.Bridge {
 
             if(this.PendingUpdateRequests == null){ this.PendingUpdateRequests = new List<CreateOrUpdateRequest>(); }
 
-            // An update to a resource whose create is still queued is folded into that create
-            // request, so only one POST goes out with the newest data. The caller then awaits the
-            // create's first-attempt task, not a new update task.
-            var createRequest = this.PendingCreateRequests.Find((request) => request.IsAbout(resource));
+            // An update to a resource whose create is still queued, and not yet being sent, is
+            // folded into that create request, so only one POST goes out with the newest data.
+            // The caller then awaits the create's first-attempt task, not a new update task.
+            var createRequest = this.PendingCreateRequests.Find((request) => request.IsAbout(resource) && !request.IsProcessing);
             if(createRequest != null){
                 createRequest.Resource = resource;
                 this.PersistPendingCreateRequests();
@@ -843,17 +849,18 @@ namespace PribeNia.Essentials.Bridge {
             }
             // This clears the obsolete entry whether or not the update succeeded, which releases
             // any newer update waiting on it. A failed update stays in PendingUpdateRequests and
-            // is retried on the next sync.
+            // is retried on the next sync, not on the scan that ends this one.
             this.ObsoleteUpdateRequests.Remove(updateRequest);
-            updateRequest.IsProcessing = false;
+            updateRequest.IsProcessing = !result.Success;
             if(!updateRequest.FirstAttemptIsCompleted){
                 updateRequest.FirstAttemptIsCompleted = true;
                 var sendResult = new SendResult{Success = result.Success, ActualResult = result};
                 updateRequest.TaskCompletionSourceForFirstAttempt?.SetResult(sendResult);
             }
             // The queue is scanned again after every completion. That starts updates that were
-            // held back behind this one and retries failed ones while the device stays online.
+            // held back behind this one.
             this.SyncPendingUpdateRequests();
+            updateRequest.IsProcessing = false;
         }
 
         protected string GetPendingUpdateRequestsFileName(){
@@ -1111,7 +1118,9 @@ namespace PribeNia.Essentials.Bridge {
                 }
             }
 
-            fileUploadRequest.IsProcessing = false;
+            // A failed request sits out the scan that ends this one, and is sent again on the
+            // next sync.
+            fileUploadRequest.IsProcessing = !success;
 
             if(success){
                 this.Delegate?.FileUploadDidSucceed(fileUploadRequest);
@@ -1124,9 +1133,10 @@ namespace PribeNia.Essentials.Bridge {
                 var sendResult = new SendResult{Success = success, ActualResult = sendFileResult};
                 fileUploadRequest.TaskCompletionSourceForFirstAttempt?.SetResult(sendResult);
             }
-            // The pending uploads are scanned again so that new or failed requests get another try
-            // while online.
+            // The pending uploads are scanned again so that new requests get their try while
+            // online.
             this.SyncPendingFileUploadRequests();
+            fileUploadRequest.IsProcessing = false;
         }
 
         protected string GetPendingFileUploadRequestsFileName(){

@@ -74,6 +74,7 @@ namespace PribeNia.Essentials.Photo
         };
 
         TouchEffect touchEffect = new TouchEffect();
+        Element touchEffectParent;
 
         /// <summary>
         /// Looked up and cleared on touch events but never filled here, so only the single
@@ -126,8 +127,10 @@ namespace PribeNia.Essentials.Photo
             base.OnParentSet();
 
             // The touch effect has to sit on the parent, so this view only gets touches once it
-            // has a parent.
-            Parent.Effects.Add(touchEffect);
+            // has a parent. It leaves the old parent when the view is removed or moved.
+            touchEffectParent?.Effects.Remove(touchEffect);
+            touchEffectParent = Parent;
+            touchEffectParent?.Effects.Add(touchEffect);
         }
 
         protected override void OnPaintSurface(SKPaintSurfaceEventArgs args)

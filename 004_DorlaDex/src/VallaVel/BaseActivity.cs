@@ -61,8 +61,8 @@ namespace VallaVel
 
         public override void OnCreate(Bundle savedInstanceState, PersistableBundle persistentState)
         {
+            // The base calls the single-argument overload, which runs OnCreated.
             base.OnCreate(savedInstanceState, persistentState);
-            OnCreated();
 
             // Application.Current may be null when the app is launched from App Links
             if (App.Current == null)
@@ -71,8 +71,8 @@ namespace VallaVel
             }
         }
         /// <summary>
-        /// Shared by both OnCreate overloads so the font scale and subscriptions are set up
-        /// whichever one the system calls.
+        /// Run once by the single-argument OnCreate, which the other overload's base calls, so the
+        /// font scale and subscriptions are set up whichever one the system calls.
         /// </summary>
         private void OnCreated()
         {

@@ -47,6 +47,11 @@ namespace VallaVel {
             Activity.SupportFragmentManager.AddOnBackStackChangedListener(this);
         }
 
+        public override void OnDestroy() {
+            Activity.SupportFragmentManager.RemoveOnBackStackChangedListener(this);
+            base.OnDestroy();
+        }
+
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
           Bundle savedInstanceState) {
             View view = inflater.Inflate(Resource.Layout.Fragment_Home, container, false);

@@ -245,22 +245,22 @@ namespace VallaVel
         }
 
         /// <summary>
-        /// Can run off the UI thread via the swipe handler. Adapter updates are marshalled inside
-        /// the MyHorseDocument setter.
+        /// Can run off the UI thread via the swipe handler, so the spinner is stopped on the UI
+        /// thread. Adapter updates are marshalled inside the MyHorseDocument setter.
         /// </summary>
         public void RefreshData(bool updateDocumentsParts = false)
         {
             ObdeTix_Application.Instance.HorseDetailsFragment.RefreshHorseDocuments(updateDocumentsParts, (horse) =>
             {
-                refreshSwipe.Refreshing = false;
                 Activity?.RunOnUiThread(() =>
                 {
+                    refreshSwipe.Refreshing = false;
                     horseDocument = horse.Documents?.Find(document => document.HorseDocumentUid == horseDocument.HorseDocumentUid) ?? horseDocument;
                     horseDetailsFilesForListAdapter.MyHorseDocument = horseDocument;
                 });
             }, () =>
             {
-                refreshSwipe.Refreshing = false;
+                Activity?.RunOnUiThread(() => refreshSwipe.Refreshing = false);
             });
         }
 

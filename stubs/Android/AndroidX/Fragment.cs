@@ -142,7 +142,9 @@ namespace AndroidX.Fragment.App
         public FragmentTransaction BeginTransaction() => new FragmentTransaction(this);
 
         public event EventHandler BackStackChanged;
-        public void AddOnBackStackChangedListener(IOnBackStackChangedListener listener) => BackStackChanged += (s, e) => listener.OnBackStackChanged();
+        readonly Dictionary<IOnBackStackChangedListener, EventHandler> listeners = new Dictionary<IOnBackStackChangedListener, EventHandler>();
+        public void AddOnBackStackChangedListener(IOnBackStackChangedListener listener) => BackStackChanged += listeners[listener] = (s, e) => listener.OnBackStackChanged();
+        public void RemoveOnBackStackChangedListener(IOnBackStackChangedListener listener) { if (listeners.Remove(listener, out var handler)) BackStackChanged -= handler; }
 
         internal ViewGroup FindContainer(int id) => (activity != null ? activity.FindViewById(id) : parent.View?.FindViewById(id)) as ViewGroup;
 

@@ -211,8 +211,10 @@ namespace ObdeTix.Helpers
                 return new TaskResult { Success = true };
             }
             // For socket and BLE readers, StopEverything(true) closes any unconnected socket and
-            // cancels the scan and GATT callbacks before the state is cleared.
+            // cancels the scan and GATT callbacks; the connected socket is closed too before the
+            // state is cleared.
             StopEverything(true);
+            CancelBluetoothSocket();
             BluetoothConnected = false;
             OnBluetoothConnectedChanged?.Invoke(null, null);
             return new TaskResult {Success = true};
@@ -235,9 +237,11 @@ namespace ObdeTix.Helpers
                 }
             }
 
-            // A disabled location service throws FeatureNotEnabledException. ConnectAndScan
-            // catches it and turns it into a cancelled scan with a GPS message.
-            Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Best, Config.LocationTimeout));
+            // A disabled location service throws FeatureNotEnabledException, and so does a request
+            // that finds no position. ConnectAndScan catches it and turns it into a cancelled scan
+            // with a GPS message.
+            Location location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Best, Config.LocationTimeout))
+                ?? throw new FeatureNotEnabledException("No position found.");
             // Update cache
             ScanLocation = new ScanLocation(location.Latitude, location.Longitude);
             Config.SetLastLocationRequest(ScanLocation);
@@ -876,7 +880,7 @@ namespace ObdeTix.Helpers
             // The first bonded match wins, and null is returned when there is no adapter list or
             // no match.
             return DefaultAdapter.BondedDevices
-                ?.FirstOrDefault(device => device.Name.Trim() == deviceName.Trim());
+                ?.FirstOrDefault(device => device.Name?.Trim() == deviceName.Trim());
         }
 
         /// <summary>

@@ -39,7 +39,8 @@ namespace VallaVel.CustomRenderer
 			LatLngBounds.Builder latLngBoundsBuilder = new LatLngBounds.Builder();
 			_customMap.Pins.ToList().ForEach(pin => latLngBoundsBuilder.Include(new LatLng(pin.Position.Latitude, pin.Position.Longitude)));
 
-			// Building bounds with no pins throws, so the map needs at least one pin here.
+			// Building bounds with no pins throws, so a map without pins keeps its camera.
+			if (!_customMap.Pins.Any()) return;
 			NativeMap?.AnimateCamera(CameraUpdateFactory.NewLatLngBounds(latLngBoundsBuilder.Build(), 200));
 		}
 	}

@@ -36,8 +36,8 @@ namespace DorlaDex.ViewModels.Vaccinations
 			public HorseVaccinationTypePageVM(CoreHorse horse, HorseVaccinationOperationType operationType) : base(horse) {
 				this.OperationType = operationType;
 
-				// The selected item starts as the default vaccine and is the same instance handed
-				// to the picker, so its Key is what Next reads.
+				// The selected item starts as the default vaccine and is handed to the picker,
+				// whose selection Next reads.
 				var selectedVaccineType = VaccineHelper.DefaultSelectedVaccine;
 				this._selectedVaccineTypePickerItem = new PickerItem(VaccineExtensions.Vaccine(selectedVaccineType).Code,
 					VaccineExtensions.Vaccine(selectedVaccineType).Name);
@@ -67,7 +67,7 @@ namespace DorlaDex.ViewModels.Vaccinations
 
 				// First throws if no available vaccine has a code matching the selected key.
 				var selectedVaccineType = VaccineHelper.AvailableVaccines.First(vaccine =>
-					this._selectedVaccineTypePickerItem.Key == VaccineExtensions.Vaccine(vaccine).Code);
+					this.VaccineTypePickerVM.PickerSelectedItem.Key == VaccineExtensions.Vaccine(vaccine).Code);
 
 				// Only Influenza opens a form; Vacc2 and any other type do nothing.
 				switch (selectedVaccineType) {
