@@ -257,6 +257,9 @@ namespace HorseApp.Tests
             Assert.Contains("Button \"Uncheck all\"", all);
             Assert.Contains("CustomMap region (50.8652, -1.7653) ±2.46° pins: (48.4052, 2.6987) (53.3252, -6.2292) (53.325, -6.229)\n", all);
             Assert.Contains("pins: none", app.Run("tap Uncheck all"));
+            // Asked to show all pins while it has none, the map keeps its camera.
+            Xamarin.Forms.Device.InvokeOnMainThreadAsync(() => ((DorlaDex.ViewModels.HorseMovements.HorseRecordsPageVM)Xamarin.Forms.Application.Current.MainPage.BindingContext).Map.ShowAllPins()).GetAwaiter().GetResult();
+            Assert.Contains("CustomMap region (50.8652, -1.7653) ±2.46° pins: none", app.Run("screen"));
         }
 
         [Fact]
