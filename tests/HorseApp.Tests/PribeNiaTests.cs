@@ -58,12 +58,11 @@ namespace HorseApp.Tests
             Assert.False((await new Bridge($"http://127.0.0.1:{port}", TestEnvironment.NewDataDir(), "shows", token).Get("/shows")).Success);
         }
 
-        /// <summary>A show's town, and its position under the show's "venue_geoloc" key (none for Paddock Hall).</summary>
+        /// <summary>A show's position, under the show's "venue_geoloc" key (none for Paddock Hall).</summary>
         [Serializable, FetchAll(Route = "/shows"), FetchOne(Route = "/shows/{0}", ObjectKey = "venue_geoloc")]
         public class Venue : IdentifiableResource
         {
             [JsonProperty("show_uid")] public override string Id { get; set; }
-            [JsonProperty("venue_complement")] public string Town { get; set; }
             [JsonProperty("latitude")] public string Latitude { get; set; }
         }
 
